@@ -77,15 +77,15 @@ namespace BOT
             bool? selResult = false;
             OnclickAdvanceSettingBaseWindow settingWindow = null;
 
-            if (oneBackup.projectInfo.prjDesc.projType == (uint)ENUM_BACKUP_TYPE.enumComputer)
+            if (oneBackup.projectInfo.prjDesc.projType == (uint)ProjectType_Interop.enumComputer)
             {
                 settingWindow = new OneClickComputerASetting(ProjectType_Interop.enumComputer, ref oneBackup);
             }
-            else if (oneBackup.projectInfo.prjDesc.projType == (uint)ENUM_BACKUP_TYPE.enumFile)
+            else if (oneBackup.projectInfo.prjDesc.projType == (uint)ProjectType_Interop.enumFile)
             {
                 settingWindow = new OneClickFileBackupASetting(ProjectType_Interop.enumFile, ref oneBackup);
             }
-            else if (oneBackup.projectInfo.prjDesc.projType == (uint)ENUM_BACKUP_TYPE.enumRecovery)
+            else if (oneBackup.projectInfo.prjDesc.projType == (uint)ProjectType_Interop.enumRecovery)
             {
                 settingWindow = new OneClicIRSetting(ProjectType_Interop.enumRecovery, ref oneBackup);
             }
@@ -161,7 +161,7 @@ namespace BOT
             // The link starts hidden, so only file backups with include folders ever show it.
             this.tbContentLink.Visibility = Visibility.Hidden;
             this.tbFBContent.Text = oneBackup.projectInfo.strSrcContent;
-            if (oneBackup.projectInfo.prjDesc.projType == (UInt32)ENUM_BACKUP_TYPE.enumFile)
+            if (oneBackup.projectInfo.prjDesc.projType == (UInt32)ProjectType_Interop.enumFile)
             {
                 // Only the first include-folder entry is checked, and a null first entry counts as
                 // an empty list. When folders exist, the detail link replaces the plain content

@@ -13,7 +13,6 @@ using System.Threading;
 using System.Windows.Threading;
 using System.Windows.Data;
 using System.Management;
-using BOT.caltetix.common;
 
 namespace BOT
 {
@@ -393,7 +392,7 @@ namespace BOT
             ProjectInfo curIRProjectInfo = new ProjectInfo();
             curIRProjectInfo.projectID = 3;
             curIRProjectInfo.prjDesc.projType = (int)PROJECT_TYPE.BOT_IRPROJECTTYPE;
-            if (ErrorCode.ERROR_SUCCEED == ProjectManager.TheOnlyManager.QueryProject(curIRProjectInfo.projectID, ref curIRProjectInfo))
+            if (BOTError.BOTError_Success == ProjectManager.TheOnlyManager.QueryProject(curIRProjectInfo.projectID, ref curIRProjectInfo))
             {
                 listProjectInfo.Add(curIRProjectInfo);
             }
@@ -445,7 +444,7 @@ namespace BOT
                     if (ProjectManager.TheOnlyManager.QueryProjectHistory(
                     listProjectInfo[i].projectID,
                     ref history,
-                    networkPath.RemotePath) != ErrorCode.ERROR_SUCCEED)
+                    networkPath.RemotePath) != BOTError.BOTError_Success)
                     {
                         continue;
                     }
@@ -462,7 +461,7 @@ namespace BOT
                 else if(ProjectManager.TheOnlyManager.QueryProjectHistory(
                     listProjectInfo[i].projectID,
                     ref history,
-                    drvLetter) != ErrorCode.ERROR_SUCCEED)
+                    drvLetter) != BOTError.BOTError_Success)
                 {
                     continue;
                 }
@@ -584,7 +583,7 @@ namespace BOT
             for (int i = 0; i < listProjectInfo.Count; i++)
             {
                 HistoryArray_Interop history = new HistoryArray_Interop();
-                if (ProjectManager.TheOnlyManager.QueryProjectHistory(listProjectInfo[i].projectID, ref history, drvLetter) != ErrorCode.ERROR_SUCCEED)
+                if (ProjectManager.TheOnlyManager.QueryProjectHistory(listProjectInfo[i].projectID, ref history, drvLetter) != BOTError.BOTError_Success)
                 {
                     continue;
                 }

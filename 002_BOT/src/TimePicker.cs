@@ -100,7 +100,7 @@ namespace BOT
         void GetUserDefaultTimeFormat()
         { 
             timeFormats.Clear();
-           string result = BOTEngineWrapper.Engine.TheOnly.GetUserDefaultTimeFormat();
+           string result = BOT.Engine.TheOnly.GetUserDefaultTimeFormat();
 
            // The groups are capturing, so Regex.Split also returns the separators. They match none
            // of the tokens below and are dropped.

@@ -106,6 +106,12 @@ namespace BOT
     public enum BOTError : int
     {
         BOTError_Success = 0x00000000,
+        BOTErrors_SUCCEED = BOTError_Success,
+        BOT_SUCCESS = BOTError_Success,
+        BOT_ERR_SUCCESS = BOTError_Success,
+        BOT_EC_SUCCESS = BOTError_Success,
+        BOTError_NoError = BOTError_Success,
+        UTL_OK = BOTError_Success,
         //component related error
         BOTError_Base = -1000000,
         BOTError_NotImplemented = unchecked((int)(BOTError_Base - 1)),
@@ -127,6 +133,7 @@ namespace BOT
 
         //engine and client related error
         BOTError_Cancelled = unchecked((int)(BOTError_Base - 0x1E)),
+        BOTERROR_USERCANCEL = BOTError_Cancelled,
         BOTError_SupportOneFlowOnly = unchecked((int)(BOTError_Base - 0x1F)),
 
         /// <summary>
@@ -157,8 +164,10 @@ namespace BOT
         BOTError_NoActiveProject = unchecked(BOTError_Base - 0xca), /* no active project */
         BOTError_BadProjectHistory = unchecked(BOTError_Base - 0xcb),/* can't create project or open project history  */
         BOTError_NoActiveTask = unchecked(BOTError_Base - 0xcc), /* no active task */
+        BOTERROR_TASK_REMOVED = BOTError_NoActiveTask,
 
         BOTError_BadClientSession = unchecked(BOTError_Base - 0xc8), /* logic error, use a client session which is not initialized */
+        BOTERROR_SERVERCLOSED = BOTError_BadClientSession,
         BOTError_BadResponse = unchecked(BOTError_Base - 0xc9),      /* when control the engine, the engine response is not resolved */
 
         /* Backup related error */
@@ -180,6 +189,7 @@ namespace BOT
         BOTError_SIBSpanPromptNewMedia = unchecked(BOTError_Base - 0x13A), /* echo status that the backup set file exceed current disc, it will save to next medias. */
         BOTError_SIBBackupSourceChanged = unchecked(BOTError_Base - 0x13B), /* the source that backup is changed */
         BOTError_SIBBackupUpdateProject = unchecked(BOTError_Base - 0x13C), /* the project should update because of the backup update */
+        BOTERROR_TAPE_NOT_ENOUGH = unchecked(BOTError_Base - 0x13D), /* no code in the UI shows its value; the next free backup code */
 
         /* Restore related error */
         BOTError_SIBSrcImageNotExist = unchecked(BOTError_Base - 0x15E), /* file to be restore no longer exist in backup set file */

@@ -55,7 +55,7 @@ namespace BOT
 
             if (lstDest.CheckDestIsValid(this))
             {
-               DiskItem dest = lstDest.Destination;
+               string dest = lstDest.Destination;
                Utils.SetDefaultDestination(dest);
                DialogResult = true;
                Close();
