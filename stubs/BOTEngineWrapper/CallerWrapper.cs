@@ -1,0 +1,992 @@
+// Stands in for the native backup engine service that the UI reached through CallerWrapper.
+// Projects and their history are kept in memory for the life of the process. A backup copies the
+// project's folders into <destination>\RBackupSets\<project folder>\Backup Set <time>\<computer>\...;
+// restores copy back from there. One task (id 0) runs at a time on a worker thread and ends with
+// one task-end callback. Disks are not imaged, discs are not burned and the computer is not shut
+// down: those calls are only recorded or answered from what the machine reports.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Runtime.InteropServices;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using System.Xml.Linq;
+using BOT;
+using CommonWrapper;
+using ZentaVex.Mediascape.Recover.BackOnTrack;
+
+namespace BOTEngineWrapper
+{
+    public class CallerWrapper : IDisposable
+    {
+        class Run
+        {
+            public ProjectHistory_Interop entry;
+            public ProjectDesc_Interop desc;
+            public DateTime started;
+        }
+
+        class EngineTask
+        {
+            public ProgressInfo_Interop info;
+            public ulong totalSize;
+            public bool cancel;
+            public bool closing;    // the result is fixed; a cancel comes too late
+            public bool done;
+            public DateTime start = DateTime.Now;
+        }
+
+        static readonly object sync = new object();
+        static SortedDictionary<uint, ProjectDesc_Interop> projects = new SortedDictionary<uint, ProjectDesc_Interop>();
+        static Dictionary<uint, List<Run>> history = new Dictionary<uint, List<Run>>();
+        static EngineTask task;
+        static Dictionary<string, string> pendingTask;
+        static uint lastIrStateId = 0;
+
+        /// <summary>Power, tray and roll-back requests, recorded instead of carried out.</summary>
+        public static readonly List<string> Requests = new List<string>();
+
+        Dictionary<uint, IntPtr> notify = new Dictionary<uint, IntPtr>();
+
+        public CallerWrapper(bool isNotify)
+        {
+        }
+
+        public void Dispose()
+        {
+            lock (sync)
+            {
+                notify.Clear();
+            }
+        }
+
+        public int GetServerState()
+        {
+            return (int)SERVER_ST.SERVER_ST_RUNNING;
+        }
+
+        public bool HasClientConnect()
+        {
+            return false;
+        }
+
+        #region Projects
+        public int CreateProject(ref ProjectDesc_Interop desc, ref uint projectId)
+        {
+            lock (sync)
+            {
+                // The one-click computer, one-click files and restore-point projects take ids 1, 2 and 3.
+                uint id = 0;
+                if (desc.projType == (int)ProjectType_Interop.EntireComputer) id = 1;
+                if (desc.projType == (int)ProjectType_Interop.FilesAndFolders) id = 2;
+                if (desc.projType == (int)ProjectType_Interop.ImageRecovery) id = 3;
+                if (id == 0 || projects.ContainsKey(id))
+                {
+                    id = 4;
+                    while (projects.ContainsKey(id)) id++;
+                }
+                projects[id] = Copy(desc);
+                history[id] = new List<Run>();
+                projectId = id;
+            }
+            return 0;
+        }
+
+        public int UpdateProject(uint projectId, ref ProjectDesc_Interop desc)
+        {
+            lock (sync)
+            {
+                if (!projects.ContainsKey(projectId)) return (int)BOTError.BOTError_NoActiveProject;
+                projects[projectId] = Copy(desc);
+            }
+            return 0;
+        }
+
+        public int RemoveProject(uint projectId)
+        {
+            lock (sync)
+            {
+                if (!projects.Remove(projectId)) return (int)BOTError.BOTError_NoActiveProject;
+                history.Remove(projectId);
+            }
+            return 0;
+        }
+
+        public int QueryProject(uint projectId, ref ProjectDesc_Interop desc)
+        {
+            return QueryProject(projectId, ref desc, (short)-1);
+        }
+
+        public int QueryProject(uint projectId, ref ProjectDesc_Interop desc, short scanVol)
+        {
+            lock (sync)
+            {
+                if (!projects.ContainsKey(projectId) || !OnVolume(projects[projectId], scanVol)) return (int)BOTError.BOTError_NoActiveProject;
+                desc = Copy(projects[projectId]);
+            }
+            return 0;
+        }
+
+        public int QueryProject(uint projectId, ref ProjectDesc_Interop desc, string projectPath)
+        {
+            lock (sync)
+            {
+                if (!projects.ContainsKey(projectId) || !OnPath(projects[projectId], projectPath)) return (int)BOTError.BOTError_NoActiveProject;
+                desc = Copy(projects[projectId]);
+            }
+            return 0;
+        }
+
+        public int QueryProjects(ref Projects_Interop projects, bool flag)
+        {
+            return QueryProjects(ref projects, flag, (short)-1);
+        }
+
+        // -1 or 0 lists the projects on every volume; a drive letter lists those backed up to it.
+        public int QueryProjects(ref Projects_Interop projects, bool flag, short drvLetter)
+        {
+            List<uint> ids = new List<uint>();
+            lock (sync)
+            {
+                foreach (KeyValuePair<uint, ProjectDesc_Interop> p in CallerWrapper.projects)
+                {
+                    if (OnVolume(p.Value, drvLetter)) ids.Add(p.Key);
+                }
+            }
+            projects.projectIdArray = ids.ToArray();
+            projects.prjCount = (uint)ids.Count;
+            return 0;
+        }
+
+        public int QueryProjects(ref Projects_Interop projects, string networkPath, string userName, string password, bool flag)
+        {
+            List<uint> ids = new List<uint>();
+            lock (sync)
+            {
+                foreach (KeyValuePair<uint, ProjectDesc_Interop> p in CallerWrapper.projects)
+                {
+                    if (OnPath(p.Value, networkPath)) ids.Add(p.Key);
+                }
+            }
+            projects.projectIdArray = ids.ToArray();
+            projects.prjCount = (uint)ids.Count;
+            return 0;
+        }
+
+        public void QueryProjectFolderInfo(uint projectId, ulong timeStamp, ref ProjectFolderInfo_Interop info)
+        {
+            info.name = FolderName(projectId);
+        }
+
+        public int QueryArchiveProject(uint projectId, ulong arcTimestamp, ref ProjectDesc_Interop desc, short scanVol)
+        {
+            lock (sync)
+            {
+                Run run = FindRun(projectId, arcTimestamp);
+                if (run == null || !OnVolume(run.desc, scanVol) || !Directory.Exists(SetFolder(run.desc.destination, projectId, arcTimestamp)))
+                    return (int)BOTError.BOTError_DestinationNotExist;
+                desc = Copy(run.desc);
+            }
+            return 0;
+        }
+
+        public int QueryArchiveProject(uint projectId, ulong arcTimestamp, ref ProjectDesc_Interop desc, string path)
+        {
+            lock (sync)
+            {
+                Run run = FindRun(projectId, arcTimestamp);
+                if (run == null || !OnPath(run.desc, path) || !Directory.Exists(SetFolder(run.desc.destination, projectId, arcTimestamp)))
+                    return (int)BOTError.BOTError_DestinationNotExist;
+                desc = Copy(run.desc);
+            }
+            return 0;
+        }
+
+        public int QueryProjectRestoreInfo(uint projectId, ref ProjectRestoreInfo_Interop info, short scanVol)
+        {
+            lock (sync)
+            {
+                if (!projects.ContainsKey(projectId) || !OnVolume(projects[projectId], scanVol)) return (int)BOTError.BOTError_NoActiveProject;
+                List<Run> runs = history[projectId];
+                info.prjDesc = Copy(runs.Count > 0 ? runs[runs.Count - 1].desc : projects[projectId]);
+            }
+            return GetDRBackupVolumesInfo(ref info.volsInfo);
+        }
+
+        public int QueryProjectHistory(uint projectId, ref HistoryArray_Interop h)
+        {
+            return QueryProjectHistory(projectId, ref h, (short)-1);
+        }
+
+        public int QueryProjectHistory(uint projectId, ref HistoryArray_Interop h, short scanVol)
+        {
+            lock (sync)
+            {
+                if (!projects.ContainsKey(projectId) || !OnVolume(projects[projectId], scanVol)) return (int)BOTError.BOTError_NoActiveProject;
+                h = History(history[projectId], 0);
+            }
+            return 0;
+        }
+
+        public int QueryProjectHistory(uint projectId, ref HistoryArray_Interop h, string networkPath)
+        {
+            lock (sync)
+            {
+                if (!projects.ContainsKey(projectId) || !OnPath(projects[projectId], networkPath)) return (int)BOTError.BOTError_NoActiveProject;
+                h = History(history[projectId], 0);
+            }
+            return 0;
+        }
+
+        // The restore points, oldest first.
+        public int QueryIRProjectHistory(uint projectId, uint queryType, ref HistoryArray_Interop h)
+        {
+            return QueryProjectHistory(projectId, ref h);
+        }
+
+        // The points taken after the point whose time stamp (cut to 32 bits) is pointId.
+        public int QueryIRDependentStates(uint pointId, ref HistoryArray_Interop h)
+        {
+            lock (sync)
+            {
+                List<Run> runs;
+                if (!history.TryGetValue(3, out runs)) return (int)BOTError.BOTError_NoActiveProject;
+                int i = runs.FindIndex(r => (uint)r.entry.runTimeStamp == pointId);
+                if (i < 0) return (int)BOTError.BOTError_RestoreSourceNotExist;
+                h = History(runs, i + 1);
+            }
+            return 0;
+        }
+
+        // dest runs from the last full backup at or before srcTimeStamp up to the entry at srcTimeStamp.
+        public bool GetFullHistorySegment(ref HistoryArray_Interop src, ulong srcTimeStamp, ref HistoryArray_Interop dest)
+        {
+            int end = -1;
+            for (int i = 0; i < src.arraySize; i++)
+            {
+                if (((ProjectHistory_Interop)src.historyArray[i]).runTimeStamp <= srcTimeStamp) end = i;
+            }
+            if (end < 0) return false;
+            int begin = end;
+            while (begin > 0 && ((ProjectHistory_Interop)src.historyArray[begin]).nIncrenemtal != 0) begin--;
+            dest.historyArray = new ProjectHistory_Interop[end - begin + 1];
+            Array.Copy(src.historyArray, begin, dest.historyArray, 0, dest.historyArray.Length);
+            dest.arraySize = (uint)dest.historyArray.Length;
+            return true;
+        }
+
+        public int NewProjectDiscCalculate(ref ProjectDesc_Interop desc)
+        {
+            ProjectDesc_Interop d = Copy(desc);
+            return StartTask(t =>
+            {
+                t.info.progressType = (uint)ProgressType.PT_SCANNING_SOURCE;
+                foreach (string file in Files(d.listFolders, d.listExlcudeFolders, t))
+                {
+                    t.totalSize += (ulong)new FileInfo(file).Length;
+                }
+                return 0;
+            });
+        }
+        #endregion
+
+        #region Tasks
+        public void SetNotifyFunction(uint type, IntPtr func, IntPtr context)
+        {
+            lock (sync)
+            {
+                notify[type] = func;
+            }
+        }
+
+        public int ControlProject(uint projectId, uint action)
+        {
+            ProjectDesc_Interop desc;
+            if (action != (uint)CTLACT.TASK_CTL_RUN) return (int)BOTError.BOTError_InvalidParameters;
+            lock (sync)
+            {
+                if (!projects.ContainsKey(projectId)) return (int)BOTError.BOTError_NoActiveProject;
+                desc = Copy(projects[projectId]);
+            }
+            if (desc.projType == (int)ProjectType_Interop.ImageRecovery)
+            {
+                return StartTask(t => AddRestorePoint(projectId, desc));
+            }
+            return StartTask(t => Backup(projectId, desc, t));
+        }
+
+        // Disks and partitions are not written; the task checks that the chosen backup is there.
+        public int ProjectRestore(uint projectId, ref ProjectRestoreData_Interop data)
+        {
+            ulong ts = data.rstTimeStamp;
+            return StartTask(t =>
+            {
+                lock (sync)
+                {
+                    Run run = FindRun(projectId, ts);
+                    return run != null && Directory.Exists(SetFolder(run.desc.destination, projectId, ts)) ? 0 : (int)BOTError.BOTError_RestoreSourceNotExist;
+                }
+            });
+        }
+
+        // Removes the backup set (or restore point) at that time, with the sets and points built on it.
+        public int DeleteBackupSet(ref OldestRBackupSetInfo_Interop backupSet)
+        {
+            uint projectId = backupSet.backupSetID;
+            ulong ts = backupSet.backupSetTimeStamp;
+            return StartTask(t =>
+            {
+                List<string> sets = new List<string>();
+                lock (sync)
+                {
+                    List<Run> runs;
+                    if (!history.TryGetValue(projectId, out runs)) return (int)BOTError.BOTError_NoActiveProject;
+                    int begin = runs.FindIndex(r => r.entry.runTimeStamp == ts);
+                    if (begin < 0) return (int)BOTError.BOTError_RestoreSourceNotExist;
+                    // Every later restore point depends on this one (see QueryIRDependentStates).
+                    bool ir = runs[begin].desc.projType == (int)ProjectType_Interop.ImageRecovery;
+                    int end = begin + 1;
+                    while (end < runs.Count && (ir || runs[end].entry.nIncrenemtal != 0)) end++;
+                    for (int i = begin; i < end; i++)
+                    {
+                        if (runs[i].desc.destination != null) sets.Add(SetFolder(runs[i].desc.destination, projectId, runs[i].entry.runTimeStamp));
+                    }
+                    runs.RemoveRange(begin, end - begin);
+                }
+                foreach (string set in sets)
+                {
+                    if (Directory.Exists(set)) Directory.Delete(set, true);
+                }
+                return 0;
+            });
+        }
+
+        // taskXml is a dict of <key>name</key> followed by a <string> or an <array> of <string>s.
+        public bool CreateTask(string taskXml, ref uint taskId)
+        {
+            Dictionary<string, string> keys = new Dictionary<string, string>();
+            try
+            {
+                string key = null;
+                foreach (XElement e in XElement.Parse(taskXml).Element("dict").Elements())
+                {
+                    if (e.Name == "key") key = e.Value;
+                    else if (e.Name == "array") foreach (XElement s in e.Elements("string")) keys[key] = keys.ContainsKey(key) ? keys[key] + "\n" + s.Value : s.Value;
+                    else keys[key] = e.Value;
+                }
+            }
+            catch (System.Xml.XmlException)
+            {
+                return false;
+            }
+            if (!keys.ContainsKey("ProjectId") || !keys.ContainsKey("TimePoints") || !keys.ContainsKey("RestoreSourcePath")) return false;
+            lock (sync)
+            {
+                pendingTask = keys;
+            }
+            taskId = 0;
+            return true;
+        }
+
+        public bool TaskControl(uint taskId, ref TaskCtlCmdData_Interop cmd)
+        {
+            if (cmd.taskCtl == (uint)TASK_CTL_TYPE.TASK_CTL_CANCEL)
+            {
+                lock (sync)
+                {
+                    if (task == null || task.closing) return false;
+                    task.cancel = true;
+                }
+                cmd.generalResult = 0;
+                return true;
+            }
+            Dictionary<string, string> keys;
+            lock (sync)
+            {
+                keys = pendingTask;
+                pendingTask = null;
+            }
+            if (keys == null) return false;
+            cmd.generalResult = StartTask(t => RestoreFiles(keys, t));
+            return cmd.generalResult == 0;
+        }
+
+        public int GetTaskProgInfo(uint taskId, ref ProgressInfo_Interop info)
+        {
+            lock (sync)
+            {
+                if (task == null || task.done) return (int)BOTError.BOTError_NoActiveTask;
+                task.info.timeSpent = (ulong)(DateTime.Now - task.start).TotalSeconds;
+                info = task.info;
+            }
+            return 0;
+        }
+
+        // Reads back every file of the backup sets on that drive.
+        public int ControlProjectVerify(short driveCharCode)
+        {
+            string root = (char)driveCharCode + ":\\RBackupSets";
+            return StartTask(t =>
+            {
+                t.info.progressType = (uint)STEP_TYPE.STEP_VERIFY;
+                if (!Directory.Exists(root)) return (int)BOTError.BOTError_DestinationNotExist;
+                List<string> files = Files(new string[] { root }, null, t);
+                return CopyFiles(files, null, t);
+            });
+        }
+
+        // Starts the one task; work returns its error code, and the task ends with one CBT_TASK_END.
+        int StartTask(Func<EngineTask, int> work)
+        {
+            EngineTask t = new EngineTask();
+            lock (sync)
+            {
+                if (task != null && !task.done) return (int)BOTError.BOTError_Busy;
+                task = t;
+            }
+            Thread worker = new Thread(() =>
+            {
+                int err;
+                try
+                {
+                    err = work(t);
+                }
+                catch (IOException)
+                {
+                    err = (int)BOTError.BOTError_SIBWrite2DestFile;
+                }
+                catch (UnauthorizedAccessException)
+                {
+                    err = (int)BOTError.BOTError_SIBWrite2DestFile;
+                }
+                lock (sync)
+                {
+                    if (t.cancel && !t.closing) err = (int)BOTError.BOTError_Cancelled;
+                    t.closing = true;
+                }
+                TaskEnd_Interop end = new TaskEnd_Interop();
+                end.taskErr = err;
+                end.totalSize = err == 0 ? t.totalSize : 0;
+                IntPtr fn = Slot((uint)BOTCallbackFuncType.CBT_TASK_END);
+                if (fn != IntPtr.Zero)
+                {
+                    ((NotifyFunctionTaskEndDelegate)Marshal.GetDelegateForFunctionPointer(fn, typeof(NotifyFunctionTaskEndDelegate)))(IntPtr.Zero, ref end);
+                }
+                lock (sync)
+                {
+                    t.done = true;
+                }
+            });
+            worker.IsBackground = true;
+            worker.Start();
+            return 0;
+        }
+
+        IntPtr Slot(uint type)
+        {
+            IntPtr fn;
+            lock (sync)
+            {
+                notify.TryGetValue(type, out fn);
+            }
+            return fn;
+        }
+
+        // A full backup copies every file; an incremental copies those written since the last run.
+        int Backup(uint projectId, ProjectDesc_Interop desc, EngineTask t)
+        {
+            DateTime started = DateTime.UtcNow;
+            DateTime now = started.AddTicks(-(started.Ticks % TimeSpan.TicksPerSecond));
+            ulong ts = (ulong)now.ToFileTimeUtc();
+            string root = Path.GetPathRoot(desc.destination);
+            if (string.IsNullOrEmpty(root) || !Directory.Exists(root)) return (int)BOTError.BOTError_DestinationNotExist;
+
+            int incremental = 0;
+            DateTime since = DateTime.MinValue;
+            lock (sync)
+            {
+                List<Run> runs = history[projectId];
+                if (runs.Count > 0 && desc.incrementalType != (int)ProjectIncrementalType_Interop.ProjectIncrementalType_Full)
+                {
+                    Run last = runs[runs.Count - 1];
+                    if (last.entry.nIncrenemtal < desc.incrementalTimes)
+                    {
+                        incremental = last.entry.nIncrenemtal + 1;
+                        since = last.started;
+                    }
+                }
+            }
+
+            t.info.progressType = (uint)ProgressType.PT_SCANNING_SOURCE;
+            // Earlier backup sets are left out when the destination lies inside a source.
+            List<string> exclude = new List<string>(desc.listExlcudeFolders);
+            exclude.Add(Path.Combine(desc.destination, "RBackupSets"));
+            List<string> files = Files(desc.listFolders, exclude.ToArray(), t).FindAll(f => File.GetLastWriteTimeUtc(f) >= since);
+            string set = SetFolder(desc.destination, projectId, ts);
+            Directory.CreateDirectory(set);
+            int err = CopyFiles(files, f => Path.Combine(set, Environment.MachineName, f.Replace(":", "").TrimStart('\\', '/')), t);
+
+            lock (sync)
+            {
+                if (t.cancel) err = (int)BOTError.BOTError_Cancelled;
+                t.closing = true;
+                if (projects.ContainsKey(projectId))
+                {
+                    ProjectDesc_Interop stored = projects[projectId];
+                    stored.lastRunTime = now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+                    stored.lastRunErrorCode = err;
+                    projects[projectId] = stored;
+                    if (err == 0)
+                    {
+                        Run run = new Run();
+                        run.entry.runTimeStamp = ts;
+                        run.entry.nIncrenemtal = incremental;
+                        run.desc = Copy(stored);
+                        run.started = started;
+                        history[projectId].Add(run);
+                    }
+                }
+            }
+            if (err != 0 && Directory.Exists(set)) Directory.Delete(set, true);
+            return err;
+        }
+
+        // A restore point records the project's description under a new state id.
+        int AddRestorePoint(uint projectId, ProjectDesc_Interop desc)
+        {
+            DateTime now = DateTime.UtcNow;
+            lock (sync)
+            {
+                Run run = new Run();
+                run.entry.runTimeStamp = (ulong)now.ToFileTimeUtc();
+                run.entry.irPointInfo.irStateType = (int)IRSavePointType.manual;
+                run.entry.irPointInfo.irStateDesc = desc.description;
+                run.entry.irPointInfo.irStateId = ++lastIrStateId;
+                run.desc = desc;
+                history[projectId].Add(run);
+                ProjectDesc_Interop stored = projects[projectId];
+                stored.lastRunTime = now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+                stored.lastRunErrorCode = 0;
+                projects[projectId] = stored;
+            }
+            return 0;
+        }
+
+        // Copies the chosen paths out of the backup set at the time point and the sets it builds on,
+        // oldest first, so the newest copy of a file wins.
+        int RestoreFiles(Dictionary<string, string> keys, EngineTask t)
+        {
+            uint projectId = uint.Parse(keys["ProjectId"]);
+            DateTime point = DateTime.ParseExact(keys["TimePoints"].Split('\n')[0], "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+            ulong ts = (ulong)DateTime.SpecifyKind(point, DateTimeKind.Utc).ToFileTimeUtc();
+            string source = Path.Combine(keys["RestoreSourcePath"], FolderName(projectId));
+            List<string> sets = new List<string>();
+            lock (sync)
+            {
+                HistoryArray_Interop chain = new HistoryArray_Interop();
+                List<Run> runs;
+                HistoryArray_Interop all = History(history.TryGetValue(projectId, out runs) ? runs : new List<Run>(), 0);
+                if (GetFullHistorySegment(ref all, ts, ref chain))
+                {
+                    foreach (ProjectHistory_Interop h in chain.historyArray) sets.Add(Path.Combine(source, SetName(h.runTimeStamp)));
+                }
+                else
+                {
+                    sets.Add(Path.Combine(source, SetName(ts)));
+                }
+            }
+
+            List<string> paths = new List<string>();
+            foreach (string key in new string[] { "DR_SFR", "SFR" })
+            {
+                if (keys.ContainsKey(key) && keys[key].Length > 0) paths.AddRange(keys[key].Split('\n'));
+            }
+            if (paths.Count == 0) paths.Add("");
+            bool original = keys.ContainsKey("RestoreToOriginal") && keys["RestoreToOriginal"] == "1";
+            bool overwrite = keys.ContainsKey("RestoreOverWriteFile") && keys["RestoreOverWriteFile"] == "1";
+            string destination = keys.ContainsKey("Destination") ? keys["Destination"] : "";
+
+            int err = 0;
+            foreach (string set in sets)
+            {
+                if (!Directory.Exists(set)) return (int)BOTError.BOTError_RestoreSourceNotExist;
+                List<string> selected = new List<string>();
+                foreach (string p in paths) selected.Add(Path.Combine(set, p.Trim('\\').Replace('\\', Path.DirectorySeparatorChar)));
+                List<string> files = Files(selected.ToArray(), null, t);
+                err = CopyFiles(files, f =>
+                {
+                    // <set>\<computer>\C\Users\a.txt goes back to C:\Users\a.txt, or to <destination>\C\Users\a.txt.
+                    string[] parts = f.Substring(set.Length).Trim('\\', '/').Split('\\', '/');
+                    string rest = string.Join(Path.DirectorySeparatorChar.ToString(), parts, 2, parts.Length - 2);
+                    string target = !original ? Path.Combine(destination, parts[1], rest)
+                        : parts[1].Length == 1 ? parts[1] + ":\\" + rest : Path.DirectorySeparatorChar + Path.Combine(parts[1], rest);
+                    return overwrite || !File.Exists(target) ? target : null;
+                }, t);
+                if (err != 0) break;
+            }
+            return err;
+        }
+
+        // Lists the files under each path (a file or a folder), leaving out the excluded ones.
+        static List<string> Files(string[] paths, string[] exclude, EngineTask t)
+        {
+            List<string> files = new List<string>();
+            Stack<string> folders = new Stack<string>();
+            foreach (string p in paths)
+            {
+                if (File.Exists(p)) files.Add(p);
+                else if (Directory.Exists(p)) folders.Push(p);
+            }
+            while (folders.Count > 0 && !t.cancel)
+            {
+                string folder = folders.Pop();
+                if (exclude != null && Array.Exists(exclude, x => !string.IsNullOrEmpty(x) && folder.StartsWith(x, StringComparison.OrdinalIgnoreCase))) continue;
+                try
+                {
+                    foreach (string d in Directory.GetDirectories(folder)) folders.Push(d);
+                    foreach (string f in Directory.GetFiles(folder))
+                    {
+                        if (exclude == null || !Array.Exists(exclude, x => string.Equals(x, f, StringComparison.OrdinalIgnoreCase))) files.Add(f);
+                    }
+                }
+                catch (UnauthorizedAccessException)
+                {
+                    // A folder the service may not read is left out.
+                }
+            }
+            return files;
+        }
+
+        // Copies each file to target(file), or only reads it when target is null; a null target
+        // for a file skips it. Progress is kept in the task.
+        static int CopyFiles(List<string> files, Func<string, string> target, EngineTask t)
+        {
+            ulong total = 0;
+            foreach (string f in files) total += (ulong)new FileInfo(f).Length;
+            lock (sync)
+            {
+                t.info.fileRemaining = (ulong)files.Count;
+                t.info.bytesRemaining = total;
+            }
+            byte[] buffer = new byte[1 << 20];
+            foreach (string f in files)
+            {
+                if (t.cancel) return (int)BOTError.BOTError_Cancelled;
+                string to = target == null ? null : target(f);
+                lock (sync)
+                {
+                    t.info.copyFrom = Path.GetDirectoryName(f);
+                    t.info.copyTo = to == null ? null : Path.GetDirectoryName(to);
+                    t.info.copyingFileName = Path.GetFileName(f);
+                }
+                if (target != null && to == null) continue;
+                FileStream input;
+                try
+                {
+                    input = File.OpenRead(f);
+                }
+                catch (IOException)
+                {
+                    // A file in use by the system is left out, as it cannot be read without a
+                    // shadow copy.
+                    continue;
+                }
+                if (to != null) Directory.CreateDirectory(Path.GetDirectoryName(to));
+                using (input)
+                using (Stream output = to == null ? Stream.Null : File.Create(to))
+                {
+                    int n;
+                    while ((n = input.Read(buffer, 0, buffer.Length)) > 0)
+                    {
+                        output.Write(buffer, 0, n);
+                        lock (sync)
+                        {
+                            t.info.bytesCopyed += (ulong)n;
+                            t.info.bytesRemaining -= (ulong)n;
+                            t.info.progressPercent = (ushort)(t.info.bytesCopyed * 100 / total);
+                            double secs = (DateTime.Now - t.start).TotalSeconds;
+                            t.info.currentRate = secs > 0 ? t.info.bytesCopyed / 1024.0 / secs : 0;
+                        }
+                    }
+                }
+                if (to != null) File.SetLastWriteTimeUtc(to, File.GetLastWriteTimeUtc(f));
+                lock (sync)
+                {
+                    t.info.fileCopyed++;
+                    t.info.fileRemaining--;
+                    t.info.copyedFileName = Path.GetFileName(f);
+                }
+            }
+            lock (sync)
+            {
+                t.info.progressPercent = 100;
+            }
+            return 0;
+        }
+        #endregion
+
+        #region Restore points
+        public int IrEnable()
+        {
+            return SetIr(true);
+        }
+
+        // Turning restore points off also removes every restore point.
+        public int IrDisable()
+        {
+            return SetIr(false);
+        }
+
+        int SetIr(bool enable)
+        {
+            lock (sync)
+            {
+                if (!projects.ContainsKey(3)) return (int)BOTError.BOTError_NoActiveProject;
+                ProjectDesc_Interop desc = projects[3];
+                desc.irInf.isEnableIR = enable;
+                projects[3] = desc;
+                if (!enable) history[3].Clear();
+            }
+            return 0;
+        }
+
+        // The computer is not rolled back; the point is checked and the request recorded.
+        public int IrStateRestore(uint pointId)
+        {
+            lock (sync)
+            {
+                List<Run> runs;
+                if (!history.TryGetValue(3, out runs) || !runs.Exists(r => r.entry.irPointInfo.irStateId == pointId))
+                    return (int)BOTError.BOTError_RestoreSourceNotExist;
+                Requests.Add("IrStateRestore " + pointId);
+            }
+            return 0;
+        }
+        #endregion
+
+        #region Disks, media and the computer
+        // One disk holding each ready fixed drive as a partition.
+        public int GetDRBackupVolumesInfo(ref EntireComputerInf_Interop vols)
+        {
+            List<PartInf_Interop> parts = new List<PartInf_Interop>();
+            foreach (DriveInfo drive in DriveInfo.GetDrives())
+            {
+                if (drive.DriveType != DriveType.Fixed || !drive.IsReady) continue;
+                PartInf_Interop part = new PartInf_Interop();
+                part.nPartIndex = parts.Count;
+                part.chDriveLetter = drive.Name.Length > 1 && drive.Name[1] == ':' ? (ushort)char.ToUpper(drive.Name[0]) : (ushort)0;
+                part.nPartTotalBytes = (ulong)drive.TotalSize;
+                part.nPartUsedBytes = (ulong)(drive.TotalSize - drive.TotalFreeSpace);
+                part.fsType = 0;
+                part.VolSetGuid = "";
+                part.szDriveLabel = drive.VolumeLabel;
+                parts.Add(part);
+            }
+            DiskInf_Interop disk = new DiskInf_Interop();
+            disk.arrPartInf = parts.ToArray();
+            disk.nPartCount = parts.Count;
+            foreach (PartInf_Interop part in parts)
+            {
+                disk.nDiskTotalBytes += part.nPartTotalBytes;
+                disk.nDiskUsedTotalBytes += part.nPartUsedBytes;
+            }
+            vols.arrDiskInf = new DiskInf_Interop[] { disk };
+            vols.nDiskCount = 1;
+            vols.nPCTotalBytes = disk.nDiskTotalBytes;
+            vols.nPCUsedTotalBytes = disk.nDiskUsedTotalBytes;
+            return 0;
+        }
+
+        public bool IsInternalDisk(string driveLetter)
+        {
+            return new DriveInfo(driveLetter).DriveType == DriveType.Fixed;
+        }
+
+        public void OpenTray(short drive)
+        {
+            Requests.Add("OpenTray " + (char)drive);
+        }
+
+        public void CloseTray(short drive)
+        {
+            Requests.Add("CloseTray " + (char)drive);
+        }
+
+        // Each optical drive is listed as writable optical media.
+        public int ScanOpticalMedia(ref BootMediaArray_Interop arr)
+        {
+            List<BootMedia_Interop> media = new List<BootMedia_Interop>();
+            foreach (DriveInfo drive in DriveInfo.GetDrives())
+            {
+                if (drive.DriveType != DriveType.CDRom) continue;
+                BootMedia_Interop m = new BootMedia_Interop();
+                m.mediaType = BootMediaType_Interop.OPTICAL_BM_Interop;
+                m.mediaVolume = drive.Name.Substring(0, 1);
+                m.mediaDesc = drive.Name + (drive.IsReady ? " " + drive.VolumeLabel : "");
+                media.Add(m);
+            }
+            arr.bootMediaArray = media.ToArray();
+            return 0;
+        }
+
+        // There is no boot image to burn here, so the request ends with "bad install package", or
+        // with "open device failed" when the drive is not a ready optical drive.
+        public int CreateBootMedia(ref CreateBootMediaArg_Interop arg)
+        {
+            IntPtr notifyFunc = arg.noitfyFunc;
+            IntPtr context = arg.notifyContext;
+            string volume = arg.mediaVolume;
+            return StartTask(t =>
+            {
+                DriveInfo drive = new DriveInfo(volume);
+                BootMediaNotify_Interop end = new BootMediaNotify_Interop();
+                end.notifyType = BootMediaNotifyType_Interop.bootmedia_end;
+                end.endResult = drive.DriveType == DriveType.CDRom && drive.IsReady ? (int)BOTError.BOTError_BadInstallPackage : (int)BOTError.BOTError_BootDiscOpenDeviceFailed;
+                if (notifyFunc != IntPtr.Zero)
+                {
+                    ((BootMediaNotify)Marshal.GetDelegateForFunctionPointer(notifyFunc, typeof(BootMediaNotify)))(context, ref end);
+                }
+                return end.endResult;
+            });
+        }
+
+        // The index of a backup set is the set folder itself, so it is read where it is.
+        public int GetDRSFRIndexPath(ref DR_SFR_Index_Info_Interop info)
+        {
+            info.newPath = info.indexPath;
+            info.bRet = Directory.Exists(info.indexPath);
+            for (int i = 0; i < info.inc_count; i++)
+            {
+                info.newPathInc[i] = info.indexPathInc[i];
+                info.bRet = info.bRet && Directory.Exists(info.indexPathInc[i]);
+            }
+            return 0;
+        }
+
+        public void HibernateComputer()
+        {
+            Requests.Add("HibernateComputer");
+        }
+
+        public void SleepComputer()
+        {
+            Requests.Add("SleepComputer");
+        }
+
+        public void ShutdownComputer(uint type)
+        {
+            Requests.Add("ShutdownComputer " + type);
+        }
+
+        public string GetUserDefaultTimeFormat()
+        {
+            return CultureInfo.CurrentCulture.DateTimeFormat.LongTimePattern;
+        }
+        #endregion
+
+        #region Strings
+        // One-way and deterministic: project passwords are compared in this form.
+        public string EncryptString(string s)
+        {
+            using (SHA256 sha = SHA256.Create())
+            {
+                return Convert.ToBase64String(sha.ComputeHash(Encoding.Unicode.GetBytes(s)));
+            }
+        }
+
+        public string EncryptStringByKey(string s)
+        {
+            using (Aes aes = KeyedAes())
+            {
+                byte[] plain = Encoding.Unicode.GetBytes(s);
+                return Convert.ToBase64String(aes.CreateEncryptor().TransformFinalBlock(plain, 0, plain.Length));
+            }
+        }
+
+        public string DecryptStringByKey(string s)
+        {
+            using (Aes aes = KeyedAes())
+            {
+                byte[] cipher = Convert.FromBase64String(s);
+                return Encoding.Unicode.GetString(aes.CreateDecryptor().TransformFinalBlock(cipher, 0, cipher.Length));
+            }
+        }
+
+        static Aes KeyedAes()
+        {
+            Aes aes = Aes.Create();
+            using (SHA256 sha = SHA256.Create())
+            {
+                aes.Key = sha.ComputeHash(Encoding.UTF8.GetBytes("BOTEngineWrapper.CallerWrapper"));
+            }
+            aes.IV = new byte[16];
+            return aes;
+        }
+        #endregion
+
+        #region Helpers
+        static string FolderName(uint projectId)
+        {
+            return "Project " + projectId;
+        }
+
+        static string SetName(ulong ts)
+        {
+            return "Backup Set " + DateTime.FromFileTimeUtc((long)ts).ToString("yyyy-MM-dd HHmmss", CultureInfo.InvariantCulture);
+        }
+
+        static string SetFolder(string destination, uint projectId, ulong ts)
+        {
+            return Path.Combine(destination, "RBackupSets", FolderName(projectId), SetName(ts));
+        }
+
+        static bool OnVolume(ProjectDesc_Interop desc, short drv)
+        {
+            return drv <= 0 || (desc.destination != null && desc.destination.StartsWith((char)drv + ":", StringComparison.OrdinalIgnoreCase));
+        }
+
+        static bool OnPath(ProjectDesc_Interop desc, string path)
+        {
+            return desc.destination != null && desc.destination.TrimEnd('\\').StartsWith(path.TrimEnd('\\'), StringComparison.OrdinalIgnoreCase);
+        }
+
+        static Run FindRun(uint projectId, ulong ts)
+        {
+            List<Run> runs;
+            return history.TryGetValue(projectId, out runs) ? runs.Find(r => r.entry.runTimeStamp == ts) : null;
+        }
+
+        static HistoryArray_Interop History(List<Run> runs, int from)
+        {
+            HistoryArray_Interop h = new HistoryArray_Interop();
+            h.historyArray = new ProjectHistory_Interop[runs.Count - from];
+            for (int i = from; i < runs.Count; i++) h.historyArray[i - from] = runs[i].entry;
+            h.arraySize = (uint)h.historyArray.Length;
+            return h;
+        }
+
+        // A copy with every array its own, non-null and sized to its count.
+        static ProjectDesc_Interop Copy(ProjectDesc_Interop desc)
+        {
+            desc.listFolders = desc.listFolders == null ? new string[0] : (string[])desc.listFolders.Clone();
+            desc.listIncludeFolders = desc.listIncludeFolders == null ? new string[0] : (string[])desc.listIncludeFolders.Clone();
+            desc.listExlcudeFolders = desc.listExlcudeFolders == null ? new string[0] : (string[])desc.listExlcudeFolders.Clone();
+            DiskInf_Interop[] disks = desc.volsInfo_cs.arrDiskInf ?? new DiskInf_Interop[0];
+            desc.volsInfo_cs.nDiskCount = Math.Min(desc.volsInfo_cs.nDiskCount, disks.Length);
+            desc.volsInfo_cs.arrDiskInf = new DiskInf_Interop[desc.volsInfo_cs.nDiskCount];
+            for (int i = 0; i < desc.volsInfo_cs.nDiskCount; i++)
+            {
+                DiskInf_Interop disk = disks[i];
+                PartInf_Interop[] parts = disk.arrPartInf ?? new PartInf_Interop[0];
+                disk.nPartCount = Math.Min(disk.nPartCount, parts.Length);
+                disk.arrPartInf = new PartInf_Interop[disk.nPartCount];
+                Array.Copy(parts, disk.arrPartInf, disk.nPartCount);
+                desc.volsInfo_cs.arrDiskInf[i] = disk;
+            }
+            return desc;
+        }
+        #endregion
+    }
+}
