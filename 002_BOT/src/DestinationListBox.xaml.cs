@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Management;
 using System.Windows;
 using BOTEngineWrapper;
-using BOT.Model;
 using System.Windows.Data;
 using BOT.UI.Control;
 using Microsoft.Win32;

@@ -8,7 +8,6 @@ using System.IO.Packaging;
 
 using Microsoft.Win32;
 using System.ComponentModel;
-using BOT.Model;
 using System.ServiceProcess;
 using System.Management;
 using System.Data.Common;

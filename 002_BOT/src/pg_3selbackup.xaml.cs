@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Collections;
 using BOTEngineWrapper;
-using RSBRManagedAgent;
 
 namespace BOT
 {
