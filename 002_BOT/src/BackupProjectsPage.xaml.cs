@@ -172,7 +172,7 @@ namespace BOT
                     one.expandDetail.IsExpanded = true;
 
                     // 5. if schedule type is "run now", invoke "run now" to work
-                    if (newBackup.projectInfo.prjDesc.scheduleType == TypeOfSchedule.RUN_NOW_SCHEDULE)
+                    if (newBackup.projectInfo.prjDesc.scheduleType == (int)ProjectScheduleType_Interop.PST_RunOnce)
                     {
                         // A run that fails to start is not reported here; the item keeps the state
                         // it had when saved.

@@ -54,7 +54,7 @@ namespace BOT
             IntPtr ret = (IntPtr)0;
             handled = false;
             uint code = (uint)msg;
-            if (code == Commons.WM_DEVICECHANGE)
+            if (code == Valletra.WPF.Windows.Interop.Win32.WM_DEVICECHANGE)
             {
                 // Subclasses override UpdateDeviceChange to react to media or drive changes; the
                 // base does nothing.

@@ -107,7 +107,7 @@ namespace BOT
         }
         public string GetBackupSetTime(OldestRBackupSetInfo_Interop oldestBackupSet)
         {
-            return Utils.GetLocalTimeStamp(oldestBackupSet.backupSetTimeStamp);
+            return Utils.GetLocalTimeStamp((long)oldestBackupSet.backupSetTimeStamp);
         }
         private void btn_Click(object sender, RoutedEventArgs e)
         {
@@ -184,7 +184,7 @@ namespace BOT
             }
         }
 
-        private void DoComplete()
+        public override void DoComplete()
         {
             freeSpaceAction.ProgressPercent = 100;
             this.progressBar.Value = 100;

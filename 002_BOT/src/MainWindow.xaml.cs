@@ -4,10 +4,8 @@ using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using System.Windows.Interop;
 using System.ComponentModel;
-using Valletra.WPF.Windows.Controls;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
-using Valletra.Core;
 using Microsoft.Win32;
 using System.Windows.Controls.Primitives;
 using Valletra.WPF.Windows.Interop;
@@ -350,7 +348,7 @@ namespace BOT
 			return (IntPtr)Retval;
 		}
 
-		void UpdateDeviceChange(IntPtr wParam, IntPtr lParam)
+		public override void UpdateDeviceChange(IntPtr wParam, IntPtr lParam)
 		{
 			if (wParam.ToInt32() == Win32.DBT_DEVICEARRIVAL)
 			{

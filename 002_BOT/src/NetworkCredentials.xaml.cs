@@ -167,7 +167,7 @@ namespace BOT
                                                     Password,
                                                     remotePath,
                                                     isNeedWritable,
-                                                    out strErrorTip);
+                                                    ref strErrorTip);
             if (!bSuccess)
             {
                 string strTitle = Application.Current.TryFindResource("strNetworkUnUsed") as string;

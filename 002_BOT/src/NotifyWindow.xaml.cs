@@ -10,7 +10,6 @@ using System.Threading;
 using Valletra.WPF.Windows.Interop;
 using Microsoft.Win32;
 using System.IO;
-using BackOnTrack.Properties;
 using BOT;
 
 
@@ -435,7 +434,7 @@ namespace BOT
                 tb_timeReming_1.Text = tb_timeReming.Text;
             }
         }
-        private void DoComplete()
+        public override void DoComplete()
         {
             // Guards against running the end-of-job layout twice when ticks arrive after
             // completion.

@@ -41,7 +41,7 @@ namespace BOT
             bool? isOk = false;
             OnclickAdvanceSettingBaseWindow backupSetting = null;
 
-            if (oneBackup.projectInfo.prjDesc.projType == BOTEngineWrapper.ProjectType_Interop.PROJECT_TYPE_IR)
+            if (oneBackup.projectInfo.prjDesc.projType == (int)BOTEngineWrapper.ProjectType_Interop.PROJECT_TYPE_IR)
             {
                 backupSetting = new OneClicIRSetting(BOTEngineWrapper.ProjectType_Interop.PROJECT_TYPE_IR, ref oneBackup);
                 backupSetting.Owner = App.Current.MainWindow as MainWindow;

@@ -48,6 +48,12 @@ namespace BOT
       return (value == "1") ? true : false;
     }
 
+    public static bool IsEnableCALTETIXOnly()
+    {
+      string value = Instance.GetValue("ALL", "CALTETIXOnlyFeature");
+      return (value == "1") ? true : false;
+    }
+
     public static string GetOemSplashRelativePath()
     {
       return (!IsEnableNECOnly()) ? "images/Splash.png" : "images/Splash-NEC.png";

@@ -364,7 +364,7 @@ namespace BOT
                     // if the status is changed when selected by user, we need to update the parent status and this(entire computer) status.
                     if ((value != null) && (value == false))
                     {
-                        if (_parent.IsChecked == true)
+                        if (_parent != null && _parent.IsChecked == true)
                         {
                             _parent.IsChecked = null;
                             _entireComputer.IsSelected = false;
@@ -683,6 +683,10 @@ namespace BOT
 
             dlg.ShowDialog();
             return dlg.DialogResult;
+        }
+        public static Nullable<bool> ShowOKCancelDlg(string titleKey, string askText, bool isShowCancel)
+        {
+            return ShowOKCancelDlg(titleKey, askText, isShowCancel, null);
         }
         public static Nullable<bool> ShowOKCancelDlg(string titleKey, string askText, bool isShowCancel, Window wndParent, bool bIcon)
         {

@@ -21,7 +21,7 @@ namespace BOT
 
         public ScanAction(System.Windows.Window wndParent)
         {
-            wndParent = wndParent;
+            this.wndParent = wndParent;
         }
 
         //设置扫描时对大小数据。

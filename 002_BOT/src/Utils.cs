@@ -795,6 +795,42 @@ namespace BOT
         }
 
         /// <summary>
+        /// Defaults to showing the dialog when the key or value is missing. Only a stored zero
+        /// hides it.
+        /// </summary>
+        public static bool GetShowCALTETIXIntroDialogFlag()
+        {
+            ulong showFlag = 1;
+            RegistryKey topKey = Registry.CurrentUser;
+            RegistryKey bootThing = topKey.OpenSubKey(REG_URL);
+
+            if (bootThing == null)
+            {
+                topKey.Close();
+                return true;
+            }
+
+            object objValue = bootThing.GetValue("ShowCALTETIXIntroDialog", showFlag);
+            showFlag = UInt64.Parse(objValue.ToString());
+            bootThing.Close();
+            topKey.Close();
+            if (showFlag != 0)
+            {
+                return true;
+            }
+            return false;
+        }
+
+        public static void SetShowCALTETIXIntroDialogFlag(bool bShowNextTime)
+        {
+            RegistryKey topKey = Registry.CurrentUser;
+            RegistryKey bootThing = topKey.CreateSubKey(REG_URL);
+            bootThing.SetValue("ShowCALTETIXIntroDialog", (bShowNextTime)?1:0, RegistryValueKind.DWord);
+            bootThing.Close();
+            topKey.Close();
+        }
+
+        /// <summary>
         /// Finds the lowest set bit among the first 26 bits of mask, clears it in place, and
         /// returns the matching drive name. Bit 0 gives "A:", and bit 3 gives "D:". Calling it
         /// repeatedly walks the drives in order. When no bit in that range is set it returns "?:"

@@ -20,7 +20,7 @@ namespace BOT
             // 'D' gives 68.
             short vol = (short)System.Convert.ToUInt32(charVol);
 
-            this.Engine.callerWrapper.ControlProjectVerify(vol);
+            Engine.callerWrapper.ControlProjectVerify(vol);
         }
 
         public override int GetProgressInfo(ref ProgressInfo tmpProgressInfo) {
@@ -31,7 +31,7 @@ namespace BOT
                 return this.errorInfo.nErrNum;
             this.progressInfo.dtTimeSpent = this.GetTimeSpent();
 
-            result = this.Engine.callerWrapper.GetTaskProgInfo(this.nTaskID, ref this.progressInfo.info);
+            result = Engine.callerWrapper.GetTaskProgInfo(this.nTaskID, ref this.progressInfo.info);
             // This code is returned without touching state or the caller's copy.
             if (-1000204 == result)
                 return result;
