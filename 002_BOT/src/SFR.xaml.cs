@@ -347,7 +347,7 @@ namespace BOT
 
                                 // Only directories go on the stack, so files are never searched
                                 // for children.
-                                if ((findData.nFileAttributes & Windows.FILE_ATTRIBUTE_DIRECTORY) != 0)
+                                if ((findData.nFileAttributes & (uint)FileAttributeFlags.FILE_ATTRIBUTE_DIRECTORY) != 0)
                                 {
                                     stck.Add(item);
                                 }
@@ -389,6 +389,7 @@ namespace BOT
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
+            treeIndex.ItemsSource = SFRViewModel.CreateData();
         }
 
         private void TreeViewItem_Expanded(object sender, RoutedEventArgs e)
