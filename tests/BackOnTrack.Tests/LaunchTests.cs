@@ -1,0 +1,35 @@
+using BOT;
+using Xunit;
+
+namespace BackOnTrack.Tests
+{
+    // The start-up gates: the licence check (through the licence library's stand-in, which
+    // always refuses), the menu gates that rest on it, and the language chosen for the UI.
+    public class LaunchTests
+    {
+        [Fact]
+        public void TheLaunchIsRefusedWithoutARegisteredProduct()
+        {
+            Assert.Equal(RxCertificates.LaunchException.CorruptInstall, RxCertificates.CheckPermissionToLaunch(true));
+            Assert.Equal(RxCertificates.LaunchException.CorruptInstall, RxCertificates.CheckPermissionToLaunch(false));
+        }
+
+        [Fact]
+        public void RegisterStaysOfferedAndUpdatesStayHiddenWhileUnregistered()
+        {
+            Assert.False(RxCertificates.Registered);
+            Assert.True(RxCertificates.ForceOffline);
+            Assert.False(new Config().IsShowUpdate());
+        }
+
+        [Fact]
+        public void LanguageIdsMapToTheirThreeLetterCodesAndOthersToEnglish()
+        {
+            Config config = new Config();
+            Assert.Equal("DEU", config.LangIDToString(0x0407));
+            Assert.Equal("ESN", config.LangIDToString(0x0C0A));
+            Assert.Equal("JPN", config.LangIDToString(0x0011));
+            Assert.Equal("ENU", config.LangIDToString(0x0809));
+        }
+    }
+}
