@@ -1,10 +1,11 @@
 using BOT;
+using Microsoft.Win32;
 using Xunit;
 
 namespace BackOnTrack.Tests
 {
     // The start-up gates: the licence check (through the licence library's stand-in, which
-    // always refuses), the menu gates that rest on it, and the language chosen for the UI.
+    // always refuses), the menu and tab gates, and the language chosen for the UI.
     public class LaunchTests
     {
         [Fact]
@@ -20,6 +21,27 @@ namespace BackOnTrack.Tests
             Assert.False(RxCertificates.Registered);
             Assert.True(RxCertificates.ForceOffline);
             Assert.False(new Config().IsShowUpdate());
+        }
+
+        [Fact]
+        public void DiskBackupsAreHiddenOnlyInTheBasicEditionWithoutDiskRecovery()
+        {
+            Config config = new Config();
+            RegistryKey preference = Registry.LocalMachine.CreateSubKey(@"Software\Valletra\BOTProduct\Preference");
+            try
+            {
+                preference.SetValue("BuildOEM", "OE3");
+                Assert.False(config.IsShowDRecovery());
+                Assert.False(config.IsShowDRBackups());
+
+                preference.SetValue("BuildOEM", "OE1");
+                Assert.True(config.IsShowDRBackups());
+            }
+            finally
+            {
+                preference.DeleteValue("BuildOEM", false);
+                preference.Close();
+            }
         }
 
         [Fact]
