@@ -147,27 +147,22 @@ namespace BOTEngineWrapper
         // -1 or 0 lists the projects on every volume; a drive letter lists those backed up to it.
         public int QueryProjects(ref Projects_Interop projects, bool flag, short drvLetter)
         {
-            List<uint> ids = new List<uint>();
-            lock (sync)
-            {
-                foreach (KeyValuePair<uint, ProjectDesc_Interop> p in CallerWrapper.projects)
-                {
-                    if (OnVolume(p.Value, drvLetter)) ids.Add(p.Key);
-                }
-            }
-            projects.projectIdArray = ids.ToArray();
-            projects.prjCount = (uint)ids.Count;
-            return 0;
+            return ListProjects(ref projects, d => OnVolume(d, drvLetter));
         }
 
         public int QueryProjects(ref Projects_Interop projects, string networkPath, string userName, string password, bool flag)
+        {
+            return ListProjects(ref projects, d => OnPath(d, networkPath));
+        }
+
+        static int ListProjects(ref Projects_Interop projects, Predicate<ProjectDesc_Interop> where)
         {
             List<uint> ids = new List<uint>();
             lock (sync)
             {
                 foreach (KeyValuePair<uint, ProjectDesc_Interop> p in CallerWrapper.projects)
                 {
-                    if (OnPath(p.Value, networkPath)) ids.Add(p.Key);
+                    if (where(p.Value)) ids.Add(p.Key);
                 }
             }
             projects.projectIdArray = ids.ToArray();
