@@ -87,6 +87,6 @@ namespace BOT
 
     public enum PROJ_TYPE
     {
-        proj_ir = 5
+        proj_ir = (int)ProjectType_Interop.ImageRecovery
     }
 }
