@@ -121,19 +121,19 @@ namespace BOTEngineWrapper
 
         public int QueryProject(uint projectId, ref ProjectDesc_Interop desc, short scanVol)
         {
-            lock (sync)
-            {
-                if (!projects.ContainsKey(projectId) || !OnVolume(projects[projectId], scanVol)) return (int)BOTError.BOTError_NoActiveProject;
-                desc = Copy(projects[projectId]);
-            }
-            return 0;
+            return FindProject(projectId, ref desc, d => OnVolume(d, scanVol));
         }
 
         public int QueryProject(uint projectId, ref ProjectDesc_Interop desc, string projectPath)
         {
+            return FindProject(projectId, ref desc, d => OnPath(d, projectPath));
+        }
+
+        static int FindProject(uint projectId, ref ProjectDesc_Interop desc, Predicate<ProjectDesc_Interop> where)
+        {
             lock (sync)
             {
-                if (!projects.ContainsKey(projectId) || !OnPath(projects[projectId], projectPath)) return (int)BOTError.BOTError_NoActiveProject;
+                if (!projects.ContainsKey(projectId) || !where(projects[projectId])) return (int)BOTError.BOTError_NoActiveProject;
                 desc = Copy(projects[projectId]);
             }
             return 0;
@@ -177,22 +177,20 @@ namespace BOTEngineWrapper
 
         public int QueryArchiveProject(uint projectId, ulong arcTimestamp, ref ProjectDesc_Interop desc, short scanVol)
         {
-            lock (sync)
-            {
-                Run run = FindRun(projectId, arcTimestamp);
-                if (run == null || !OnVolume(run.desc, scanVol) || !Directory.Exists(SetFolder(run.desc.destination, projectId, arcTimestamp)))
-                    return (int)BOTError.BOTError_DestinationNotExist;
-                desc = Copy(run.desc);
-            }
-            return 0;
+            return FindArchive(projectId, arcTimestamp, ref desc, d => OnVolume(d, scanVol));
         }
 
         public int QueryArchiveProject(uint projectId, ulong arcTimestamp, ref ProjectDesc_Interop desc, string path)
         {
+            return FindArchive(projectId, arcTimestamp, ref desc, d => OnPath(d, path));
+        }
+
+        static int FindArchive(uint projectId, ulong arcTimestamp, ref ProjectDesc_Interop desc, Predicate<ProjectDesc_Interop> where)
+        {
             lock (sync)
             {
                 Run run = FindRun(projectId, arcTimestamp);
-                if (run == null || !OnPath(run.desc, path) || !Directory.Exists(SetFolder(run.desc.destination, projectId, arcTimestamp)))
+                if (run == null || !where(run.desc) || !Directory.Exists(SetFolder(run.desc.destination, projectId, arcTimestamp)))
                     return (int)BOTError.BOTError_DestinationNotExist;
                 desc = Copy(run.desc);
             }
@@ -217,19 +215,19 @@ namespace BOTEngineWrapper
 
         public int QueryProjectHistory(uint projectId, ref HistoryArray_Interop h, short scanVol)
         {
-            lock (sync)
-            {
-                if (!projects.ContainsKey(projectId) || !OnVolume(projects[projectId], scanVol)) return (int)BOTError.BOTError_NoActiveProject;
-                h = History(history[projectId], 0);
-            }
-            return 0;
+            return FindHistory(projectId, ref h, d => OnVolume(d, scanVol));
         }
 
         public int QueryProjectHistory(uint projectId, ref HistoryArray_Interop h, string networkPath)
         {
+            return FindHistory(projectId, ref h, d => OnPath(d, networkPath));
+        }
+
+        static int FindHistory(uint projectId, ref HistoryArray_Interop h, Predicate<ProjectDesc_Interop> where)
+        {
             lock (sync)
             {
-                if (!projects.ContainsKey(projectId) || !OnPath(projects[projectId], networkPath)) return (int)BOTError.BOTError_NoActiveProject;
+                if (!projects.ContainsKey(projectId) || !where(projects[projectId])) return (int)BOTError.BOTError_NoActiveProject;
                 h = History(history[projectId], 0);
             }
             return 0;
