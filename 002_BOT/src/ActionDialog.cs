@@ -304,8 +304,9 @@ namespace BOT
             ActionText = Application.Current.TryFindResource( "strProcessing") as string;
             this.tbAskText.HorizontalAlignment = HorizontalAlignment.Center;
             actionProgress.SetUpEngineCallBack();
-            scanDiscAction.SetUpEngine();
+            // Start clears the finished state, so it comes before a scan that may end at once.
             actionProgress.Start(this);
+            scanDiscAction.SetUpEngine();
         }
 
         /// <summary>

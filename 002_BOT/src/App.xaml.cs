@@ -273,13 +273,15 @@ namespace BOT
             // will be treated like a new user
             BOT.Properties.Settings.Default.IsFirstLaunch = string.IsNullOrEmpty(BOT.Properties.Settings.Default.FirstLaunchDate);
 
-            // Hooked up only after startup has passed every early-exit path.
+            // Hooked up only after startup has passed every early-exit path, as is the main
+            // window, which WPF builds from StartupUri once OnStartup returns.
             SessionEnding += new SessionEndingCancelEventHandler(Application_SessionEnding);
             RegisterForSystemEvents();
+            StartupUri = new Uri("MainWindow.xaml", UriKind.Relative);
         }
 
         /// <summary>
-        /// Parses the command line and queues a backup task when one is requested
+        /// Parses the command line and queues a backup or restore task when one is requested
         /// </summary>
         public static void ProcessCommandLine(string[] args)
         {            
@@ -340,10 +342,15 @@ namespace BOT
             }
 			    }            
 
-            // A task is queued only for a backup with a nonzero project id. A restore, or a
-            // missing or zero id, queues nothing.
+            // A task is queued for a backup with a nonzero project id, and for a restore from a
+            // task file, as the restore wizard launches one. A missing id or file queues nothing.
             if (taskInfo.isBackup && taskInfo.projectId != 0)
             {
+                TaskQueue.Instance.PushTask(ref taskInfo);
+            }
+            else if (!taskInfo.isBackup && !string.IsNullOrEmpty(taskInfo.projectFile))
+            {
+                taskInfo = new TaskInfo(taskInfo.projectFile);
                 TaskQueue.Instance.PushTask(ref taskInfo);
             }
         }

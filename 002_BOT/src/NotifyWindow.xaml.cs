@@ -33,6 +33,8 @@ namespace BOT
 
         private bool isDetail;
 
+        private bool isClosed;
+
         /// <summary>
         /// is closed by reboot or close manually, that if reboot, still care this bit 
         /// </summary>
@@ -763,7 +765,8 @@ namespace BOT
                 // another action.
                 mw.IsEnabled = false;
                 mw.Show();
-                if (this.Visibility == System.Windows.Visibility.Hidden)
+                // A window that the countdown has closed is not shown again.
+                if (this.Visibility == System.Windows.Visibility.Hidden && !isClosed)
                 {
                     this.Show();
                     // Owner is set after Show and only when the window was hidden, which happens
@@ -987,10 +990,19 @@ namespace BOT
             Win32.SetThreadExecutionState(Win32.EXECUTION_STATE.ES_CONTINUOUS);
             ((MainWindow)Application.Current.MainWindow).IsEnabled = true;
 
-            // Clears the running-task and resume flags so the next job starts clean.
+            this.Close();
+        }
+
+        /// <summary>
+        /// Clears the running-task and resume flags so the next job starts clean, whichever way
+        /// the window closes.
+        /// </summary>
+        protected override void OnClosed(EventArgs e)
+        {
+            isClosed = true;
             RunTasksManager.isTaskRunning = false;
             RunTasksManager.IsPowerModesResume = false;
-            this.Close();
+            base.OnClosed(e);
         }
         #endregion
     }

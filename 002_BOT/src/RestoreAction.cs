@@ -73,11 +73,9 @@ namespace BOT
         /// </summary>
         private void SetupTask(string projectFile, bool startTask)
         {
-            uint newTaskID = 0;
-
             if (projectFile != null)
             {
-                if (!CreateTask(projectFile, ref newTaskID))
+                if (!CreateTask(projectFile, ref nTaskID))
                 {
                     return;
                 }

@@ -147,7 +147,7 @@ namespace BOT
                 {
                     if (TaskQueue.Instance.PopTask(ref taskInfo))
                     {
-                        if (taskInfo.HasBackupTask())
+                        if (taskInfo.HasBackupTask() || !string.IsNullOrEmpty(taskInfo.projectFile))
                         {
                             isTaskRunning = true;
                             isRunTask = LaunchTask(taskInfo);

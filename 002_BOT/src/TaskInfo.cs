@@ -120,8 +120,7 @@ namespace BOT
         }
 
         /// <summary>
-        /// Only backups of a saved project count, so restore tasks popped from the queue are never
-        /// launched by RunTask.
+        /// Only backups of a saved project count; RunTask also launches a restore from a task file.
         /// </summary>
         public bool HasBackupTask()
         {

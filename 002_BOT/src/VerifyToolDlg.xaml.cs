@@ -111,13 +111,14 @@ namespace BOT {
 
             this.progressBar.Value = 0;
 
-            // The engine is cleared and callbacks are rebound before the verify project is set up,
-            // and Start comes last so the first tick sees a configured task.
+            // The engine is cleared and callbacks are rebound before the verify project is set up.
+            // Start clears the finished state, so it comes before the task that may end at once;
+            // the first tick still sees a configured task.
             this.actionProgress.ClearEngine();
             this.actionProgress.SetUpEngineCallBack();
+            this.actionProgress.Start(this);
 
             this.verifyDiscAction.SetUpEngine(GetOpticalDriveLetter());
-            this.actionProgress.Start(this);
         }
 
         private char GetOpticalDriveLetter() {
