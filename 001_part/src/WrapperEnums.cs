@@ -60,7 +60,6 @@ namespace BOTEngineWrapper
 
         ProjectScheduleType_Daily_Interop = 2,
         PST_Daily = ProjectScheduleType_Daily_Interop,
-        SCHEDULE_DAILY = ProjectScheduleType_Daily_Interop,
 
         ProjectScheduleType_Weekly_Interop = 3,
         PST_Weekly = ProjectScheduleType_Weekly_Interop,

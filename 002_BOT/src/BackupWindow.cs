@@ -332,9 +332,9 @@ namespace BOT
             }
             else
             {
-                // The Save button text and note depend on the schedule. A new project with a daily
-                // schedule gets the "true" variant.
-                if ((step3_scheduling.ScheduleType == ProjectScheduleType_Interop.SCHEDULE_DAILY) && oneBackup.projectInfo.IsNewProject )
+                // The Save button text and note depend on the schedule. A new project that runs once
+                // starts when it is saved, so it gets the "Back Up" variant.
+                if ((step3_scheduling.ScheduleType == ProjectScheduleType_Interop.PST_RunOnce) && oneBackup.projectInfo.IsNewProject )
                 {
                     strAsk = UIUtils.GetBackupSettingButtonText(true);
                     backupSummary.tbReviewNotify.Text = Application.Current.TryFindResource("strReviewNotify") as string;

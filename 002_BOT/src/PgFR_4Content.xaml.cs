@@ -363,7 +363,7 @@ namespace BOT
                     IntPtr fileHandle = browser.FindFirstNode(searching, ref lpFindFileDataW);
 
                     if (fileHandle == IntPtr.Zero)
-                        return;
+                        continue;
 
 
                     // A listed path that is a file is recorded directly, without looking at its
@@ -392,7 +392,7 @@ namespace BOT
                         fileHandle = browser.FindFirstNode(searching + "\\*", ref lpFindFileDataW);
 
                         if (fileHandle == IntPtr.Zero)
-                            return;
+                            continue;
 
                         do
                         {

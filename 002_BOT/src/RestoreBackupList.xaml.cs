@@ -446,6 +446,7 @@ namespace BOT
                     ref history,
                     networkPath.RemotePath) != BOTError.BOTError_Success)
                     {
+                        allUnFoundprojectIndex.Add(listProjectInfo[i].projectID);
                         continue;
                     }
                 }
@@ -453,6 +454,7 @@ namespace BOT
                 {
                     if (actionType != ActionType.BOT_IR)
                     {
+                        allUnFoundprojectIndex.Add(listProjectInfo[i].projectID);
                         continue;
                     }
                     uint stage = 2;
@@ -463,6 +465,7 @@ namespace BOT
                     ref history,
                     drvLetter) != BOTError.BOTError_Success)
                 {
+                    allUnFoundprojectIndex.Add(listProjectInfo[i].projectID);
                     continue;
                 }
 
@@ -505,8 +508,9 @@ namespace BOT
                 }
                 else
                 {
-                    // The project ID is recorded here and removed after the loop. Removing it
-                    // inside the loop would shift the indices being iterated.
+                    // The project ID is recorded here, as for each project skipped above, and
+                    // removed after the loop. Removing it inside the loop would shift the indices
+                    // being iterated.
                     allUnFoundprojectIndex.Add(listProjectInfo[i].projectID);
                 }
             }

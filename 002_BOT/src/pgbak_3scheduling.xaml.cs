@@ -207,14 +207,15 @@ namespace BOT
         }
 
         /// <summary>
-        /// This reads the detail combo even when cmbScheduling is not on Detailed, and overwrites
-        /// m_enuScheduleType as a side effect. Index 4 never occurs in cmbDetailScheduling, and -1
-        /// leaves the previous value.
+        /// In Detailed mode the detail combo's choice is shown and kept in m_enuScheduleType;
+        /// otherwise the choice in cmbScheduling is. Index 4 never occurs in cmbDetailScheduling,
+        /// and -1 leaves the previous value.
         /// </summary>
         override public string GetStepDetail()
         {
             string stepDetail = "";
 
+            if (IsDetailedSchedule)
             switch (cmbDetailScheduling.SelectedIndex)
             {
                 case 0: m_enuScheduleType = ProjectScheduleType_Interop.PST_RunOnce; break;
@@ -240,6 +241,8 @@ namespace BOT
             {
                 if (cmbScheduling.SelectedIndex != 4) 
                 {
+                    // Items 0-3 are Run once, Daily, Weekly and Monthly: scheduleType - 1.
+                    m_enuScheduleType = (ProjectScheduleType_Interop)(cmbScheduling.SelectedIndex + 1);
                     // Hidden rather than Collapsed keeps the panel's layout space so the page does
                     // not shift.
                     cvsDetailScheduling.Visibility = Visibility.Hidden;

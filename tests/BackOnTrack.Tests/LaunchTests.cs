@@ -16,7 +16,7 @@ namespace BackOnTrack.Tests
         }
 
         [Fact]
-        public void RegisterStaysOfferedAndUpdatesStayHiddenWhileUnregistered()
+        public void AnUnregisteredProductIsOfflineSoRegisterAndUpdatesStayHidden()
         {
             Assert.False(RxCertificates.Registered);
             Assert.True(RxCertificates.ForceOffline);
