@@ -117,7 +117,7 @@ namespace BOT
 
         private void okButton_Click(object sender, RoutedEventArgs e)
         {
-            // When no worker was started (auto-close off), OK does nothing here.
+            // OK closes the dialog through IsCancel; this only stops the auto-close wait, if any.
             if (bwWorker != null && bwWorker.WorkerSupportsCancellation)
             {              
                 bwWorker.CancelAsync();
