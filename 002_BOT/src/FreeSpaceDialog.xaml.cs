@@ -40,7 +40,8 @@ namespace BOT
             if (IsRemoveAllIRpoint)
             {
                 btn_OK.Visibility = Visibility.Collapsed;
-                // OK is hidden because the dialog closes itself when the worker finishes.
+                btn_Cancel.Visibility = Visibility.Collapsed;
+                // Both are hidden because the dialog closes itself when the worker finishes.
                 StartDeleteIRAllProject();
             }
             else

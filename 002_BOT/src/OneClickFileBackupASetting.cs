@@ -170,9 +170,8 @@ namespace BOT
             if (Utils.HasRightToCreateTasks())
             {
                 this.spAdminTips.Visibility = System.Windows.Visibility.Collapsed;
-                // Shrinks by the tips height once they are hidden, relative to the height the
-                // constructor set.
-                this.Height -= spAdminTips.Height;
+                // Back to the height without the tips once they are hidden.
+                this.Height = this.MinHeight;
                 this.cmbSchedule.IsEnabled = true;
                 // Relies on the combo order: scheduleType 3 (weekly) selects index 2.
                 this.cmbSchedule.SelectedIndex = tmpBackup.projectInfo.prjDesc.scheduleType - 1;

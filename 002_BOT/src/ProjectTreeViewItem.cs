@@ -125,8 +125,6 @@ namespace BOT
                         // engine reported.
                         curProjectInfo.prjDesc.lastRunErrorCode = -1100003;
                     }
-                    tbLastRunFailed.Visibility = Visibility.Collapsed;
-                    tbLastRunState.Text = strLastRunState;
                     tbLastRunState.Visibility = Visibility.Visible;
                 }
                 else
