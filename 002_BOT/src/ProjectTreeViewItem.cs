@@ -99,10 +99,11 @@ namespace BOT
         void SetLastRunState(ProjectInfo projectInfo)
         {
             // Zero means the last run succeeded. In that case the run time is shown and the state
-            // line is hidden.
+            // lines are hidden or emptied.
             if (projectInfo.prjDesc.lastRunErrorCode == 0)
             {
                 tbLastRunState.Visibility = Visibility.Collapsed;
+                tbLastRunFailed.Text = string.Empty;
                 tbLastRunTime.Visibility = Visibility.Visible;
             }
             else
