@@ -164,7 +164,7 @@ namespace BOTEngineWrapper
         public ulong fileRemaining;
         public ulong bytesCopyed;
         public ulong bytesRemaining;
-        public ulong timeSpent;             // seconds
+        public ulong timeSpent;             // milliseconds
         public ulong curDiscTimeRemaining;  // seconds
         public double currentRate;          // KB/s
         public string copyFrom;

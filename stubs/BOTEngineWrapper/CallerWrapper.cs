@@ -1,18 +1,23 @@
 // Stands in for the native backup engine service that the UI reached through CallerWrapper.
-// Projects and their history are kept in memory for the life of the process. A backup copies the
-// project's folders into <destination>\RBackupSets\<project folder>\Backup Set <time>\<computer>\...;
-// restores copy back from there. One task (id 0) runs at a time on a worker thread and ends with
-// one task-end callback. Disks are not imaged, discs are not burned and the computer is not shut
-// down: those calls are only recorded or answered from what the machine reports.
+// Projects and their history are kept in <application data>\BackOnTrack\Projects.xml, read once per
+// process and written on every change; a scheduled project also gets a Windows scheduled task. A
+// backup copies the files the project chose into
+// <destination>\RBackupSets\<project folder>\Backup Set <time>\<computer>\...; file, disk and
+// partition restores copy them back from there. One task (id 0) runs at a time on a worker thread
+// and ends with one task-end callback. Disks are not imaged, discs are not burned and the computer
+// is not shut down: those calls are only recorded or answered from what the machine reports.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Management;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using System.Xml.Linq;
+using System.Xml.Serialization;
 using BOT;
 using CommonWrapper;
 using ZentaVex.Mediascape.Recover.BackOnTrack;
@@ -21,11 +26,19 @@ namespace BOTEngineWrapper
 {
     public class CallerWrapper : IDisposable
     {
-        class Run
+        public class Run
         {
             public ProjectHistory_Interop entry;
             public ProjectDesc_Interop desc;
             public DateTime started;
+        }
+
+        // A project with its runs, as the project file keeps it (public for XmlSerializer, as Run).
+        public class Saved
+        {
+            public uint id;
+            public ProjectDesc_Interop desc;
+            public List<Run> runs;
         }
 
         class EngineTask
@@ -44,14 +57,62 @@ namespace BOTEngineWrapper
         static EngineTask task;
         static Dictionary<string, string> pendingTask;
         static uint lastIrStateId = 0;
+        static readonly string store = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "BackOnTrack", "Projects.xml");
+        const string NoRun = "0000-00-00 00:00";
 
-        /// <summary>Power, tray and roll-back requests, recorded instead of carried out.</summary>
+        // The extensions each file category picks.
+        static readonly Dictionary<CategoryType, string> categories = new Dictionary<CategoryType, string>
+        {
+            { CategoryType.CATEGORY_EMAIL, " .pst .ost .eml .msg .dbx .mbx .wab " },
+            { CategoryType.CATEGORY_FINANCIAL, " .qdf .qif .qbw .qbb .ofx .qfx .mny .tax " },
+            { CategoryType.CATEGORY_MUSIC, " .mp3 .wma .wav .m4a .aac .flac .ogg .mid " },
+            { CategoryType.CATEGORY_PHOTO, " .jpg .jpeg .png .gif .bmp .tif .tiff .raw .heic " },
+            { CategoryType.CATEGORY_PRODUCTIVITY, " .doc .docx .xls .xlsx .ppt .pptx .pdf .txt .rtf .odt .ods .odp " },
+            { CategoryType.CATEGORY_VIDEOTV, " .avi .mp4 .wmv .mov .mpg .mpeg .mkv .m4v .dvr-ms .wtv " },
+        };
+
+        /// <summary>Power, tray and roll-back requests, recorded instead of carried out, and the disk
+        /// and partition restores asked for.</summary>
         public static readonly List<string> Requests = new List<string>();
 
         Dictionary<uint, IntPtr> notify = new Dictionary<uint, IntPtr>();
 
         public CallerWrapper(bool isNotify)
         {
+        }
+
+        // The projects and their runs as the last process left them.
+        static CallerWrapper()
+        {
+            if (!File.Exists(store)) return;
+            try
+            {
+                using (FileStream f = File.OpenRead(store))
+                {
+                    foreach (Saved p in (List<Saved>)new XmlSerializer(typeof(List<Saved>)).Deserialize(f))
+                    {
+                        projects[p.id] = Copy(p.desc);
+                        history[p.id] = p.runs;
+                        foreach (Run r in p.runs) lastIrStateId = Math.Max(lastIrStateId, r.entry.irPointInfo.irStateId);
+                    }
+                }
+            }
+            catch (InvalidOperationException)
+            {
+                // An unreadable file leaves no project.
+            }
+        }
+
+        // Writes every project with its runs; the caller holds sync.
+        static void Save()
+        {
+            List<Saved> all = new List<Saved>();
+            foreach (KeyValuePair<uint, ProjectDesc_Interop> p in projects) all.Add(new Saved { id = p.Key, desc = p.Value, runs = history[p.Key] });
+            Directory.CreateDirectory(Path.GetDirectoryName(store));
+            using (FileStream f = File.Create(store))
+            {
+                new XmlSerializer(typeof(List<Saved>)).Serialize(f, all);
+            }
         }
 
         public void Dispose()
@@ -87,10 +148,11 @@ namespace BOTEngineWrapper
                     id = 4;
                     while (projects.ContainsKey(id)) id++;
                 }
-                projects[id] = Copy(desc);
                 history[id] = new List<Run>();
                 projectId = id;
+                Keep(id, desc);
             }
+            Schedule(projectId, desc);
             return 0;
         }
 
@@ -99,8 +161,9 @@ namespace BOTEngineWrapper
             lock (sync)
             {
                 if (!projects.ContainsKey(projectId)) return (int)BOTError.BOTError_NoActiveProject;
-                projects[projectId] = Copy(desc);
+                Keep(projectId, desc);
             }
+            Schedule(projectId, desc);
             return 0;
         }
 
@@ -110,8 +173,66 @@ namespace BOTEngineWrapper
             {
                 if (!projects.Remove(projectId)) return (int)BOTError.BOTError_NoActiveProject;
                 history.Remove(projectId);
+                Save();
             }
+            Schedule(projectId, new ProjectDesc_Interop());
             return 0;
+        }
+
+        // Stores the project with its next run and writes the file; the caller holds sync.
+        static void Keep(uint projectId, ProjectDesc_Interop desc)
+        {
+            desc.nextRunTime = NextRun(desc);
+            projects[projectId] = Copy(desc);
+            Save();
+        }
+
+        // The next daily, weekly (schedule_dayof 0 = Sunday) or monthly (day schedule_dayof) time
+        // at schedule_hour:schedule_minute, local. Run once is run by the UI itself, as the only
+        // choice left without the right to create tasks, so it is not scheduled.
+        static string NextRun(ProjectDesc_Interop d)
+        {
+            DateTime now = DateTime.Now;
+            DateTime at = now.Date.AddHours(Math.Max(0, d.schedule_hour)).AddMinutes(Math.Max(0, d.schedule_minute));
+            for (int i = 0; i < 62; i++, at = at.AddDays(1))
+            {
+                if (at > now && (d.scheduleType == (int)ProjectScheduleType_Interop.PST_Daily
+                    || d.scheduleType == (int)ProjectScheduleType_Interop.PST_Weekly && (int)at.DayOfWeek == Math.Max(0, d.schedule_dayof) % 7
+                    || d.scheduleType == (int)ProjectScheduleType_Interop.PST_Monthly && at.Day == Math.Min(31, Math.Max(1, d.schedule_dayof))))
+                    return at.ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture);
+            }
+            return NoRun;
+        }
+
+        // Makes, replaces or deletes the scheduled task that starts the program with
+        // -project N -backup at the project's times. Where schtasks does not answer (Mono), the
+        // schedule is only kept.
+        static void Schedule(uint projectId, ProjectDesc_Interop desc)
+        {
+            string name = "\"BackOnTrack Project " + projectId + "\"";
+            string args = "/Delete /F /TN " + name;
+            string next = NextRun(desc);
+            if (next != NoRun)
+            {
+                DateTime at = DateTime.ParseExact(next, "yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture);
+                string[] every = { "DAILY", "WEEKLY /D " + at.DayOfWeek.ToString().Substring(0, 3).ToUpperInvariant(), "MONTHLY /D " + at.Day };
+                args = "/Create /F /TN " + name + " /SC " + every[desc.scheduleType - (int)ProjectScheduleType_Interop.PST_Daily] + " /ST " + next.Substring(11)
+                    + " /TR \"\\\"" + typeof(CallerWrapper).Assembly.Location + "\\\" -project " + projectId + " -backup\"";
+            }
+            try
+            {
+                ProcessStartInfo start = new ProcessStartInfo("schtasks.exe", args);
+                start.UseShellExecute = false;
+                start.CreateNoWindow = true;
+                using (Process schtasks = Process.Start(start))
+                {
+                    schtasks.WaitForExit(10000);
+                }
+            }
+            catch (Exception)
+            {
+                // No task scheduler here.
+            }
         }
 
         public int QueryProject(uint projectId, ref ProjectDesc_Interop desc)
@@ -276,10 +397,7 @@ namespace BOTEngineWrapper
             return StartTask(t =>
             {
                 t.info.progressType = (uint)ProgressType.PT_SCANNING_SOURCE;
-                foreach (string file in Files(d.listFolders, d.listExlcudeFolders, t))
-                {
-                    t.totalSize += (ulong)new FileInfo(file).Length;
-                }
+                t.totalSize = Size(Chosen(d, d.listExlcudeFolders, t));
                 return 0;
             });
         }
@@ -310,17 +428,34 @@ namespace BOTEngineWrapper
             return StartTask(t => Backup(projectId, desc, t));
         }
 
-        // Disks and partitions are not written; the task checks that the chosen backup is there.
+        // A disk or partition is restored file by file: the files the chosen backup holds of each
+        // selected source partition go back to the partition in the same place on the selected
+        // destination, by drive letter.
         public int ProjectRestore(uint projectId, ref ProjectRestoreData_Interop data)
         {
             ulong ts = data.rstTimeStamp;
+            List<char> from = Selected(data.prjDesc.volsInfo_cs), to = Selected(data.volsInfo_cs);
+            Dictionary<string, string> onto = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            for (int i = 0; i < Math.Min(from.Count, to.Count); i++)
+            {
+                if (from[i] != 0 && to[i] != 0) onto[from[i].ToString()] = to[i] + ":\\";
+            }
             return StartTask(t =>
             {
+                List<string> sets;
                 lock (sync)
                 {
+                    Requests.Add("ProjectRestore " + projectId + " " + ts);
                     Run run = FindRun(projectId, ts);
-                    return run != null && Directory.Exists(SetFolder(run.desc.destination, projectId, ts)) ? 0 : (int)BOTError.BOTError_RestoreSourceNotExist;
+                    if (run == null) return (int)BOTError.BOTError_RestoreSourceNotExist;
+                    sets = Sets(projectId, ts, Path.Combine(run.desc.destination, "RBackupSets", FolderName(projectId)));
                 }
+                if (onto.Count == 0) return (int)BOTError.BOTError_SIBTargetNotExist;
+                return RestoreSets(sets, new List<string> { "" }, (set, f) =>
+                {
+                    string[] o = Origin(set, f);
+                    return onto.ContainsKey(o[0]) ? onto[o[0]] + o[1] : null;
+                }, true, t);
             });
         }
 
@@ -347,6 +482,7 @@ namespace BOTEngineWrapper
                         if (runs[i].desc.destination != null) sets.Add(SetFolder(runs[i].desc.destination, projectId, runs[i].entry.runTimeStamp));
                     }
                     runs.RemoveRange(begin, end - begin);
+                    Save();
                 }
                 foreach (string set in sets)
                 {
@@ -411,7 +547,7 @@ namespace BOTEngineWrapper
             lock (sync)
             {
                 if (task == null || task.done) return (int)BOTError.BOTError_NoActiveTask;
-                task.info.timeSpent = (ulong)(DateTime.Now - task.start).TotalSeconds;
+                task.info.timeSpent = (ulong)(DateTime.Now - task.start).TotalMilliseconds;
                 info = task.info;
             }
             return 0;
@@ -426,12 +562,21 @@ namespace BOTEngineWrapper
                 t.info.progressType = (uint)STEP_TYPE.STEP_VERIFY;
                 if (!Directory.Exists(root)) return (int)BOTError.BOTError_DestinationNotExist;
                 List<string> files = Files(new string[] { root }, null, t);
-                return CopyFiles(files, null, t);
+                try
+                {
+                    return CopyFiles(files, null, t);
+                }
+                catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
+                {
+                    // A file of a backup set that cannot be read fails the verify.
+                    return (int)BOTError.BOTError_ReadStreamFromBackupSetFail;
+                }
             });
         }
 
-        // Starts the one task; work returns its error code, and the task ends with one CBT_TASK_END.
-        int StartTask(Func<EngineTask, int> work)
+        // Starts the one task; work returns its error code, and the task ends with one CBT_TASK_END
+        // unless taskEnd is false (a boot-media task ends through its own notify function).
+        int StartTask(Func<EngineTask, int> work, bool taskEnd = true)
         {
             EngineTask t = new EngineTask();
             lock (sync)
@@ -441,19 +586,7 @@ namespace BOTEngineWrapper
             }
             Thread worker = new Thread(() =>
             {
-                int err;
-                try
-                {
-                    err = work(t);
-                }
-                catch (IOException)
-                {
-                    err = (int)BOTError.BOTError_SIBWrite2DestFile;
-                }
-                catch (UnauthorizedAccessException)
-                {
-                    err = (int)BOTError.BOTError_SIBWrite2DestFile;
-                }
+                int err = Guarded(() => work(t));
                 lock (sync)
                 {
                     if (t.cancel && !t.closing) err = (int)BOTError.BOTError_Cancelled;
@@ -462,7 +595,7 @@ namespace BOTEngineWrapper
                 TaskEnd_Interop end = new TaskEnd_Interop();
                 end.taskErr = err;
                 end.totalSize = err == 0 ? t.totalSize : 0;
-                IntPtr fn = Slot((uint)BOTCallbackFuncType.CBT_TASK_END);
+                IntPtr fn = taskEnd ? Slot((uint)BOTCallbackFuncType.CBT_TASK_END) : IntPtr.Zero;
                 if (fn != IntPtr.Zero)
                 {
                     ((NotifyFunctionTaskEndDelegate)Marshal.GetDelegateForFunctionPointer(fn, typeof(NotifyFunctionTaskEndDelegate)))(IntPtr.Zero, ref end);
@@ -475,6 +608,23 @@ namespace BOTEngineWrapper
             worker.IsBackground = true;
             worker.Start();
             return 0;
+        }
+
+        // A write that fails ends the work with a write error.
+        static int Guarded(Func<int> work)
+        {
+            try
+            {
+                return work();
+            }
+            catch (IOException)
+            {
+                return (int)BOTError.BOTError_SIBWrite2DestFile;
+            }
+            catch (UnauthorizedAccessException)
+            {
+                return (int)BOTError.BOTError_SIBWrite2DestFile;
+            }
         }
 
         IntPtr Slot(uint type)
@@ -494,7 +644,8 @@ namespace BOTEngineWrapper
             DateTime now = started.AddTicks(-(started.Ticks % TimeSpan.TicksPerSecond));
             ulong ts = (ulong)now.ToFileTimeUtc();
             string root = Path.GetPathRoot(desc.destination);
-            if (string.IsNullOrEmpty(root) || !Directory.Exists(root)) return (int)BOTError.BOTError_DestinationNotExist;
+            int err = (int)BOTError.BOTError_DestinationNotExist;
+            string set = null;
 
             int incremental = 0;
             DateTime since = DateTime.MinValue;
@@ -512,15 +663,22 @@ namespace BOTEngineWrapper
                 }
             }
 
-            t.info.progressType = (uint)ProgressType.PT_SCANNING_SOURCE;
-            // Earlier backup sets are left out when the destination lies inside a source.
-            List<string> exclude = new List<string>(desc.listExlcudeFolders);
-            exclude.Add(Path.Combine(desc.destination, "RBackupSets"));
-            List<string> files = Files(desc.listFolders, exclude.ToArray(), t).FindAll(f => File.GetLastWriteTimeUtc(f) >= since);
-            string set = SetFolder(desc.destination, projectId, ts);
-            Directory.CreateDirectory(set);
-            int err = CopyFiles(files, f => Path.Combine(set, Environment.MachineName, f.Replace(":", "").TrimStart('\\', '/')), t);
+            if (!string.IsNullOrEmpty(root) && Directory.Exists(root))
+            {
+                t.info.progressType = (uint)ProgressType.PT_SCANNING_SOURCE;
+                // Earlier backup sets are left out when the destination lies inside a source.
+                List<string> exclude = new List<string>(desc.listExlcudeFolders);
+                exclude.Add(Path.Combine(desc.destination, "RBackupSets"));
+                List<string> files = Chosen(desc, exclude.ToArray(), t).FindAll(f => Info(f)?.LastWriteTimeUtc >= since);
+                set = SetFolder(desc.destination, projectId, ts);
+                err = Guarded(() =>
+                {
+                    Directory.CreateDirectory(set);
+                    return CopyFiles(files, f => Path.Combine(set, Environment.MachineName, f.Replace(":", "").TrimStart('\\', '/')), t);
+                });
+            }
 
+            // A failed run is recorded too, with its error.
             lock (sync)
             {
                 if (t.cancel) err = (int)BOTError.BOTError_Cancelled;
@@ -530,6 +688,7 @@ namespace BOTEngineWrapper
                     ProjectDesc_Interop stored = projects[projectId];
                     stored.lastRunTime = now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
                     stored.lastRunErrorCode = err;
+                    stored.nextRunTime = NextRun(stored);
                     projects[projectId] = stored;
                     if (err == 0)
                     {
@@ -540,9 +699,10 @@ namespace BOTEngineWrapper
                         run.started = started;
                         history[projectId].Add(run);
                     }
+                    Save();
                 }
             }
-            if (err != 0 && Directory.Exists(set)) Directory.Delete(set, true);
+            if (err != 0 && set != null && Directory.Exists(set)) Directory.Delete(set, true);
             return err;
         }
 
@@ -563,32 +723,26 @@ namespace BOTEngineWrapper
                 stored.lastRunTime = now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
                 stored.lastRunErrorCode = 0;
                 projects[projectId] = stored;
+                Save();
             }
             return 0;
         }
 
-        // Copies the chosen paths out of the backup set at the time point and the sets it builds on,
-        // oldest first, so the newest copy of a file wins.
+        // Copies the chosen paths out of the backup set at the time point and the sets it builds on;
+        // with a category choice, only files of those categories or of whole included folders.
         int RestoreFiles(Dictionary<string, string> keys, EngineTask t)
         {
             uint projectId = uint.Parse(keys["ProjectId"]);
             DateTime point = DateTime.ParseExact(keys["TimePoints"].Split('\n')[0], "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
             ulong ts = (ulong)DateTime.SpecifyKind(point, DateTimeKind.Utc).ToFileTimeUtc();
             string source = Path.Combine(keys["RestoreSourcePath"], FolderName(projectId));
-            List<string> sets = new List<string>();
+            List<string> sets;
+            string[] whole = new string[0];
             lock (sync)
             {
-                HistoryArray_Interop chain = new HistoryArray_Interop();
-                List<Run> runs;
-                HistoryArray_Interop all = History(history.TryGetValue(projectId, out runs) ? runs : new List<Run>(), 0);
-                if (GetFullHistorySegment(ref all, ts, ref chain))
-                {
-                    foreach (ProjectHistory_Interop h in chain.historyArray) sets.Add(Path.Combine(source, SetName(h.runTimeStamp)));
-                }
-                else
-                {
-                    sets.Add(Path.Combine(source, SetName(ts)));
-                }
+                sets = Sets(projectId, ts, source);
+                Run run = FindRun(projectId, ts);
+                if (run != null) whole = run.desc.listIncludeFolders;
             }
 
             List<string> paths = new List<string>();
@@ -600,26 +754,109 @@ namespace BOTEngineWrapper
             bool original = keys.ContainsKey("RestoreToOriginal") && keys["RestoreToOriginal"] == "1";
             bool overwrite = keys.ContainsKey("RestoreOverWriteFile") && keys["RestoreOverWriteFile"] == "1";
             string destination = keys.ContainsKey("Destination") ? keys["Destination"] : "";
+            ulong bits;
+            ulong.TryParse(keys.ContainsKey("IncludeCategory") ? keys["IncludeCategory"] : "", out bits);
 
-            int err = 0;
-            foreach (string set in sets)
+            return RestoreSets(sets, paths, (set, f) =>
             {
-                if (!Directory.Exists(set)) return (int)BOTError.BOTError_RestoreSourceNotExist;
-                List<string> selected = new List<string>();
-                foreach (string p in paths) selected.Add(Path.Combine(set, p.Trim('\\').Replace('\\', Path.DirectorySeparatorChar)));
-                List<string> files = Files(selected.ToArray(), null, t);
-                err = CopyFiles(files, f =>
-                {
-                    // <set>\<computer>\C\Users\a.txt goes back to C:\Users\a.txt, or to <destination>\C\Users\a.txt.
-                    string[] parts = f.Substring(set.Length).Trim('\\', '/').Split('\\', '/');
-                    string rest = string.Join(Path.DirectorySeparatorChar.ToString(), parts, 2, parts.Length - 2);
-                    string target = !original ? Path.Combine(destination, parts[1], rest)
-                        : parts[1].Length == 1 ? parts[1] + ":\\" + rest : Path.DirectorySeparatorChar + Path.Combine(parts[1], rest);
-                    return overwrite || !File.Exists(target) ? target : null;
-                }, t);
-                if (err != 0) break;
+                // <set>\<computer>\C\Users\a.txt goes back to C:\Users\a.txt, or to <destination>\C\Users\a.txt.
+                string[] o = Origin(set, f);
+                string from = o[0].Length == 1 ? o[0] + ":\\" + o[1] : Path.DirectorySeparatorChar + Path.Combine(o[0], o[1]);
+                return !Counts(from, bits, whole) ? null : original ? from : Path.Combine(destination, o[0], o[1]);
+            }, overwrite, t);
+        }
+
+        // The folders of the backup set at ts under source and of the sets it builds on, oldest
+        // first; the caller holds sync.
+        List<string> Sets(uint projectId, ulong ts, string source)
+        {
+            List<string> sets = new List<string>();
+            HistoryArray_Interop chain = new HistoryArray_Interop();
+            List<Run> runs;
+            HistoryArray_Interop all = History(history.TryGetValue(projectId, out runs) ? runs : new List<Run>(), 0);
+            if (GetFullHistorySegment(ref all, ts, ref chain))
+            {
+                foreach (ProjectHistory_Interop h in chain.historyArray) sets.Add(Path.Combine(source, SetName(h.runTimeStamp)));
             }
-            return err;
+            else
+            {
+                sets.Add(Path.Combine(source, SetName(ts)));
+            }
+            return sets;
+        }
+
+        // Restores the paths chosen in the sets (oldest first): each file comes back from the
+        // newest set that holds it, to map(set, file), or not when that is null. Only files that
+        // were at their target before the restore depend on overwrite.
+        static int RestoreSets(List<string> sets, List<string> paths, Func<string, string, string> map, bool overwrite, EngineTask t)
+        {
+            Dictionary<string, string> plan = new Dictionary<string, string>();
+            HashSet<string> taken = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+            for (int i = sets.Count - 1; i >= 0; i--)
+            {
+                if (!Directory.Exists(sets[i])) return (int)BOTError.BOTError_RestoreSourceNotExist;
+                List<string> selected = new List<string>();
+                foreach (string p in paths) selected.Add(Path.Combine(sets[i], p.Trim('\\').Replace('\\', Path.DirectorySeparatorChar)));
+                foreach (string f in Files(selected.ToArray(), null, t))
+                {
+                    string to = map(sets[i], f);
+                    if (to != null && taken.Add(to) && (overwrite || !File.Exists(to))) plan[f] = to;
+                }
+            }
+            return CopyFiles(new List<string>(plan.Keys), f => plan[f], t);
+        }
+
+        // <set>\<computer>\C\Users\a.txt gives { "C", "Users\a.txt" }.
+        static string[] Origin(string set, string f)
+        {
+            string[] parts = f.Substring(set.Length).Trim('\\', '/').Split('\\', '/');
+            return new string[] { parts[1], string.Join(Path.DirectorySeparatorChar.ToString(), parts, 2, parts.Length - 2) };
+        }
+
+        // The files a backup of desc takes: those of its categories under listFolders (all of
+        // them when categoryBits is 0, as for disks and partitions) and all of listIncludeFolders.
+        static List<string> Chosen(ProjectDesc_Interop desc, string[] exclude, EngineTask t)
+        {
+            List<string> sources = new List<string>(desc.listFolders);
+            sources.AddRange(desc.listIncludeFolders);
+            return Files(sources.ToArray(), exclude, t).FindAll(f => Counts(f, desc.categoryBits, desc.listIncludeFolders));
+        }
+
+        static bool Counts(string file, ulong bits, string[] whole)
+        {
+            if (bits == 0 || Under(file, whole)) return true;
+            string ext = " " + Path.GetExtension(file).ToLowerInvariant() + " ";
+            foreach (KeyValuePair<CategoryType, string> c in categories)
+            {
+                if ((bits & (ulong)c.Key) != 0 && c.Value.Contains(ext)) return true;
+            }
+            return false;
+        }
+
+        static bool Under(string path, string[] folders)
+        {
+            return folders != null && Array.Exists(folders, x => !string.IsNullOrEmpty(x) && path.StartsWith(x, StringComparison.OrdinalIgnoreCase));
+        }
+
+        // The file's details, or null when it vanished, is denied or its path is too long.
+        static FileInfo Info(string f)
+        {
+            try
+            {
+                FileInfo info = new FileInfo(f);
+                return info.Exists ? info : null;
+            }
+            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
+            {
+                return null;
+            }
+        }
+
+        static ulong Size(List<string> files)
+        {
+            ulong total = 0;
+            foreach (string f in files) total += (ulong)(Info(f)?.Length ?? 0);
+            return total;
         }
 
         // Lists the files under each path (a file or a folder), leaving out the excluded ones.
@@ -627,6 +864,7 @@ namespace BOTEngineWrapper
         {
             List<string> files = new List<string>();
             Stack<string> folders = new Stack<string>();
+            HashSet<string> seen = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             foreach (string p in paths)
             {
                 if (File.Exists(p)) files.Add(p);
@@ -635,7 +873,7 @@ namespace BOTEngineWrapper
             while (folders.Count > 0 && !t.cancel)
             {
                 string folder = folders.Pop();
-                if (exclude != null && Array.Exists(exclude, x => !string.IsNullOrEmpty(x) && folder.StartsWith(x, StringComparison.OrdinalIgnoreCase))) continue;
+                if (Under(folder, exclude) || !seen.Add(folder)) continue;
                 try
                 {
                     foreach (string d in Directory.GetDirectories(folder)) folders.Push(d);
@@ -644,9 +882,10 @@ namespace BOTEngineWrapper
                         if (exclude == null || !Array.Exists(exclude, x => string.Equals(x, f, StringComparison.OrdinalIgnoreCase))) files.Add(f);
                     }
                 }
-                catch (UnauthorizedAccessException)
+                catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
                 {
-                    // A folder the service may not read is left out.
+                    // A folder the service may not read, that vanished or whose path is too long
+                    // is left out.
                 }
             }
             return files;
@@ -656,8 +895,7 @@ namespace BOTEngineWrapper
         // for a file skips it. Progress is kept in the task.
         static int CopyFiles(List<string> files, Func<string, string> target, EngineTask t)
         {
-            ulong total = 0;
-            foreach (string f in files) total += (ulong)new FileInfo(f).Length;
+            ulong total = Size(files);
             lock (sync)
             {
                 t.info.fileRemaining = (ulong)files.Count;
@@ -672,7 +910,7 @@ namespace BOTEngineWrapper
                 {
                     t.info.copyFrom = Path.GetDirectoryName(f);
                     t.info.copyTo = to == null ? null : Path.GetDirectoryName(to);
-                    t.info.copyingFileName = Path.GetFileName(f);
+                    t.info.copyingFileName = f;
                 }
                 if (target != null && to == null) continue;
                 FileStream input;
@@ -680,10 +918,10 @@ namespace BOTEngineWrapper
                 {
                     input = File.OpenRead(f);
                 }
-                catch (IOException)
+                catch (Exception e) when (target != null && (e is IOException || e is UnauthorizedAccessException))
                 {
-                    // A file in use by the system is left out, as it cannot be read without a
-                    // shadow copy.
+                    // A file in use by the system (it cannot be read without a shadow copy), that
+                    // vanished, is denied or whose path is too long is left out.
                     continue;
                 }
                 if (to != null) Directory.CreateDirectory(Path.GetDirectoryName(to));
@@ -709,7 +947,7 @@ namespace BOTEngineWrapper
                 {
                     t.info.fileCopyed++;
                     t.info.fileRemaining--;
-                    t.info.copyedFileName = Path.GetFileName(f);
+                    t.info.copyedFileName = f;
                 }
             }
             lock (sync)
@@ -741,6 +979,7 @@ namespace BOTEngineWrapper
                 desc.irInf.isEnableIR = enable;
                 projects[3] = desc;
                 if (!enable) history[3].Clear();
+                Save();
             }
             return 0;
         }
@@ -760,24 +999,100 @@ namespace BOTEngineWrapper
         #endregion
 
         #region Disks, media and the computer
-        // One disk holding each ready fixed drive as a partition.
+        // The machine's physical disks with their partitions; where WMI does not answer (Mono),
+        // one disk holding each ready fixed drive as a partition.
         public int GetDRBackupVolumesInfo(ref EntireComputerInf_Interop vols)
         {
-            List<PartInf_Interop> parts = new List<PartInf_Interop>();
-            foreach (DriveInfo drive in DriveInfo.GetDrives())
+            List<DiskInf_Interop> disks = Disks(new List<char>());
+            if (disks == null)
             {
-                if (drive.DriveType != DriveType.Fixed || !drive.IsReady) continue;
-                PartInf_Interop part = new PartInf_Interop();
-                part.nPartIndex = parts.Count;
-                part.chDriveLetter = drive.Name.Length > 1 && drive.Name[1] == ':' ? (ushort)char.ToUpper(drive.Name[0]) : (ushort)0;
-                part.nPartTotalBytes = (ulong)drive.TotalSize;
-                part.nPartUsedBytes = (ulong)(drive.TotalSize - drive.TotalFreeSpace);
-                part.fsType = 0;
-                part.VolSetGuid = "";
-                part.szDriveLabel = drive.VolumeLabel;
-                parts.Add(part);
+                List<PartInf_Interop> parts = new List<PartInf_Interop>();
+                foreach (DriveInfo drive in DriveInfo.GetDrives())
+                {
+                    if (drive.DriveType == DriveType.Fixed && drive.IsReady) parts.Add(Part(parts.Count, drive, 0));
+                }
+                disks = new List<DiskInf_Interop> { Disk(0, parts) };
             }
+            vols.arrDiskInf = disks.ToArray();
+            vols.nDiskCount = disks.Count;
+            vols.nPCTotalBytes = vols.nPCUsedTotalBytes = 0;
+            foreach (DiskInf_Interop disk in disks)
+            {
+                vols.nPCTotalBytes += disk.nDiskTotalBytes;
+                vols.nPCUsedTotalBytes += disk.nDiskUsedTotalBytes;
+            }
+            return 0;
+        }
+
+        // A fixed drive is internal unless WMI places it on a USB or external disk.
+        public bool IsInternalDisk(string driveLetter)
+        {
+            List<char> outside = new List<char>();
+            Disks(outside);
+            return new DriveInfo(driveLetter).DriveType == DriveType.Fixed && !outside.Contains(char.ToUpper(driveLetter[0]));
+        }
+
+        // The physical disks (removable media left out) as DiskWrap/ListDisk.cs queries them,
+        // adding the drive letters on USB and external disks to outside; null when WMI fails.
+        static List<DiskInf_Interop> Disks(List<char> outside)
+        {
+            try
+            {
+                List<DiskInf_Interop> disks = new List<DiskInf_Interop>();
+                foreach (ManagementObject d in new ManagementObjectSearcher("select DeviceID, Index, Size, InterfaceType, MediaType from Win32_DiskDrive").Get())
+                {
+                    string media = d["MediaType"] as string ?? "";
+                    if (d["Size"] == null || media.StartsWith("Removable")) continue;
+                    List<PartInf_Interop> parts = new List<PartInf_Interop>();
+                    foreach (ManagementObject p in Associators("Win32_DiskDrive", d, "Win32_DiskDriveToDiskPartition"))
+                    {
+                        DriveInfo drive = null;
+                        foreach (ManagementObject l in Associators("Win32_DiskPartition", p, "Win32_LogicalDiskToPartition")) drive = new DriveInfo((string)l["DeviceID"]);
+                        if (drive != null && ("USB".Equals(d["InterfaceType"]) || media.StartsWith("External"))) outside.Add(char.ToUpper(drive.Name[0]));
+                        parts.Add(Part(parts.Count, drive, Convert.ToUInt64(p["Size"])));
+                    }
+                    DiskInf_Interop disk = Disk(Convert.ToInt32(d["Index"]), parts);
+                    disk.nDiskTotalBytes = Convert.ToUInt64(d["Size"]);
+                    disks.Add(disk);
+                }
+                return disks;
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        static ManagementObjectCollection Associators(string type, ManagementObject o, string assocClass)
+        {
+            return new ManagementObjectSearcher(string.Format("associators of {{{0}.DeviceID='{1}'}} where AssocClass = {2}", type, o["DeviceID"], assocClass)).Get();
+        }
+
+        // A partition of size bytes, or of the size of its drive when that is ready.
+        static PartInf_Interop Part(int index, DriveInfo drive, ulong size)
+        {
+            PartInf_Interop part = new PartInf_Interop();
+            part.nPartIndex = index;
+            part.nPartTotalBytes = size;
+            part.VolSetGuid = "";
+            part.szDriveLabel = "";
+            if (drive != null)
+            {
+                part.chDriveLetter = drive.Name.Length > 1 && drive.Name[1] == ':' ? (ushort)char.ToUpper(drive.Name[0]) : (ushort)0;
+                if (drive.IsReady)
+                {
+                    part.nPartTotalBytes = (ulong)drive.TotalSize;
+                    part.nPartUsedBytes = (ulong)(drive.TotalSize - drive.TotalFreeSpace);
+                    part.szDriveLabel = drive.VolumeLabel;
+                }
+            }
+            return part;
+        }
+
+        static DiskInf_Interop Disk(int index, List<PartInf_Interop> parts)
+        {
             DiskInf_Interop disk = new DiskInf_Interop();
+            disk.nDiskIndex = index;
             disk.arrPartInf = parts.ToArray();
             disk.nPartCount = parts.Count;
             foreach (PartInf_Interop part in parts)
@@ -785,16 +1100,22 @@ namespace BOTEngineWrapper
                 disk.nDiskTotalBytes += part.nPartTotalBytes;
                 disk.nDiskUsedTotalBytes += part.nPartUsedBytes;
             }
-            vols.arrDiskInf = new DiskInf_Interop[] { disk };
-            vols.nDiskCount = 1;
-            vols.nPCTotalBytes = disk.nDiskTotalBytes;
-            vols.nPCUsedTotalBytes = disk.nDiskUsedTotalBytes;
-            return 0;
+            return disk;
         }
 
-        public bool IsInternalDisk(string driveLetter)
+        // The drive letters (0 for none) of the selected disk's partitions, or of the selected
+        // partition, in order.
+        static List<char> Selected(EntireComputerInf_Interop vols)
         {
-            return new DriveInfo(driveLetter).DriveType == DriveType.Fixed;
+            List<char> letters = new List<char>();
+            for (int d = 0; d < vols.nDiskCount; d++)
+            {
+                for (int p = 0; p < vols.arrDiskInf[d].nPartCount; p++)
+                {
+                    if (vols.arrDiskInf[d].bSelected || vols.arrDiskInf[d].arrPartInf[p].bSelected) letters.Add((char)vols.arrDiskInf[d].arrPartInf[p].chDriveLetter);
+                }
+            }
+            return letters;
         }
 
         public void OpenTray(short drive)
@@ -842,7 +1163,7 @@ namespace BOTEngineWrapper
                     ((BootMediaNotify)Marshal.GetDelegateForFunctionPointer(notifyFunc, typeof(BootMediaNotify)))(context, ref end);
                 }
                 return end.endResult;
-            });
+            }, false);
         }
 
         // The index of a backup set is the set folder itself, so it is read where it is.
@@ -942,7 +1263,7 @@ namespace BOTEngineWrapper
 
         static bool OnPath(ProjectDesc_Interop desc, string path)
         {
-            return desc.destination != null && desc.destination.TrimEnd('\\').StartsWith(path.TrimEnd('\\'), StringComparison.OrdinalIgnoreCase);
+            return path != null && desc.destination != null && desc.destination.TrimEnd('\\').StartsWith(path.TrimEnd('\\'), StringComparison.OrdinalIgnoreCase);
         }
 
         static Run FindRun(uint projectId, ulong ts)
