@@ -71,8 +71,8 @@ namespace BOTEngineWrapper
             { CategoryType.CATEGORY_VIDEOTV, " .avi .mp4 .wmv .mov .mpg .mpeg .mkv .m4v .dvr-ms .wtv " },
         };
 
-        /// <summary>Power, tray and roll-back requests, recorded instead of carried out, and the disk
-        /// and partition restores asked for.</summary>
+        /// <summary>Power, tray, roll-back and boot-disc requests, recorded instead of carried out,
+        /// and the disk and partition restores asked for.</summary>
         public static readonly List<string> Requests = new List<string>();
 
         Dictionary<uint, IntPtr> notify = new Dictionary<uint, IntPtr>();
@@ -179,9 +179,14 @@ namespace BOTEngineWrapper
             return 0;
         }
 
-        // Stores the project with its next run and writes the file; the caller holds sync.
+        // Stores the project with its next run and writes the file; the caller holds sync. The
+        // engine owns the last run: an update keeps the stored one, a create starts with none.
         static void Keep(uint projectId, ProjectDesc_Interop desc)
         {
+            ProjectDesc_Interop stored;
+            projects.TryGetValue(projectId, out stored);
+            desc.lastRunTime = stored.lastRunTime;
+            desc.lastRunErrorCode = stored.lastRunErrorCode;
             desc.nextRunTime = NextRun(desc);
             projects[projectId] = Copy(desc);
             Save();
@@ -428,9 +433,9 @@ namespace BOTEngineWrapper
             return StartTask(t => Backup(projectId, desc, t));
         }
 
-        // A disk or partition is restored file by file: the files the chosen backup holds of each
-        // selected source partition go back to the partition in the same place on the selected
-        // destination, by drive letter.
+        // A disk or partition is restored file by file, in one pass reported as a full restore: the
+        // files the chosen backup holds of each selected lettered source partition go back to the
+        // lettered partition in the same place on the selected destination, by drive letter.
         public int ProjectRestore(uint projectId, ref ProjectRestoreData_Interop data)
         {
             ulong ts = data.rstTimeStamp;
@@ -438,7 +443,7 @@ namespace BOTEngineWrapper
             Dictionary<string, string> onto = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
             for (int i = 0; i < Math.Min(from.Count, to.Count); i++)
             {
-                if (from[i] != 0 && to[i] != 0) onto[from[i].ToString()] = to[i] + ":\\";
+                onto[from[i].ToString()] = to[i] + ":\\";
             }
             return StartTask(t =>
             {
@@ -446,6 +451,7 @@ namespace BOTEngineWrapper
                 lock (sync)
                 {
                     Requests.Add("ProjectRestore " + projectId + " " + ts);
+                    t.info.isFullRestore = true;
                     Run run = FindRun(projectId, ts);
                     if (run == null) return (int)BOTError.BOTError_RestoreSourceNotExist;
                     sets = Sets(projectId, ts, Path.Combine(run.desc.destination, "RBackupSets", FolderName(projectId)));
@@ -499,7 +505,7 @@ namespace BOTEngineWrapper
             try
             {
                 string key = null;
-                foreach (XElement e in XElement.Parse(taskXml).Element("dict").Elements())
+                foreach (XElement e in XElement.Parse(taskXml).Elements("dict").Elements())
                 {
                     if (e.Name == "key") key = e.Value;
                     else if (e.Name == "array") foreach (XElement s in e.Elements("string")) keys[key] = keys.ContainsKey(key) ? keys[key] + "\n" + s.Value : s.Value;
@@ -759,9 +765,10 @@ namespace BOTEngineWrapper
 
             return RestoreSets(sets, paths, (set, f) =>
             {
-                // <set>\<computer>\C\Users\a.txt goes back to C:\Users\a.txt, or to <destination>\C\Users\a.txt.
+                // <set>\<computer>\C\Users\a.txt goes back to C:\Users\a.txt, or to <destination>\C\Users\a.txt;
+                // <set>\<computer>\server\share\a.txt to \\server\share\a.txt (a rooted path under Mono keeps one /).
                 string[] o = Origin(set, f);
-                string from = o[0].Length == 1 ? o[0] + ":\\" + o[1] : Path.DirectorySeparatorChar + Path.Combine(o[0], o[1]);
+                string from = o[0].Length == 1 ? o[0] + ":\\" + o[1] : Path.Combine(Path.DirectorySeparatorChar == '\\' ? "\\\\" : "/", o[0], o[1]);
                 return !Counts(from, bits, whole) ? null : original ? from : Path.Combine(destination, o[0], o[1]);
             }, overwrite, t);
         }
@@ -999,8 +1006,8 @@ namespace BOTEngineWrapper
         #endregion
 
         #region Disks, media and the computer
-        // The machine's physical disks with their partitions; where WMI does not answer (Mono),
-        // one disk holding each ready fixed drive as a partition.
+        // The machine's internal physical disks with their partitions; where WMI does not answer
+        // (Mono), one disk holding each ready fixed drive as a partition.
         public int GetDRBackupVolumesInfo(ref EntireComputerInf_Interop vols)
         {
             List<DiskInf_Interop> disks = Disks(new List<char>());
@@ -1032,8 +1039,9 @@ namespace BOTEngineWrapper
             return new DriveInfo(driveLetter).DriveType == DriveType.Fixed && !outside.Contains(char.ToUpper(driveLetter[0]));
         }
 
-        // The physical disks (removable media left out) as DiskWrap/ListDisk.cs queries them,
-        // adding the drive letters on USB and external disks to outside; null when WMI fails.
+        // The internal physical disks (removable media left out) as DiskWrap/ListDisk.cs queries
+        // them; the drive letters on USB and external disks, which are left out too, are added to
+        // outside. Null when WMI fails.
         static List<DiskInf_Interop> Disks(List<char> outside)
         {
             try
@@ -1043,14 +1051,16 @@ namespace BOTEngineWrapper
                 {
                     string media = d["MediaType"] as string ?? "";
                     if (d["Size"] == null || media.StartsWith("Removable")) continue;
+                    bool external = "USB".Equals(d["InterfaceType"]) || media.StartsWith("External");
                     List<PartInf_Interop> parts = new List<PartInf_Interop>();
                     foreach (ManagementObject p in Associators("Win32_DiskDrive", d, "Win32_DiskDriveToDiskPartition"))
                     {
                         DriveInfo drive = null;
                         foreach (ManagementObject l in Associators("Win32_DiskPartition", p, "Win32_LogicalDiskToPartition")) drive = new DriveInfo((string)l["DeviceID"]);
-                        if (drive != null && ("USB".Equals(d["InterfaceType"]) || media.StartsWith("External"))) outside.Add(char.ToUpper(drive.Name[0]));
+                        if (drive != null && external) outside.Add(char.ToUpper(drive.Name[0]));
                         parts.Add(Part(parts.Count, drive, Convert.ToUInt64(p["Size"])));
                     }
+                    if (external) continue;
                     DiskInf_Interop disk = Disk(Convert.ToInt32(d["Index"]), parts);
                     disk.nDiskTotalBytes = Convert.ToUInt64(d["Size"]);
                     disks.Add(disk);
@@ -1103,7 +1113,7 @@ namespace BOTEngineWrapper
             return disk;
         }
 
-        // The drive letters (0 for none) of the selected disk's partitions, or of the selected
+        // The drive letters of the selected disk's lettered partitions, or of the selected
         // partition, in order.
         static List<char> Selected(EntireComputerInf_Interop vols)
         {
@@ -1112,7 +1122,8 @@ namespace BOTEngineWrapper
             {
                 for (int p = 0; p < vols.arrDiskInf[d].nPartCount; p++)
                 {
-                    if (vols.arrDiskInf[d].bSelected || vols.arrDiskInf[d].arrPartInf[p].bSelected) letters.Add((char)vols.arrDiskInf[d].arrPartInf[p].chDriveLetter);
+                    PartInf_Interop part = vols.arrDiskInf[d].arrPartInf[p];
+                    if ((vols.arrDiskInf[d].bSelected || part.bSelected) && part.chDriveLetter != 0) letters.Add((char)part.chDriveLetter);
                 }
             }
             return letters;
@@ -1145,8 +1156,8 @@ namespace BOTEngineWrapper
             return 0;
         }
 
-        // There is no boot image to burn here, so the request ends with "bad install package", or
-        // with "open device failed" when the drive is not a ready optical drive.
+        // Burning is a device this stand-in does not drive: on a ready optical drive the request is
+        // recorded and ends with 0, on any other drive with "open device failed".
         public int CreateBootMedia(ref CreateBootMediaArg_Interop arg)
         {
             IntPtr notifyFunc = arg.noitfyFunc;
@@ -1157,7 +1168,12 @@ namespace BOTEngineWrapper
                 DriveInfo drive = new DriveInfo(volume);
                 BootMediaNotify_Interop end = new BootMediaNotify_Interop();
                 end.notifyType = BootMediaNotifyType_Interop.bootmedia_end;
-                end.endResult = drive.DriveType == DriveType.CDRom && drive.IsReady ? (int)BOTError.BOTError_BadInstallPackage : (int)BOTError.BOTError_BootDiscOpenDeviceFailed;
+                bool ready = drive.DriveType == DriveType.CDRom && drive.IsReady;
+                lock (sync)
+                {
+                    if (ready) Requests.Add("CreateBootMedia " + volume);
+                }
+                end.endResult = ready ? 0 : (int)BOTError.BOTError_BootDiscOpenDeviceFailed;
                 if (notifyFunc != IntPtr.Zero)
                 {
                     ((BootMediaNotify)Marshal.GetDelegateForFunctionPointer(notifyFunc, typeof(BootMediaNotify)))(context, ref end);
