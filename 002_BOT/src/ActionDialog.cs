@@ -31,6 +31,8 @@ namespace BOT
         string strActionText = string.Empty;
         protected ProgressInfo progressInfo = new ProgressInfo();
         public TaskInfo taskInfo = new TaskInfo();
+        // Hiding a window shown by ShowDialog ends the dialog; it comes back as a plain window.
+        protected bool isDialogEnded = false;
         #endregion attribute
         public delegate void OnCheckCancelsuccessful();
         #region method
@@ -56,8 +58,8 @@ namespace BOT
 
         /// <summary>
         /// Closes without asking once the job has finished or been cancelled; otherwise a Yes
-        /// cancels a running job, marks it cancelled and sets DialogResult true, and a No keeps the
-        /// window open.
+        /// cancels a running job, marks it cancelled and sets DialogResult true while the window is
+        /// still shown as a dialog, and a No keeps the window open.
         /// </summary>
         public override bool IsClose()
         {
@@ -80,7 +82,10 @@ namespace BOT
                         CancelJob();//cancel the job
                     }
                     actionProgress.isCancel = true;
-                    DialogResult = true;
+                    if (!isDialogEnded)
+                    {
+                        DialogResult = true;
+                    }
                     // Cleared so the Closing event raised by setting DialogResult does not ask a
                     // second time.
                     IsNeedAskBeforeClose = false;
@@ -261,7 +266,8 @@ namespace BOT
 
         void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            // Asking is turned off on load, so closing during the scan needs no confirmation.
+            // Asking is turned off on load, so closing during the scan needs no confirmation;
+            // OnClosed cancels the scan.
             IsNeedAskBeforeClose=false;
             DoWork();
         }
@@ -332,6 +338,9 @@ namespace BOT
         /// </summary>
         public override void DoComplete()
         {           
+            // Set first: setting DialogResult closes the dialog, and OnClosed cancels only a scan
+            // that is not finished.
+            actionProgress.isUIFinish=true;
             tbAskText.Visibility = Visibility.Visible;
             btn_OK.IsEnabled = true;
             if (actionProgress.isCancel == true)
@@ -348,9 +357,23 @@ namespace BOT
             {
                DialogResult = true;
             }
-            actionProgress.isUIFinish=true;
             RunTasksManager.isTaskRunning = false;
             Close();
+        }
+
+        /// <summary>
+        /// A close during the scan (title-bar X, Alt+F4) cancels it as Cancel does and finishes the
+        /// dialog, so the poll no longer completes the closed dialog.
+        /// </summary>
+        protected override void OnClosed(EventArgs e)
+        {
+            if (!actionProgress.isUIFinish)
+            {
+                CancelJob();
+                actionProgress.isUIFinish = true;
+                RunTasksManager.isTaskRunning = false;
+            }
+            base.OnClosed(e);
         }
         /// <summary>
         /// Unlike the base, the cancelled flag is set even if CancelEngine fails, so the scan

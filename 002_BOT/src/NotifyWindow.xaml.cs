@@ -778,6 +778,7 @@ namespace BOT
             }
             else
             {
+                isDialogEnded = true;
                 this.Hide();
                 mw.Hide();
             }

@@ -627,6 +627,12 @@ namespace BOT
                     DeleteItemFromViewModel(tmpStr);
                     lstFilesAndFolders.Items.Remove(lstFilesAndFolders.SelectedItems[0]);
                 }
+                // A disk-backup set's file lists are refilled from the remaining rows, as
+                // ShowSFRDialog does, so removed files are not restored.
+                if (bIsDR)
+                {
+                    FillDRFullPath(ref arrayPath);
+                }
 
                 RefreshStatus();
             }

@@ -68,8 +68,9 @@ namespace BOT
         }
 
         /// <summary>
-        /// A null project file registers the callbacks without starting a task. If task creation
-        /// fails, it returns before the callbacks are registered.
+        /// A null project file registers the callbacks without starting a task. If the engine
+        /// refuses the task, the action is marked failed and finished before the callbacks are
+        /// registered, as a refused run is.
         /// </summary>
         private void SetupTask(string projectFile, bool startTask)
         {
@@ -77,6 +78,10 @@ namespace BOT
             {
                 if (!CreateTask(projectFile, ref nTaskID))
                 {
+                    errorInfo.nErrNum = (int)BOTError.BOTError_InvalidParameters;
+                    errorInfo.strkey = errorArray.Contains((BOTError)errorInfo.nErrNum);
+                    IsFailed = true;
+                    IsFinish = true;
                     return;
                 }
             }
