@@ -2858,7 +2858,7 @@ internal partial class Module1
                             // end is shifted by exactly the distance the block moved.
                             end = ((delegate*<void>*)(((((nint)(newBlock.ToPointer()) - ((nint)(begin))) + ((nint)(end))))));
                             begin = ((delegate*<void>*)(newBlock.ToPointer()));
-                            *__pexit_list_size = (*__pexit_list_size + 4u);
+                            *__pexit_list_size = (*__pexit_list_size + 2u);
                         }
                     }
                     *end = func;
