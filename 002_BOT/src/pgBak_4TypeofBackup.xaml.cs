@@ -34,14 +34,14 @@ namespace BOT
         }
 
         /// <summary>
-        /// The getter returns 2 when the text is not a valid integer, including empty text. The
-        /// setter raises anything below 3 to 3.
+        /// The getter returns 0 when the text is not a valid integer, including empty or blank
+        /// text, so the at-least-2 check refuses it. The setter raises anything below 3 to 3.
         /// </summary>
         public int IncrementalTimes//增量时间
         {
             get
             {
-                int incrementalTimesvalue = 2;
+                int incrementalTimesvalue = 0;
                 try
                 {
                     incrementalTimesvalue = Convert.ToInt32(tbIncrementalTimes.Text);

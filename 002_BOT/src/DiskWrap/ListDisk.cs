@@ -100,7 +100,9 @@ namespace DiskWrap
             int CountForDisk = 0;
 
             // Disks are numbered in WMI enumeration order, not by physical index.
-            foreach (ManagementObject disklist in new ManagementObjectSearcher("select DeviceID, Model, size from Win32_DiskDrive ").Get())
+            using (ManagementObjectSearcher searchDisk = new ManagementObjectSearcher("select DeviceID, Model, size from Win32_DiskDrive "))
+            using (ManagementObjectCollection diskLists = searchDisk.Get())
+            foreach (ManagementObject disklist in diskLists)
             {
                 Partition diskInformation = new Partition(CountForDisk);
                 Disk newDisk = new Disk(CountForDisk);
@@ -120,8 +122,9 @@ namespace DiskWrap
                 newDisk.Size = diskSize;
 
                 string query = string.Format("associators of {{Win32_DiskDrive.DeviceID='{0}'}} where AssocClass = Win32_DiskDriveToDiskPartition", disklist["DeviceID"]);
-                ManagementObjectSearcher searchPartition = new ManagementObjectSearcher(query);
-                foreach (ManagementObject partitionList in searchPartition.Get())
+                using (ManagementObjectSearcher searchPartition = new ManagementObjectSearcher(query))
+                using (ManagementObjectCollection partitionLists = searchPartition.Get())
+                foreach (ManagementObject partitionList in partitionLists)
                 {
                     Partition newPartition = new Partition(CountForPartition);
                     newDisk.Partitions.Add(newPartition);
@@ -129,8 +132,9 @@ namespace DiskWrap
                     if (partitionList != null)
                     {
                         string query2 = string.Format("associators of {{Win32_DiskPartition.DeviceID='{0}'}} where AssocClass = Win32_LogicalDiskToPartition", partitionList["DeviceID"]);
-                        ManagementObjectSearcher searchVolume = new ManagementObjectSearcher(query2);
-                        foreach (ManagementObject queryObj in searchVolume.Get())
+                        using (ManagementObjectSearcher searchVolume = new ManagementObjectSearcher(query2))
+                        using (ManagementObjectCollection queryObjs = searchVolume.Get())
+                        foreach (ManagementObject queryObj in queryObjs)
                         {
                             if (queryObj != null)
                             {
