@@ -180,17 +180,14 @@ namespace BOT
                 return result;
             }
 
-            // In 12-hour mode, a value of MaxHour or more selects PM, and a value above it is
-            // reduced: 15 becomes 3 PM. In 24-hour mode, values above 23 clamp to 23.
+            // In 12-hour mode, a value of MaxHour or more selects PM and a lower one AM, and a value
+            // above it is reduced: 15 becomes 3 PM. In 24-hour mode, values above 23 clamp to 23.
             set
             {
                 m_iHour = value;
                 if (isHastt)
                 {
-                    if (value >= MaxHour)
-                    {
-                        IsSelectPM =  true;
-                    }
+                    IsSelectPM = value >= MaxHour;
 
                     if (value > MaxHour)
                     {
@@ -245,7 +242,8 @@ namespace BOT
 
         /// <summary>
         /// Typed text goes through Hour or Minute so it gets clamped. Text that fails TryParse
-        /// becomes 0. The box is picked by last focus, not by sender.
+        /// becomes 0. The box that changed is the one read; in 12-hour mode its hour is taken
+        /// with the AM/PM box, so the refresh keeps AM or PM as it is.
         /// </summary>
         private void TextChanged(object sender, TextChangedEventArgs e)
         {
@@ -256,10 +254,10 @@ namespace BOT
                     if (!this.m_bIstt)
                     {
                         int num = 0;
-                        if (this.m_bIsHour && this.txtHours != null)
+                        if (sender == this.txtHours)
                         {
                             System.Int32.TryParse(this.txtHours.Text, out num);
-                            this.Hour = num;
+                            this.Hour = isHastt ? num % 12 + (IsSelectPM ? 12 : 0) : num;
                         }
                         else if (this.txtMinutes != null)
                         {
@@ -430,8 +428,8 @@ namespace BOT
         /// </summary>
         public DateTime? DateTimeValue
         {
-            // Parses "h:mm tt" with the current culture and today's date. Returns null if any box
-            // is empty, including the AM/PM box. DateTime.Parse throws on text it cannot read.
+            // Today's date at Hour:Minute. Returns null if any box is empty, including the AM/PM
+            // box. Hour and Minute throw on text they cannot read.
             get
             {
                 string hour = this.txtHours.Text;
@@ -440,9 +438,7 @@ namespace BOT
 
                 if (!String.IsNullOrEmpty(hour) && !String.IsNullOrEmpty(mini) && !String.IsNullOrEmpty(amPm))
                 {
-                    string time = String.Format("{0}:{1} {2}", this.txtHours.Text, this.txtMinutes.Text, this.txtAmPm.Text);
-
-                    DateTime result = DateTime.Parse(time);
+                    DateTime result = DateTime.Today.AddHours(this.Hour).AddMinutes(this.Minute);
 
                     return result;
                 }
@@ -452,22 +448,14 @@ namespace BOT
                 }
 
             }
-            // Applied only when the short time splits into exactly three pieces: "3:05 PM" gives
-            // "3", "05", "PM". A two-piece 24-hour time like "15:05" is ignored, and so is null.
+            // The hour and minute go through Hour and Minute, so AM/PM follows the hour. Null is
+            // ignored.
             set
             {
                 if (value.HasValue)
                 {
-                    string shortTime = value.Value.ToShortTimeString();
-
-                    string[] timePieces = shortTime.Split(new char[] { ':', ' ' });
-
-                    if (timePieces.Length == 3)
-                    {
-                        this.txtHours.Text = timePieces[0];
-                        this.txtMinutes.Text = timePieces[1];
-                        this.txtAmPm.Text = timePieces[2];
-                    }
+                    this.Hour = value.Value.Hour;
+                    this.Minute = value.Value.Minute;
                 }
             }
         }
@@ -481,8 +469,7 @@ namespace BOT
             {
                 if (DateTimeValue != null)
                 {
-                    // Ticks come from the whole DateTime, date included.
-                    return new TimeSpan(DateTimeValue.Value.Ticks);
+                    return DateTimeValue.Value.TimeOfDay;
                 }
                 else
                 {
