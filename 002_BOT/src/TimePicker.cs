@@ -344,6 +344,12 @@ namespace BOT
                         this.m_iHour = this.MinHour;
                     }
 
+                    // Stepping up onto 12 selects PM, so 11 AM steps to noon.
+                    if (isHastt && this.m_iHour == this.MaxHour)
+                    {
+                        IsSelectPM = true;
+                    }
+
                     this.RefreshHour();
                 }
                 else
