@@ -83,11 +83,14 @@ namespace BOT
                             // With exactly two arguments, a bare value seen before any switch also
                             // goes under "@", unless it equals the program's own path.
                             if (args.GetLength(0) == 2
-                              && Path.GetExtension(arg).ToLower() != "exe"
+                              && Path.GetExtension(arg).ToLower() != ".exe"
                               && arg != Environment.GetCommandLineArgs()[0])
                             {
-                                parms = new ArrayList();
-                                _parameters.Add("@", parms);
+                                parms = _parameters["@"] as ArrayList ?? new ArrayList();
+                                if (!_parameters.ContainsKey("@"))
+                                {
+                                    _parameters.Add("@", parms);
+                                }
 
                                 parms.Add(parts[0]);
                             }
@@ -106,7 +109,7 @@ namespace BOT
                             // case-sensitively, so lookups through the indexer must use lowercase
                             // names.
                             curParam = parts[1].ToLowerInvariant();
-                            parms = new ArrayList();
+                            parms = _parameters[curParam] as ArrayList ?? new ArrayList();
                             if (!_parameters.ContainsKey(curParam))
                             {
                                 _parameters.Add(curParam, parms);
@@ -132,7 +135,7 @@ namespace BOT
                         // Turn into key/value pair
                         // Remember the parameter name
                         curParam = parts[1].ToLowerInvariant();
-                        parms = new ArrayList();
+                        parms = _parameters[curParam] as ArrayList ?? new ArrayList();
                         parms.Add(remover.Replace(parts[2], "$1"));
                         if (!_parameters.ContainsKey(curParam))
                         {

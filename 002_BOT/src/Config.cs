@@ -66,7 +66,8 @@ namespace BOT
                 return "";
             }
             string strUninstallPath1st = "";
-            if (Microsoft.Win32.RegistryValueKind.MultiString == regKey1stMpi.GetValueKind("UsedBy"))
+            if (regKey1stMpi.GetValue("UsedBy") != null
+                && Microsoft.Win32.RegistryValueKind.MultiString == regKey1stMpi.GetValueKind("UsedBy"))
             {
 
                 string[] values = regKey1stMpi.GetValue("UsedBy") as string[];

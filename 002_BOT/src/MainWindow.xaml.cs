@@ -264,7 +264,10 @@ namespace BOT
 				grdAdvancedBackup.Visibility = Visibility.Collapsed;
 
 				if(!InitEngine())
+				{
+					App.splash.Close();
 					return;
+				}
 
                 oneClickFilesandFoldersSet.Init(ProjectType_Interop.FilesAndFolders);
                 oneClickEntireComputerSet.Init(ProjectType_Interop.EntireComputer);

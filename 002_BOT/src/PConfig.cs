@@ -44,12 +44,15 @@ namespace BOT
     public static bool IsEnableNECOnly()
     {
       // Only the exact string "1" enables the feature.
+      // A config that could not be loaded enables nothing.
+      if (Instance == null) return false;
       string value = Instance.GetValue("ALL", "NECOnlyFeature");
       return (value == "1") ? true : false;
     }
 
     public static bool IsEnableCALTETIXOnly()
     {
+      if (Instance == null) return false;
       string value = Instance.GetValue("ALL", "CALTETIXOnlyFeature");
       return (value == "1") ? true : false;
     }

@@ -300,6 +300,7 @@ namespace BOT
                                 }
                             }
 
+                            regKey.Close();
                         }
 
                         if (string.IsNullOrEmpty(_ProductName))
@@ -325,6 +326,7 @@ namespace BOT
                             // save it back out.
                             regKeyCreate.SetValue("ProductName", holdProductName);
                         }
+                        regKeyCreate.Close();
                     }
                 }
                 catch (Exception ex)

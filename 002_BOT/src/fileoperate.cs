@@ -100,10 +100,11 @@ namespace BOT
 
                 if (!File.Exists(strFn))
                 {
-                    // The returned stream is not closed here, so the probe file lasts until the
-                    // stream is finalized.
-                    File.Create(strFn, 10, FileOptions.DeleteOnClose);
-                    bWritableDir = File.Exists(strFn);
+                    // The probe file is deleted as soon as its stream is closed.
+                    using (File.Create(strFn, 10, FileOptions.DeleteOnClose))
+                    {
+                        bWritableDir = File.Exists(strFn);
+                    }
                 }
             }
             catch (Exception)

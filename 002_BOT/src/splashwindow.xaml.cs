@@ -21,9 +21,9 @@ namespace BOT
             PConfig.SetOemSplash(ref this._SplashImage);
             this.WindowStartupLocation = System.Windows.WindowStartupLocation.Manual;
             // The window is centred by hand on the primary screen and rounded down to whole units.
-            Left = (System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width - _SplashImage.Width) / 2;
+            Left = (SystemParameters.PrimaryScreenWidth - _SplashImage.Width) / 2;
             Left = Math.Floor(Left);
-            Top = (System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height - _SplashImage.Height) / 2;
+            Top = (SystemParameters.PrimaryScreenHeight - _SplashImage.Height) / 2;
             Top = Math.Floor(Top);
             _SplashTextBox.Text = Application.Current.TryFindResource("strAbout_CopyrightInfo") as String;
             _VersionTextBox.Text = (Application.Current.TryFindResource("strAbout_Versions") as String) + " " +

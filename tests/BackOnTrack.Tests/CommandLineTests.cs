@@ -41,5 +41,12 @@ namespace BackOnTrack.Tests
             Assert.Empty(parser.Parameters);
             Assert.Null(parser["project"]);
         }
+
+        [Fact]
+        public void TwoBareValuesAreBothKeptUnderTheAtKey()
+        {
+            CmdLineParser parser = Parse("first", "second");
+            Assert.Equal(new ArrayList { "first", "second" }, parser["@"]);
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System.IO;
 using BOT;
 using Xunit;
 
@@ -38,6 +39,24 @@ namespace BackOnTrack.Tests
 
             Utils.SetDefaultDestination("E:\\");
             Assert.Equal("E:\\", Utils.GetDefaultDestination());
+        }
+
+        [Fact]
+        public void AWritableFolderStaysWritableAcrossRepeatedChecks()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            try
+            {
+                for (int i = 0; i < 6; i++)
+                {
+                    Assert.True(FileOperate.IsWritableDirectory(folder + Path.DirectorySeparatorChar));
+                }
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
         }
     }
 }
