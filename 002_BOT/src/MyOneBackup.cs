@@ -20,9 +20,9 @@ namespace BOT
 
 		public object Clone()
 		{
-			// Only projectInfo is copied. The type and ID go back to their defaults,
-			// EntireComputer and 1.
 			MyOneBackup copy = new MyOneBackup();
+			copy.mProjectType = mProjectType;
+			copy.projectID = projectID;
 			copy.projectInfo = projectInfo.Clone() as ProjectInfo;
 			return copy;
 		}

@@ -124,7 +124,7 @@ namespace BOT
 
             newPrj.prjDesc.volsInfo_cs.bSelected = this.prjDesc.volsInfo_cs.bSelected;
             // arrDiskInf holds structs, so CopyTo copies each element, but the arrPartInf array
-            // inside each element is still shared until the resize below replaces it with a fresh
+            // inside each element is still shared until the loop below replaces it with a fresh
             // array.
             System.Array.Resize<BOTEngineWrapper.DiskInf_Interop>(ref newPrj.prjDesc.volsInfo_cs.arrDiskInf, this.prjDesc.volsInfo_cs.arrDiskInf.Length);
             this.prjDesc.volsInfo_cs.arrDiskInf.CopyTo(newPrj.prjDesc.volsInfo_cs.arrDiskInf, 0);
@@ -133,7 +133,7 @@ namespace BOT
             for (int i = 0; i < this.prjDesc.volsInfo_cs.arrDiskInf.Length; i++)
             {
                 newPrj.prjDesc.volsInfo_cs.arrDiskInf[i].bSelected = this.prjDesc.volsInfo_cs.arrDiskInf[i].bSelected;
-                System.Array.Resize<BOTEngineWrapper.PartInf_Interop>(ref newPrj.prjDesc.volsInfo_cs.arrDiskInf[i].arrPartInf, this.prjDesc.volsInfo_cs.arrDiskInf[i].arrPartInf.Length);
+                newPrj.prjDesc.volsInfo_cs.arrDiskInf[i].arrPartInf = new BOTEngineWrapper.PartInf_Interop[this.prjDesc.volsInfo_cs.arrDiskInf[i].arrPartInf.Length];
                 this.prjDesc.volsInfo_cs.arrDiskInf[i].arrPartInf.CopyTo(newPrj.prjDesc.volsInfo_cs.arrDiskInf[i].arrPartInf, 0);
                 for (int j = 0; j < this.prjDesc.volsInfo_cs.arrDiskInf[i].arrPartInf.Length; j++)
                 {
@@ -227,11 +227,11 @@ namespace BOT
                 return false;
             }
             // The defaults hold a one-slot include list with a null entry, while this side may
-            // hold an empty array; both mean "no include folders". This returns true at once, so
-            // the exclude lists are not compared in this case.
+            // hold an empty array; both mean "no include folders", so only the exclude lists are
+            // left to compare in this case.
             if ((_Right.prjDesc.listIncludeFolders.Length == 1 && _Right.prjDesc.listIncludeFolders[0] == null) && this.prjDesc.listIncludeFolders.Length == 0)
             {
-                return true;
+                return Utils.ArraystringEqual(this.prjDesc.listExlcudeFolders, _Right.prjDesc.listExlcudeFolders);
             }
             if (!Utils.ArraystringEqual(this.prjDesc.listIncludeFolders, _Right.prjDesc.listIncludeFolders))
             {

@@ -264,15 +264,19 @@ namespace BOT
                     _isChecked = value;
                     OnPropertyChanged("IsChecked");
 
-                    // The value is pushed to every child, and each child's setter does the same,
-                    // so the whole subtree ends up with this value. Null is pushed too.
-                    foreach (TreeViewItemViewModel child in Children)
-                        child.IsChecked = value;
+                    // A definite value is pushed to every child, and each child's setter does the
+                    // same, so the whole subtree ends up with this value. Null leaves the children
+                    // as they are.
+                    if (value != null)
+                    {
+                        foreach (TreeViewItemViewModel child in Children)
+                            child.IsChecked = value;
+                    }
 
                     // if the status is changed when selected by user, we need to update the parent status.
                     if (value == false || value == null)
                     {
-                        if (_parent.IsChecked == true)
+                        if (_parent != null && _parent.IsChecked == true)
                         {
                             _parent.IsChecked = null;
                             _parent.OnPropertyChanged("IsChecked");
@@ -651,8 +655,8 @@ namespace BOT
             string strNo = Application.Current.TryFindResource("strTextNO")as string;
             yesnoDlg.btn_Cancel.Content = strNo;
             yesnoDlg.ShowDialog();
-            // This is true only when OK, relabeled as Yes, was clicked. Every other way of closing
-            // leaves it unset, which ShowDialog reports as false.
+            // This is true when OK, relabeled as Yes, or Yes to All was clicked. Every other way
+            // of closing leaves it unset, which ShowDialog reports as false.
             return yesnoDlg.DialogResult;
         }
 
@@ -834,8 +838,8 @@ namespace BOT
         // Handles Button Click events 
         private void btn_Click(object sender, RoutedEventArgs e)
         {
-            // Only OK sets a result. Cancel and Yes to All close with the result unset.
-            if (sender == this.btn_OK)
+            // OK and Yes to All set a result. Cancel closes with the result unset.
+            if (sender == this.btn_OK || sender == this.btn_YestoAll)
                 this.DialogResult = true;
             this.Close();
         }
