@@ -246,9 +246,13 @@ namespace BOT
 
                     BootDisk.s_bootDisk.bFailed = false;
                     break;
-                // An unknown code leaves bFailed at its default false, so OnClosing treats the run
-                // as a success.
+                // Any other nonzero code is a failed burn too: its message is shown, or the
+                // generic one with the code.
                 default:
+                    RefreshBootDiskInfoDispatcher((string)Application.Current.TryFindResource("strFailed")); //失败
+                    ErrorWindow.ErrorBox(errorContainner.Contains((BOTError)err), err, false,
+                        BootDisk.s_bootDisk);
+                    BootDisk.s_bootDisk.bFailed = true;
                     break;
             }
 

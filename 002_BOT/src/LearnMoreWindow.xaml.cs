@@ -70,8 +70,9 @@ namespace BOT
         private void bw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // Runs on the UI thread after the wait ends or is cancelled; setting DialogResult
-            // closes the dialog, and the check avoids setting it twice.
-            if (DialogResult != true)
+            // closes the dialog. A window already closed (by OK or its title bar) is left alone,
+            // and the check avoids setting it twice.
+            if (IsVisible && DialogResult != true)
             {
                 DialogResult = true;
             }

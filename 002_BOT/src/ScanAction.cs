@@ -53,6 +53,8 @@ namespace BOT
                 BackupSize = notifyData.totalSize;
                 
             }
+            Marshal.FreeHGlobal(mCallbackContext);
+            mCallbackContext = IntPtr.Zero;
             // Set last so the failure, cancel and size fields are already written when finishing
             // is seen.
             IsFinish = true;
@@ -69,9 +71,12 @@ namespace BOT
 
             IntPtr pNotifyDelegate = Marshal.GetFunctionPointerForDelegate(mNotifyDelegate);
             String context = "test";
-            IntPtr pcontext = Marshal.StringToHGlobalUni(context);
-            Engine.callerWrapper.SetNotifyFunction(1, pNotifyDelegate, pcontext);
-            Marshal.FreeHGlobal(pcontext);
+            // The context stays allocated until the task-end callback, which reads it, frees it.
+            if (mCallbackContext == IntPtr.Zero)
+            {
+                mCallbackContext = Marshal.StringToHGlobalUni(context);
+            }
+            Engine.callerWrapper.SetNotifyFunction(1, pNotifyDelegate, mCallbackContext);
 
         }
 

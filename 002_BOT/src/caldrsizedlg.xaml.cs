@@ -19,8 +19,8 @@ namespace BOT
         private int ProgressPercent;  //bwWorker ReportProgress 
 
         /// <summary>
-        /// RunWorkerCompleted sets this to true whether or not the work was cancelled; use IsCancel
-        /// to tell the two apart.
+        /// RunWorkerCompleted sets this to true only when the work ran to its end, neither
+        /// cancelled nor stopped by an error.
         /// </summary>
         public bool EndResult { get; set; } //true when the calculation completed
         public bool IsCancel { get; set; }  //whether user click cancel
@@ -155,7 +155,7 @@ namespace BOT
         }
         void bw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            this.EndResult = true;
+            this.EndResult = e.Error == null && !e.Cancelled;
             this.Close();
         }
     }

@@ -374,7 +374,10 @@ namespace BOT
         protected BOTEngineWrapper.NotifyFunctionTaskEndDelegate mNotifyDelegate;
         protected BOTEngineWrapper.NotifyFunctionTaskExceptionDelegate mOnErrorDelegate;
         protected BOTEngineWrapper.NotifyFunctionDiscSpanDelegate mNotifyDiscSpanDelegate;
+        // The context handed to the engine with the callbacks; it is freed when the task ends.
+        protected IntPtr mCallbackContext = IntPtr.Zero;
         private bool isCurDiscTimeStarted = false;
+        private bool? errorWindowResult;
         private bool isDiscSpanShowing = false;
 
         public ActionProgress()
@@ -517,10 +520,10 @@ namespace BOT
 
         private TimeSpan GetTimeSpentFromMillisecs(UInt64 millisecs)
         {
-            // The value is capped just below one day. TimeSpan.Hours only goes up to 23, and the
-            // formatted text shows hours, minutes and seconds, so longer spans would wrap around
-            // instead of showing more hours.
-            UInt64 maxMillisecs = 24 * 3600 * 1000 - 1;
+            // The value is capped so that, with the 999 ms added below, it stays below one day.
+            // TimeSpan.Hours only goes up to 23, and the formatted text shows hours, minutes and
+            // seconds, so longer spans would wrap around instead of showing more hours.
+            UInt64 maxMillisecs = 24 * 3600 * 1000 - 1000;
 
             if (millisecs > maxMillisecs)
             {
@@ -581,11 +584,14 @@ namespace BOT
             // native code still holds their function pointers.
             IntPtr ptr = Marshal.GetFunctionPointerForDelegate(mNotifyDelegate);
             string context = "test";
-            IntPtr contextptr = Marshal.StringToHGlobalUni(context);
+            // The engine hands the context back to every callback, so it stays allocated until
+            // the task-end callback frees it.
+            if (mCallbackContext == IntPtr.Zero)
+            {
+                mCallbackContext = Marshal.StringToHGlobalUni(context);
+            }
+            IntPtr contextptr = mCallbackContext;
             Engine.callerWrapper.SetNotifyFunction((UInt32)BOTCallbackFuncType.CBT_TASK_END, ptr, contextptr);
-            // The context string is freed right after registration. The callbacks read it only
-            // through PtrToStringUni and ignore the result.
-            Marshal.FreeHGlobal(contextptr);
 
             //set NotifyFunctionErrorInfo
             if (mOnErrorDelegate == null)
@@ -593,10 +599,7 @@ namespace BOT
                 mOnErrorDelegate = new BOTEngineWrapper.NotifyFunctionTaskExceptionDelegate(OnError);
             }
             ptr = Marshal.GetFunctionPointerForDelegate(mOnErrorDelegate);
-            context = "test";
-            contextptr = Marshal.StringToHGlobalUni(context);
             Engine.callerWrapper.SetNotifyFunction((UInt32)BOTCallbackFuncType.CBT_ON_ERROR, ptr, contextptr);
-            Marshal.FreeHGlobal(contextptr);
 
             //set NotifyFunctionDiscSpan
             if (mNotifyDiscSpanDelegate == null)
@@ -604,10 +607,7 @@ namespace BOT
                 mNotifyDiscSpanDelegate = new BOTEngineWrapper.NotifyFunctionDiscSpanDelegate(NotifyFunctionDiscSpan);
             }
             ptr = Marshal.GetFunctionPointerForDelegate(mNotifyDiscSpanDelegate);
-            context = "test";
-            contextptr = Marshal.StringToHGlobalUni(context);
             Engine.callerWrapper.SetNotifyFunction((UInt32)BOTCallbackFuncType.CBT_DISC_SPAN, ptr, contextptr);
-            Marshal.FreeHGlobal(contextptr);
         }
 
         public bool CancelEngine()
@@ -821,6 +821,8 @@ namespace BOT
                 errorInfo.strkey = errorArray.Contains((BOTError)errorInfo.nErrNum);
             }
 
+            Marshal.FreeHGlobal(mCallbackContext);
+            mCallbackContext = IntPtr.Zero;
             IsFinish = true;
         }
         private void OnError(IntPtr callbackContext, ref TaskException_Interop notifyData)
@@ -828,8 +830,7 @@ namespace BOT
             Marshal.PtrToStringUni(callbackContext);
             errorInfo.nErrNum = notifyData.exceptionErr;
             // A value is set first so that something has been placed in notifyCallbackResult
-            // before the dialog runs. ShowErrorMessage always returns RT_Cancel, and that value
-            // overwrites it.
+            // before the dialog runs. The user's answer from ShowErrorMessage then overwrites it.
             notifyData.notifyCallbackResult = 2;
             ReturnType result = ShowErrorMessage((BOTError)errorInfo.nErrNum);
             notifyData.notifyCallbackResult = (int)result;
@@ -994,6 +995,12 @@ namespace BOT
                 ShowErrorWindow();
             }
 
+            // A Yes in a Yes/No error dialog goes back as the Yes answer (6, as the Windows
+            // message box returns it; RT_Cancel is its 2); any other answer stays Cancel.
+            if (errorInfo.isYesNO && errorWindowResult == true)
+            {
+                result = (ReturnType)6;
+            }
             return result;
         }
 
@@ -1001,6 +1008,7 @@ namespace BOT
         {
             ShowParentWindow();
             bool? result = ErrorWindow.ErrorBox(errorInfo.strkey, errorInfo.nErrNum, errorInfo.isYesNO, wndParent);
+            errorWindowResult = result;
             if (errorInfo.isNeedHelp)
             {
                 if (result == true)
@@ -1078,6 +1086,8 @@ namespace BOT
                 }
             }
 
+            Marshal.FreeHGlobal(mCallbackContext);
+            mCallbackContext = IntPtr.Zero;
             IsFinish = true;
         }
         private void OnError(IntPtr callbackContext, ref TaskException_Interop notifyData)
@@ -1098,9 +1108,12 @@ namespace BOT
             }
             IntPtr ptr = Marshal.GetFunctionPointerForDelegate(mNotifyDelegate);
             string context = "test";
-            IntPtr contextptr = Marshal.StringToHGlobalUni(context);
+            if (mCallbackContext == IntPtr.Zero)
+            {
+                mCallbackContext = Marshal.StringToHGlobalUni(context);
+            }
+            IntPtr contextptr = mCallbackContext;
             Engine.callerWrapper.SetNotifyFunction((UInt32)BOTCallbackFuncType.CBT_TASK_END, ptr, contextptr);
-            Marshal.FreeHGlobal(contextptr);
 
             //set NotifyFunctionErrorInfo
             if (mOnErrorDelegate == null)
@@ -1108,10 +1121,7 @@ namespace BOT
                 mOnErrorDelegate = new BOTEngineWrapper.NotifyFunctionTaskExceptionDelegate(OnError);
             }
             ptr = Marshal.GetFunctionPointerForDelegate(mOnErrorDelegate);
-            context = "test";
-            contextptr = Marshal.StringToHGlobalUni(context);
             Engine.callerWrapper.SetNotifyFunction((UInt32)BOTCallbackFuncType.CBT_ON_ERROR, ptr, contextptr);
-            Marshal.FreeHGlobal(contextptr);
         }
 
         public static void CreateIRRestorepoint(string descriptionofSnapshot)
