@@ -177,6 +177,7 @@ namespace BOTEngineWrapper
     public enum ReturnType
     {
         RT_Cancel = 2,
+        RT_Yes = 6,
     }
 
     public enum NavigateIndexNodeType

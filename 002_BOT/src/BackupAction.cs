@@ -38,9 +38,9 @@ namespace BOT
 
 
             notifyString = "test";
-            notifyContext = Marshal.StringToHGlobalUni(notifyString);
+            // The context that the base setup keeps until the task ends.
+            notifyContext = mCallbackContext;
             Engine.callerWrapper.SetNotifyFunction((uint)BOTEngineWrapper.NotifyActionType.NOTIFY_DISC_ERASE, funcPointer, notifyContext);
-            Marshal.FreeHGlobal(notifyContext);
         }
 
         public override void InitProgress(TaskInfo taskInfo)

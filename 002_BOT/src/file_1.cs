@@ -995,11 +995,10 @@ namespace BOT
                 ShowErrorWindow();
             }
 
-            // A Yes in a Yes/No error dialog goes back as the Yes answer (6, as the Windows
-            // message box returns it; RT_Cancel is its 2); any other answer stays Cancel.
+            // A Yes in a Yes/No error dialog goes back as Yes; any other answer stays Cancel.
             if (errorInfo.isYesNO && errorWindowResult == true)
             {
-                result = (ReturnType)6;
+                result = ReturnType.RT_Yes;
             }
             return result;
         }
