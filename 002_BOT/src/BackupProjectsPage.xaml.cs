@@ -161,8 +161,8 @@ namespace BOT
                 // 3. Save the project info
                 BOTError ret = newBackup.SaveProject();
 
-                // The list and newBackupList change only when the save succeeds; a failed save
-                // leaves the page untouched and returns no error to the user.
+                // The list and newBackupList change only when the save succeeds; a failed save,
+                // which SaveProject has already reported, leaves the page untouched.
                 if (ret == BOTError.BOT_SUCCESS)
                 {
                     newBackupList.Add(newBackup);

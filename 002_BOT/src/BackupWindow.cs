@@ -620,10 +620,11 @@ namespace BOT
             this.step4_typeofbackup.IncrementalType = (ProjectIncrementalType_Interop)oneBackup.projectInfo.prjDesc.incrementalType;
             this.step4_typeofbackup.IncrementalTimes = oneBackup.projectInfo.prjDesc.incrementalTimes;
 
-            this.step5_enc.Password = oneBackup.projectInfo.prjDesc.passwd;
+            // Turning encryption off empties the page's password, so it comes before the stored
+            // password is set. Encryption is treated as on when a stored password is present; a
+            // null password counts as none.
             this.step5_enc.IsEncryption = false;
-            // Encryption is treated as on when a stored password is present. A null password also
-            // counts as on.
+            this.step5_enc.Password = oneBackup.projectInfo.prjDesc.passwd ?? "";
             if( this.step5_enc.Password != "")
                 this.step5_enc.IsEncryption = true;
             this.step6_compression.CompressionType = (COMPRESSION_TYPE)oneBackup.projectInfo.prjDesc.compressionRate;

@@ -166,13 +166,20 @@ namespace BOT
             // UI just before saving.
             if (CheckSourceAndDestPath())
             {
+                ProjectDesc_Interop savedDesc = oneBackup.projectInfo.prjDesc;
                 UpdateProjectFromUI(ref oneBackup);
                 BOTError iRet = oneBackup.SaveProject();
-                // On a nonzero result the dialog stays open and the close prompt stays armed.
+                // On a nonzero result the dialog stays open, the close prompt stays armed and the
+                // caller's project gets back its settings.
                 if (iRet == 0)
                 {
                     IsNeedAskBeforeClose = false;
                     this.DialogResult = true;
+                }
+                else
+                {
+                    oneBackup.projectInfo.prjDesc = savedDesc;
+                    oneBackup.projectInfo.FormatProjectstringInfo(false);
                 }
             }
         }

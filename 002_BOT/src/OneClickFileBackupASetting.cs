@@ -213,7 +213,8 @@ namespace BOT
                 if (CheckSourceAndDestPath())//检验源路径和目标路径
                 {
                     // oneBackup is changed before SaveProject; if saving fails, the dialog stays
-                    // open but oneBackup keeps the new values.
+                    // open and oneBackup gets back the settings it had.
+                    ProjectDesc_Interop savedDesc = oneBackup.projectInfo.prjDesc;
                     UpdateProjectFromUI(ref oneBackup);
 
                     BOTError error = oneBackup.SaveProject();
@@ -223,6 +224,11 @@ namespace BOT
                         // changes.
                         this.IsNeedAskBeforeClose = false;
                         this.DialogResult = true;//创建工程
+                    }
+                    else
+                    {
+                        oneBackup.projectInfo.prjDesc = savedDesc;
+                        oneBackup.projectInfo.FormatProjectstringInfo(false);
                     }
                 }
             }

@@ -69,8 +69,10 @@ namespace BOT
                         Utils.SetOneClickFilesProjectID(projectID);
                     }
                     // Reloads the engine's version so that fields the engine filled in reach the
-                    // caller. QueryProject formats again without rebuilding the description.
+                    // caller. QueryProject formats again without rebuilding the description. The
+                    // project exists even when that reload fails, so creation still succeeds.
                     QueryProject(projectID, ref projectInfo);                    
+                    errorCode = BOTError.BOTError_Success;
                     projectInfo.projectID = projectID;
                     projectInfo.IsNewProject = false;                
                 }
@@ -290,10 +292,14 @@ namespace BOT
         //for remote backup
         public int QueryProjects(String networkPath,String username,String password)
         {
-            // Unlike the other overloads, this skips the server check and ignores the listing
-            // result, so a failure still loops over whatever projects held before.
+            // Unlike the other overloads, this skips the server check. A failed listing leaves
+            // the list empty rather than reusing the projects of an earlier call.
             errorCode = (BOTError)callerWrapper.QueryProjects(ref projects, networkPath, username, password, false);
             listProjectInfo.Clear();
+            if (errorCode != BOTError.BOTError_Success)
+            {
+                return 0;
+            }
             for (int i = 0; i < projects.prjCount; i++)
             {
                 ProjectInfo onePrj = new ProjectInfo();
@@ -321,6 +327,8 @@ namespace BOT
                 {
                     projectInf.SaveExcludeFile(prjId);
                     QueryProject(prjId, ref projectInf);
+                    // The update stands even when reloading the project fails.
+                    errorCode = BOTError.BOTError_Success;
                 }                
                 // Only this path shows an error dialog itself; CreateProject leaves reporting to
                 // the caller.

@@ -118,10 +118,9 @@ namespace BOT
                     //Task to run was not found
                     if (!App.isRunByHandle)
                     {
-                        // Minutes is the minutes part of the span, not its total. The app
-                        // therefore quits after two full idle minutes, when it was not started by
-                        // handle.
-                        if(GetTimeSpent().Minutes > 1)
+                        // The app quits once two minutes have passed since the timer started,
+                        // when it was not started by handle.
+                        if(GetTimeSpent().TotalMinutes >= 2)
                         {
                             timerClock.Stop();
                             Application.Current.Shutdown();

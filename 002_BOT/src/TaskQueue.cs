@@ -48,13 +48,13 @@ namespace BOT
         public bool PopTask(ref TaskInfo taskInfo)
         {
             bool bSucceeded = false;
+            Monitor.Enter(this);
             if (0 < queueTask.Count)
             {
-                Monitor.Enter(this);
                 taskInfo = queueTask.Dequeue();
                 bSucceeded = true;
-                Monitor.Exit(this);
             }
+            Monitor.Exit(this);
 
             return bSucceeded;
         }
