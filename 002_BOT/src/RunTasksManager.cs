@@ -20,8 +20,8 @@ namespace BOT
 
         /// <summary>
         /// For backups, the project is fetched from the engine first. DR volume info is loaded
-        /// before any Express or Image Recovery project is run. Express projects are saved back
-        /// after their source is reset.
+        /// before a project that backs up volumes (types 1 and 3, or a DR task) is run. Express
+        /// projects are saved back after their source is reset.
         /// </summary>
         private static void SetProjectInfo(TaskInfo taskInfo)
         {
