@@ -401,6 +401,9 @@ namespace BOT
                     volume.DrivesStateChange = DiskWrap.DriveStateChange.Removed;
                     return;
                 }
+                // The reload below only drops writable optical entries, so a read-only one is
+                // taken out here.
+                allVolumes.Remove(volume);
                 RefereshWOptical();
             }
             else

@@ -425,6 +425,7 @@ namespace BOT
             }
             catch (System.Exception)
             {
+                CommonDialog.ShowOKCancelDlg("", (String)TryFindResource("strBOTError_READING_FROM_SOURCE"), false);
             }
 
         }
@@ -670,7 +671,9 @@ namespace BOT
                     }
                 }
             }
-            tmp.IsChecked = false;
+            // A failed reopen of the index drops the tree while the listed paths stay.
+            if (tmp != null)
+                tmp.IsChecked = false;
         }
 
         #endregion sfr operation

@@ -315,7 +315,7 @@ namespace BOT
         public string GetDriveLetters()
         {
             string strRetDriverLetters = "";
-            if (GetDriveLetter() != 0 || GetDriveLetter() != -1)
+            if (GetDriveLetter() != 0 && GetDriveLetter() != -1)
             {
                 String strPath = "";
                 DriveVoluemName curVol = (DriveVoluemName)this.cmbSrcVolume.SelectedItem;

@@ -71,12 +71,16 @@ namespace BOT
         public bool bIsOpened;
         public bool bDataDamaged;
 
-        public SFR()
+        public SFR(UInt32 projectId, string projectPath, ArrayList selectedTimepoints)
         {
-            InitIndexReader();
-            if (Open())
+            // Open builds the index paths from these, so they are set before it runs.
+            nProjectId = projectId;
+            this.projectPath = projectPath;
+            arraySelectedTimepoints = selectedTimepoints;
+
+            if (InitIndexReader() && Open())
             {
-                if (!RefreshIndex())
+                if (RefreshIndex())
                 {
                     bIsOpened = true;
                     bDataDamaged = false;
@@ -105,8 +109,7 @@ namespace BOT
         {
             this.IsDR = bIsDR;
 
-            InitIndexReader();
-            if (Open(arrayPath))
+            if (InitIndexReader() && Open(arrayPath))
             {
                 if (RefreshIndex())
                 {

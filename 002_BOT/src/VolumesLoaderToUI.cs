@@ -30,7 +30,7 @@ namespace BOT
             // collection show up in the list.
             cmbDestination.DataContext = volumes;
             cmbDestination.DisplayMemberPath = "ShowName";
-			cmbDestination.SelectedValue = "DrivePath";// for TFS 7050;
+			cmbDestination.SelectedValuePath = "DrivePath";// for TFS 7050;
             cmbDestination.SelectedIndex = 0;
 
         }

@@ -230,6 +230,12 @@ namespace BOT
                     this.m_aryStepPages.Add(this.pFFContent);
                     this.m_aryStepPages.Add(new PgFR_5Destion(this));
                     break;
+
+                case RESTORE_TYPE.RESTORE_TYPE_FREESPACE:
+                    this.pg_2Source = new Pg_2Source(this, this.m_emRestoreType);
+                    this.m_aryStepPages.Add(this.pg_2Source);
+                    this.src = this.pg_2Source.restoreBackupList;
+                    break;
             }
         }
 
