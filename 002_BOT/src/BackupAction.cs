@@ -38,8 +38,7 @@ namespace BOT
 
 
             notifyString = "test";
-            // The context that the base setup keeps until the task ends.
-            notifyContext = mCallbackContext;
+            notifyContext = KeepCallbackContext(notifyString);
             Engine.callerWrapper.SetNotifyFunction((uint)BOTEngineWrapper.NotifyActionType.NOTIFY_DISC_ERASE, funcPointer, notifyContext);
         }
 

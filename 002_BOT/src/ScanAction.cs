@@ -53,8 +53,7 @@ namespace BOT
                 BackupSize = notifyData.totalSize;
                 
             }
-            Marshal.FreeHGlobal(mCallbackContext);
-            mCallbackContext = IntPtr.Zero;
+            FreeCallbackContext();
             // Set last so the failure, cancel and size fields are already written when finishing
             // is seen.
             IsFinish = true;
@@ -71,12 +70,7 @@ namespace BOT
 
             IntPtr pNotifyDelegate = Marshal.GetFunctionPointerForDelegate(mNotifyDelegate);
             String context = "test";
-            // The context stays allocated until the task-end callback, which reads it, frees it.
-            if (mCallbackContext == IntPtr.Zero)
-            {
-                mCallbackContext = Marshal.StringToHGlobalUni(context);
-            }
-            Engine.callerWrapper.SetNotifyFunction(1, pNotifyDelegate, mCallbackContext);
+            Engine.callerWrapper.SetNotifyFunction(1, pNotifyDelegate, KeepCallbackContext(context));
 
         }
 

@@ -375,7 +375,7 @@ namespace BOT
         protected BOTEngineWrapper.NotifyFunctionTaskExceptionDelegate mOnErrorDelegate;
         protected BOTEngineWrapper.NotifyFunctionDiscSpanDelegate mNotifyDiscSpanDelegate;
         // The context handed to the engine with the callbacks; it is freed when the task ends.
-        protected IntPtr mCallbackContext = IntPtr.Zero;
+        private IntPtr mCallbackContext = IntPtr.Zero;
         private bool isCurDiscTimeStarted = false;
         private bool? errorWindowResult;
         private bool isDiscSpanShowing = false;
@@ -584,13 +584,7 @@ namespace BOT
             // native code still holds their function pointers.
             IntPtr ptr = Marshal.GetFunctionPointerForDelegate(mNotifyDelegate);
             string context = "test";
-            // The engine hands the context back to every callback, so it stays allocated until
-            // the task-end callback frees it.
-            if (mCallbackContext == IntPtr.Zero)
-            {
-                mCallbackContext = Marshal.StringToHGlobalUni(context);
-            }
-            IntPtr contextptr = mCallbackContext;
+            IntPtr contextptr = KeepCallbackContext(context);
             Engine.callerWrapper.SetNotifyFunction((UInt32)BOTCallbackFuncType.CBT_TASK_END, ptr, contextptr);
 
             //set NotifyFunctionErrorInfo
@@ -608,6 +602,25 @@ namespace BOT
             }
             ptr = Marshal.GetFunctionPointerForDelegate(mNotifyDiscSpanDelegate);
             Engine.callerWrapper.SetNotifyFunction((UInt32)BOTCallbackFuncType.CBT_DISC_SPAN, ptr, contextptr);
+        }
+
+        /// <summary>
+        /// The engine hands the context back to every callback, so it is allocated once and kept
+        /// until the task-end callback frees it.
+        /// </summary>
+        protected IntPtr KeepCallbackContext(string context)
+        {
+            if (mCallbackContext == IntPtr.Zero)
+            {
+                mCallbackContext = Marshal.StringToHGlobalUni(context);
+            }
+            return mCallbackContext;
+        }
+
+        protected void FreeCallbackContext()
+        {
+            Marshal.FreeHGlobal(mCallbackContext);
+            mCallbackContext = IntPtr.Zero;
         }
 
         public bool CancelEngine()
@@ -821,8 +834,7 @@ namespace BOT
                 errorInfo.strkey = errorArray.Contains((BOTError)errorInfo.nErrNum);
             }
 
-            Marshal.FreeHGlobal(mCallbackContext);
-            mCallbackContext = IntPtr.Zero;
+            FreeCallbackContext();
             IsFinish = true;
         }
         private void OnError(IntPtr callbackContext, ref TaskException_Interop notifyData)
@@ -1085,8 +1097,7 @@ namespace BOT
                 }
             }
 
-            Marshal.FreeHGlobal(mCallbackContext);
-            mCallbackContext = IntPtr.Zero;
+            FreeCallbackContext();
             IsFinish = true;
         }
         private void OnError(IntPtr callbackContext, ref TaskException_Interop notifyData)
@@ -1107,11 +1118,7 @@ namespace BOT
             }
             IntPtr ptr = Marshal.GetFunctionPointerForDelegate(mNotifyDelegate);
             string context = "test";
-            if (mCallbackContext == IntPtr.Zero)
-            {
-                mCallbackContext = Marshal.StringToHGlobalUni(context);
-            }
-            IntPtr contextptr = mCallbackContext;
+            IntPtr contextptr = KeepCallbackContext(context);
             Engine.callerWrapper.SetNotifyFunction((UInt32)BOTCallbackFuncType.CBT_TASK_END, ptr, contextptr);
 
             //set NotifyFunctionErrorInfo
