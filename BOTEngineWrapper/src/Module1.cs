@@ -24,22 +24,22 @@ internal partial class Module1
     internal static int uninitialized;
 
     [System.Runtime.CompilerServices.FixedAddressValueType()]
-    internal static d.Progress.State initStateD;
+    internal static CrtImplementationDetails.Progress.State initStateD;
 
     [System.Runtime.CompilerServices.FixedAddressValueType()]
     internal static bool initFlag;
 
     [System.Runtime.CompilerServices.FixedAddressValueType()]
-    internal static d.Progress.State initStateB;
+    internal static CrtImplementationDetails.Progress.State initStateB;
 
     [System.Runtime.CompilerServices.FixedAddressValueType()]
     internal static int initialized;
 
     [System.Runtime.CompilerServices.FixedAddressValueType()]
-    internal static d.Progress.State initStateA;
+    internal static CrtImplementationDetails.Progress.State initStateA;
 
     [System.Runtime.CompilerServices.FixedAddressValueType()]
-    internal static d.Progress.State initStateC;
+    internal static CrtImplementationDetails.Progress.State initStateC;
 
     [System.Runtime.CompilerServices.FixedAddressValueType()]
     internal static uint __exit_list_size_app_domain;
@@ -2396,19 +2396,19 @@ internal partial class Module1
     }
 
     internal static void ThrowNestedModuleLoadException(System.Exception innerException, System.Exception nestedException) {
-        throw new d.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
+        throw new CrtImplementationDetails.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
     }
 
     internal static void ThrowModuleLoadException(string errorMessage) {
-        throw new d.ModuleLoadException(errorMessage);
+        throw new CrtImplementationDetails.ModuleLoadException(errorMessage);
     }
 
     internal static void ThrowModuleLoadException(string errorMessage, System.Exception innerException) {
-        throw new d.ModuleLoadException(errorMessage, innerException);
+        throw new CrtImplementationDetails.ModuleLoadException(errorMessage, innerException);
     }
 
     internal static void RegisterModuleUninitializer(System.EventHandler handler) {
-        d.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
+        CrtImplementationDetails.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
     }
 
     /// <summary>
@@ -2467,30 +2467,30 @@ internal partial class Module1
     }
 
     internal static void ResetInitStateA() {
-        initStateA = default(d.Progress.State);
+        initStateA = default(CrtImplementationDetails.Progress.State);
     }
 
     internal static void ResetInitStateB() {
-        initStateB = default(d.Progress.State);
+        initStateB = default(CrtImplementationDetails.Progress.State);
     }
 
     internal static void ResetInitStateC() {
-        initStateC = default(d.Progress.State);
+        initStateC = default(CrtImplementationDetails.Progress.State);
     }
 
     internal static void ResetInitStateD() {
-        initStateD = default(d.Progress.State);
+        initStateD = default(CrtImplementationDetails.Progress.State);
     }
 
     [System.Security.SecurityCritical()]
-    internal unsafe static void InitializeDefaultAppDomain(d.LanguageSupport* self) {
+    internal unsafe static void InitializeDefaultAppDomain(CrtImplementationDetails.LanguageSupport* self) {
         GCHandleSetTarget(((iv*)(self)), "The C++ module failed to load while attempting to initialize the default appdomain.\n");
         afu();
     }
 
     [System.Diagnostics.DebuggerStepThrough()]
     [System.Security.SecurityCritical()]
-    internal unsafe static void RegisterDomainUnload(d.LanguageSupport* self) {
+    internal unsafe static void RegisterDomainUnload(CrtImplementationDetails.LanguageSupport* self) {
         // Same pattern: the message is stored first, then DomainUnload is registered with the
         // module uninitializer.
         GCHandleSetTarget(((iv*)(self)), "The C++ module failed to load during registration for the unload events.\n");
@@ -2550,7 +2550,7 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough()]
     [System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
     [System.Security.SecurityCritical()]
-    internal unsafe static void Cleanup(d.LanguageSupport* self, System.Exception innerException) {
+    internal unsafe static void Cleanup(CrtImplementationDetails.LanguageSupport* self, System.Exception innerException) {
         try
         {
             // The count goes down before the exit callbacks run. agl() runs only when this was the
@@ -2573,13 +2573,13 @@ internal partial class Module1
     }
     
     [System.Security.SecurityCritical()]
-    internal unsafe static d.LanguageSupport* LanguageSupportConstruct(d.LanguageSupport* self) {
+    internal unsafe static CrtImplementationDetails.LanguageSupport* LanguageSupportConstruct(CrtImplementationDetails.LanguageSupport* self) {
         GCHandleConstruct(((iv*)(self)));
         return self;
     }
 
     [System.Security.SecurityCritical()]
-    internal unsafe static void LanguageSupportDestruct(d.LanguageSupport* self) {
+    internal unsafe static void LanguageSupportDestruct(CrtImplementationDetails.LanguageSupport* self) {
         GCHandleDestruct(((iv*)(self)));
     }
 
@@ -2591,7 +2591,7 @@ internal partial class Module1
     [System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
     [System.Diagnostics.DebuggerStepThrough()]
     [System.Security.SecurityCritical()]
-    internal unsafe static void LanguageSupportInitialize(d.LanguageSupport* self) {
+    internal unsafe static void LanguageSupportInitialize(CrtImplementationDetails.LanguageSupport* self) {
         bool countIncremented = false;
         System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
         try
@@ -2917,7 +2917,7 @@ internal partial class Module1
     
     [System.Diagnostics.DebuggerStepThrough()]
     internal static System.ModuleHandle GetModuleHandle() {
-        return typeof(d.ThisModule).Module.ModuleHandle;
+        return typeof(CrtImplementationDetails.ThisModule).Module.ModuleHandle;
     }
 
     /// <summary>
