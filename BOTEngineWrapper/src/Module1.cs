@@ -1308,7 +1308,7 @@ internal partial class Module1
         yk(self, true, 0u);
     }
 
-    internal unsafe static std.co* WStringConstruct(std.co* self) {
+    internal unsafe static std.wstring* WStringConstruct(std.wstring* self) {
         *((int*)(((nint)(self) + 16))) = 0;
         *((int*)(((nint)(self) + 20))) = 0;
         yv(self, false, 0u);
@@ -1319,7 +1319,7 @@ internal partial class Module1
     /// Same for wide text. The byte distance is halved to give chars: "abc" spans 6 bytes, so the
     /// length is 3.
     /// </summary>
-    internal unsafe static std.co* WStringConstruct(std.co* self, char* _Ptr) {
+    internal unsafe static std.wstring* WStringConstruct(std.wstring* self, char* _Ptr) {
         uint length;
         *((int*)(((nint)(self) + 16))) = 0;
         *((int*)(((nint)(self) + 20))) = 0;
@@ -1339,11 +1339,11 @@ internal partial class Module1
         return self;
     }
 
-    internal unsafe static void WStringDestruct(std.co* self) {
+    internal unsafe static void WStringDestruct(std.wstring* self) {
         yv(self, true, 0u);
     }
     
-    internal unsafe static std.co* WStringAppend(std.co* self, char* _Ptr) {
+    internal unsafe static std.wstring* WStringAppend(std.wstring* self, char* _Ptr) {
         uint length;
         if ((*((ushort*)(_Ptr)) == 0)) {
             length = 0;
@@ -1439,7 +1439,7 @@ internal partial class Module1
         return result;
     }
     
-    internal unsafe static std.co* WStringAssign(std.co* self, char* _Ptr) {
+    internal unsafe static std.wstring* WStringAssign(std.wstring* self, char* _Ptr) {
         uint length;
         if ((*((ushort*)(_Ptr)) == 0)) {
             length = 0;
@@ -1455,7 +1455,7 @@ internal partial class Module1
         return yq(self, _Ptr, length);
     }
 
-    internal unsafe static uint WStringSize(std.co* self) {
+    internal unsafe static uint WStringSize(std.wstring* self) {
         return *((uint*)(((nint)(self) + 16)));
     }
 
@@ -1464,7 +1464,7 @@ internal partial class Module1
     /// must have room for _Off + _Count chars. A count of 1 takes a shorter path with the same
     /// effect.
     /// </summary>
-    internal unsafe static void WStringFill(std.co* self, uint _Off, uint _Count, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U2)] char _Ch) {
+    internal unsafe static void WStringFill(std.wstring* self, uint _Off, uint _Count, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U2)] char _Ch) {
         char* buffer;
         if ((_Count == 1)) {
             if ((8 <= *((uint*)(((nint)(self) + 20))))) {
@@ -1500,7 +1500,7 @@ internal partial class Module1
     /// decides where the chars live. At 8 or more they are in a heap buffer whose pointer is in the
     /// first word. Below 8 they are stored inline in self.
     /// </summary>
-    internal unsafe static void WStringEos(std.co* self, uint _Newsize) {
+    internal unsafe static void WStringEos(std.wstring* self, uint _Newsize) {
         *(((uint*)(((nint)(self) + 16)))) = _Newsize;
         char* buffer;
         if ((8 <= *((uint*)(((nint)(self) + 20))))) {
@@ -1653,7 +1653,7 @@ internal partial class Module1
         return self;
     }
 
-    internal unsafe static uint WStringMaxSize(std.co* self) {
+    internal unsafe static uint WStringMaxSize(std.wstring* self) {
         return 2147483646;
     }
     
@@ -1662,7 +1662,7 @@ internal partial class Module1
     /// size of 5 covers 10 bytes.
     /// </summary>
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal unsafe static bool WStringInside(std.co* self, char* _Ptr) {
+    internal unsafe static bool WStringInside(std.wstring* self, char* _Ptr) {
         if ((_Ptr != null)) {
             uint capacity = *((uint*)(((nint)(self) + 20)));
             char* start;
