@@ -1359,7 +1359,7 @@ internal partial class Module1
         return xu(self, _Ptr, length);
     }
     
-    internal unsafe static std.du* VectorBoolBegin(std.dt* self, std.du* result) {
+    internal unsafe static std._Vb_iterator* VectorBoolBegin(std.dt* self, std._Vb_iterator* result) {
         *((int*)(result)) = *((int*)(self));
         *(((uint*)(((nint)(result) + 4)))) = 0;
         return result;
@@ -1369,24 +1369,24 @@ internal partial class Module1
     /// The end iterator is begin advanced by the bit count stored at 12. With 0 bits it equals
     /// begin.
     /// </summary>
-    internal unsafe static std.du* VectorBoolEnd(std.dt* self, std.du* result) {
+    internal unsafe static std._Vb_iterator* VectorBoolEnd(std.dt* self, std._Vb_iterator* result) {
         *((int*)(result)) = *((int*)(self));
         *(((uint*)(((nint)(result) + 4)))) = 0;
         uint size = *((uint*)(((nint)(self) + 12)));
         if ((0u < size)) {
-            BitIteratorBaseAdvance(((std.dw*)(result)), ((int)(size)));
+            BitIteratorBaseAdvance(((std._Vb_const_iterator*)(result)), ((int)(size)));
         }
         return result;
     }
 
-    internal unsafe static std.dv* BitIteratorDeref(std.du* self, std.dv* result) {
+    internal unsafe static std._Vb_reference* BitIteratorDeref(std._Vb_iterator* self, std._Vb_reference* result) {
         *((int*)(result)) = *((int*)(self));
         *(((int*)(((nint)(result) + 4)))) = *((int*)(((nint)(self) + 4)));
         return result;
     }
     
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal unsafe static bool BitIteratorNotEquals(std.dw* self, std.dw* _Right) {
+    internal unsafe static bool BitIteratorNotEquals(std._Vb_const_iterator* self, std._Vb_const_iterator* _Right) {
         int equal;
         if (((*((int*)(self)) == *((int*)(_Right))) 
                     && (*((int*)(((nint)(self) + 4))) == *((int*)(((nint)(_Right) + 4)))))) {
@@ -1534,20 +1534,20 @@ internal partial class Module1
         return self;
     }
 
-    internal unsafe static std.dv* BitReferenceConstruct(std.dv* self, std.en* _Right) {
+    internal unsafe static std._Vb_reference* BitReferenceConstruct(std._Vb_reference* self, std._Vb_iter_base* _Right) {
         *((int*)(self)) = *((int*)(_Right));
         *(((int*)(((nint)(self) + 4)))) = *((int*)(((nint)(_Right) + 4)));
         return self;
     }
 
-    internal unsafe static uint* BitReferenceGetPtr(std.dv* self) {
+    internal unsafe static uint* BitReferenceGetPtr(std._Vb_reference* self) {
         return *((uint**)(self));
     }
 
     /// <summary>
     /// Single-bit mask for the stored position, 0 to 31. Example: position 5 gives 32.
     /// </summary>
-    internal unsafe static uint BitReferenceMask(std.dv* self) {
+    internal unsafe static uint BitReferenceMask(std._Vb_reference* self) {
         return (1u << *((int*)(((nint)(self) + 4))));
     }
     
@@ -1555,13 +1555,13 @@ internal partial class Module1
     /// Moves forward only, since _Off is unsigned. Whole words go into the pointer and the
     /// remainder stays as the bit position.
     /// </summary>
-    internal unsafe static void BitIteratorAdvance(std.en* self, uint _Off) {
+    internal unsafe static void BitIteratorAdvance(std._Vb_iter_base* self, uint _Off) {
         uint bitPos = (*((uint*)(((nint)(self) + 4))) + _Off);
         *((int*)(self)) = (*((int*)(self)) + ((int)((bitPos >> 5) << 2)));
         *(((int*)(((nint)(self) + 4)))) = (((int)(bitPos)) & 31);
     }
     
-    internal unsafe static std.du* BitIteratorConstruct(std.du* self, uint* _Ptr, std._Container_base0* _Mypvbool) {
+    internal unsafe static std._Vb_iterator* BitIteratorConstruct(std._Vb_iterator* self, uint* _Ptr, std._Container_base0* _Mypvbool) {
         *((uint**)(self)) = _Ptr;
         *(((uint*)(((nint)(self) + 4)))) = 0;
         return self;
@@ -1570,7 +1570,7 @@ internal partial class Module1
     /// <summary>
     /// Stepping past bit 31 wraps to bit 0 of the next 4-byte word.
     /// </summary>
-    internal unsafe static std.du* BitIteratorIncrement(std.du* self) {
+    internal unsafe static std._Vb_iterator* BitIteratorIncrement(std._Vb_iterator* self) {
         uint bitPos = *((uint*)(((nint)(self) + 4)));
         if ((bitPos < 31)) {
             *(((uint*)(((nint)(self) + 4)))) = (bitPos + 1);
@@ -1582,13 +1582,13 @@ internal partial class Module1
         return self;
     }
 
-    internal unsafe static std.du* BitIteratorAddAssign(std.du* self, int _Off) {
-        BitIteratorBaseAdvance(((std.dw*)(self)), _Off);
+    internal unsafe static std._Vb_iterator* BitIteratorAddAssign(std._Vb_iterator* self, int _Off) {
+        BitIteratorBaseAdvance(((std._Vb_const_iterator*)(self)), _Off);
         return self;
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal unsafe static bool BitIteratorEquals(std.dw* self, std.dw* _Right) {
+    internal unsafe static bool BitIteratorEquals(std._Vb_const_iterator* self, std._Vb_const_iterator* _Right) {
         int equal;
         if (((*((int*)(self)) == *((int*)(_Right))) 
                     && (*((int*)(((nint)(self) + 4))) == *((int*)(((nint)(_Right) + 4)))))) {
@@ -1754,19 +1754,19 @@ internal partial class Module1
         return ((uint*)(((int)((_Pos * 4))) + (nint)(*((int*)(self)))));
     }
     
-    internal unsafe static std.en* BitConstIteratorConstruct(std.en* self, uint* _Ptr, uint _Off, std._Container_base0* _Mypvbool) {
+    internal unsafe static std._Vb_iter_base* BitConstIteratorConstruct(std._Vb_iter_base* self, uint* _Ptr, uint _Off, std._Container_base0* _Mypvbool) {
         *((uint**)(self)) = _Ptr;
         *(((int*)(((nint)(self) + 4)))) = ((int)(_Off));
         return self;
     }
     
-    internal unsafe static std.dw* BitIteratorBaseConstruct(std.dw* self, uint* _Ptr, std._Container_base0* _Mypvbool) {
+    internal unsafe static std._Vb_const_iterator* BitIteratorBaseConstruct(std._Vb_const_iterator* self, uint* _Ptr, std._Container_base0* _Mypvbool) {
         *((uint**)(self)) = _Ptr;
         *(((uint*)(((nint)(self) + 4)))) = 0;
         return self;
     }
 
-    internal unsafe static std.dw* BitIteratorBasePreIncrement(std.dw* self) {
+    internal unsafe static std._Vb_const_iterator* BitIteratorBasePreIncrement(std._Vb_const_iterator* self) {
         uint bitPos = *((uint*)(((nint)(self) + 4)));
         if ((bitPos < 31)) {
             *(((uint*)(((nint)(self) + 4)))) = (bitPos + 1);
@@ -1783,7 +1783,7 @@ internal partial class Module1
     /// is at 4. Moving backwards past the start of the current word takes the first branch, so a
     /// negative value is never shifted.
     /// </summary>
-    internal unsafe static std.dw* BitIteratorBaseAdvance(std.dw* self, int _Off) {
+    internal unsafe static std._Vb_const_iterator* BitIteratorBaseAdvance(std._Vb_const_iterator* self, int _Off) {
         int bitPos;
         uint currentPos = *((uint*)(((nint)(self) + 4)));
         if (((_Off < 0) && (currentPos < ((uint)(-_Off))))) {
@@ -1804,7 +1804,7 @@ internal partial class Module1
         return self;
     }
 
-    internal unsafe static void BitIteratorBaseCompat(std.dw* self, std.dw* other) {
+    internal unsafe static void BitIteratorBaseCompat(std._Vb_const_iterator* self, std._Vb_const_iterator* other) {
     }
     
     internal unsafe static uint StringMaxSize(std.cd* self) {
@@ -1895,7 +1895,7 @@ internal partial class Module1
         return self;
     }
 
-    internal unsafe static void BitIteratorBaseIncrement(std.dw* self) {
+    internal unsafe static void BitIteratorBaseIncrement(std._Vb_const_iterator* self) {
         uint bitPos = *((uint*)(((nint)(self) + 4)));
         if ((bitPos < 31)) {
             *(((uint*)(((nint)(self) + 4)))) = (bitPos + 1);
