@@ -1374,7 +1374,7 @@ internal partial class Module1
         *(((uint*)(((nint)(result) + 4)))) = 0;
         uint size = *((uint*)(((nint)(self) + 12)));
         if ((0u < size)) {
-            BitIteratorBaseAdvance(((std._Vb_const_iterator*)(result)), ((int)(size)));
+            BitConstIteratorAdvance(((std._Vb_const_iterator*)(result)), ((int)(size)));
         }
         return result;
     }
@@ -1555,7 +1555,7 @@ internal partial class Module1
     /// Moves forward only, since _Off is unsigned. Whole words go into the pointer and the
     /// remainder stays as the bit position.
     /// </summary>
-    internal unsafe static void BitIteratorAdvance(std._Vb_iter_base* self, uint _Off) {
+    internal unsafe static void BitIteratorBaseAdvance(std._Vb_iter_base* self, uint _Off) {
         uint bitPos = (*((uint*)(((nint)(self) + 4))) + _Off);
         *((int*)(self)) = (*((int*)(self)) + ((int)((bitPos >> 5) << 2)));
         *(((int*)(((nint)(self) + 4)))) = (((int)(bitPos)) & 31);
@@ -1583,7 +1583,7 @@ internal partial class Module1
     }
 
     internal unsafe static std._Vb_iterator* BitIteratorAddAssign(std._Vb_iterator* self, int _Off) {
-        BitIteratorBaseAdvance(((std._Vb_const_iterator*)(self)), _Off);
+        BitConstIteratorAdvance(((std._Vb_const_iterator*)(self)), _Off);
         return self;
     }
 
@@ -1754,19 +1754,19 @@ internal partial class Module1
         return ((uint*)(((int)((_Pos * 4))) + (nint)(*((int*)(self)))));
     }
     
-    internal unsafe static std._Vb_iter_base* BitConstIteratorConstruct(std._Vb_iter_base* self, uint* _Ptr, uint _Off, std._Container_base0* _Mypvbool) {
+    internal unsafe static std._Vb_iter_base* BitIteratorBaseConstruct(std._Vb_iter_base* self, uint* _Ptr, uint _Off, std._Container_base0* _Mypvbool) {
         *((uint**)(self)) = _Ptr;
         *(((int*)(((nint)(self) + 4)))) = ((int)(_Off));
         return self;
     }
     
-    internal unsafe static std._Vb_const_iterator* BitIteratorBaseConstruct(std._Vb_const_iterator* self, uint* _Ptr, std._Container_base0* _Mypvbool) {
+    internal unsafe static std._Vb_const_iterator* BitConstIteratorConstruct(std._Vb_const_iterator* self, uint* _Ptr, std._Container_base0* _Mypvbool) {
         *((uint**)(self)) = _Ptr;
         *(((uint*)(((nint)(self) + 4)))) = 0;
         return self;
     }
 
-    internal unsafe static std._Vb_const_iterator* BitIteratorBasePreIncrement(std._Vb_const_iterator* self) {
+    internal unsafe static std._Vb_const_iterator* BitConstIteratorPreIncrement(std._Vb_const_iterator* self) {
         uint bitPos = *((uint*)(((nint)(self) + 4)));
         if ((bitPos < 31)) {
             *(((uint*)(((nint)(self) + 4)))) = (bitPos + 1);
@@ -1783,7 +1783,7 @@ internal partial class Module1
     /// is at 4. Moving backwards past the start of the current word takes the first branch, so a
     /// negative value is never shifted.
     /// </summary>
-    internal unsafe static std._Vb_const_iterator* BitIteratorBaseAdvance(std._Vb_const_iterator* self, int _Off) {
+    internal unsafe static std._Vb_const_iterator* BitConstIteratorAdvance(std._Vb_const_iterator* self, int _Off) {
         int bitPos;
         uint currentPos = *((uint*)(((nint)(self) + 4)));
         if (((_Off < 0) && (currentPos < ((uint)(-_Off))))) {
@@ -1804,7 +1804,7 @@ internal partial class Module1
         return self;
     }
 
-    internal unsafe static void BitIteratorBaseCompat(std._Vb_const_iterator* self, std._Vb_const_iterator* other) {
+    internal unsafe static void BitConstIteratorCompat(std._Vb_const_iterator* self, std._Vb_const_iterator* other) {
     }
     
     internal unsafe static uint StringMaxSize(std.cd* self) {
@@ -1895,7 +1895,7 @@ internal partial class Module1
         return self;
     }
 
-    internal unsafe static void BitIteratorBaseIncrement(std._Vb_const_iterator* self) {
+    internal unsafe static void BitConstIteratorIncrement(std._Vb_const_iterator* self) {
         uint bitPos = *((uint*)(((nint)(self) + 4)));
         if ((bitPos < 31)) {
             *(((uint*)(((nint)(self) + 4)))) = (bitPos + 1);
