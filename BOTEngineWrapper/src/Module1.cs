@@ -1257,17 +1257,17 @@ internal partial class Module1
         return ((void*)(self));
     }
 
-    internal unsafe static boost.exception_detail.cv* ErrorInfoPtrConstruct(boost.exception_detail.cv* self) {
+    internal unsafe static boost.exception_detail.refcount_ptr* ErrorInfoPtrConstruct(boost.exception_detail.refcount_ptr* self) {
         *((int*)(self)) = 0;
         return self;
     }
 
-    internal unsafe static boost.exception_detail.cv* ErrorInfoPtrCopyConstruct(boost.exception_detail.cv* self, boost.exception_detail.cv* x) {
+    internal unsafe static boost.exception_detail.refcount_ptr* ErrorInfoPtrCopyConstruct(boost.exception_detail.refcount_ptr* self, boost.exception_detail.refcount_ptr* x) {
         yg(self, *((int*)(x)));
         return self;
     }
 
-    internal unsafe static boost.exception_detail.error_info_container* ErrorInfoPtrGet(boost.exception_detail.cv* self) {
+    internal unsafe static boost.exception_detail.error_info_container* ErrorInfoPtrGet(boost.exception_detail.refcount_ptr* self) {
         return *((boost.exception_detail.error_info_container**)(self));
     }
     
