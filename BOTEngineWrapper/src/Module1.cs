@@ -2484,7 +2484,7 @@ internal partial class Module1
 
     [System.Security.SecurityCritical()]
     internal unsafe static void InitializeDefaultAppDomain(CrtImplementationDetails.LanguageSupport* self) {
-        GCHandleSetTarget(((iv*)(self)), "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+        GCHandleSetTarget(((gcroot*)(self)), "The C++ module failed to load while attempting to initialize the default appdomain.\n");
         afu();
     }
 
@@ -2493,7 +2493,7 @@ internal partial class Module1
     internal unsafe static void RegisterDomainUnload(CrtImplementationDetails.LanguageSupport* self) {
         // Same pattern: the message is stored first, then DomainUnload is registered with the
         // module uninitializer.
-        GCHandleSetTarget(((iv*)(self)), "The C++ module failed to load during registration for the unload events.\n");
+        GCHandleSetTarget(((gcroot*)(self)), "The C++ module failed to load during registration for the unload events.\n");
         RegisterModuleUninitializer(new System.EventHandler(DomainUnload));
     }
 
@@ -2574,13 +2574,13 @@ internal partial class Module1
     
     [System.Security.SecurityCritical()]
     internal unsafe static CrtImplementationDetails.LanguageSupport* LanguageSupportConstruct(CrtImplementationDetails.LanguageSupport* self) {
-        GCHandleConstruct(((iv*)(self)));
+        GCHandleConstruct(((gcroot*)(self)));
         return self;
     }
 
     [System.Security.SecurityCritical()]
     internal unsafe static void LanguageSupportDestruct(CrtImplementationDetails.LanguageSupport* self) {
-        GCHandleDestruct(((iv*)(self)));
+        GCHandleDestruct(((gcroot*)(self)));
     }
 
     /// <summary>
@@ -2596,7 +2596,7 @@ internal partial class Module1
         System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
         try
         {
-            GCHandleSetTarget(((iv*)(self)), "The C++ module failed to load.\n");
+            GCHandleSetTarget(((gcroot*)(self)), "The C++ module failed to load.\n");
             System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
             // The increment sits in the finally of an empty try inside a constrained region, so it
             // cannot be cut off halfway, for instance by a thread abort. countIncremented then
@@ -2621,7 +2621,7 @@ internal partial class Module1
             }
             // The message is read back from the handle at throw time, so it names the last phase
             // that began.
-            ThrowModuleLoadException(GCHandleGetTarget(((iv*)(self))), ex);
+            ThrowModuleLoadException(GCHandleGetTarget(((gcroot*)(self))), ex);
         }
         catch
         {
@@ -2629,7 +2629,7 @@ internal partial class Module1
             {
                 Cleanup(self, null);
             }
-            ThrowModuleLoadException(GCHandleGetTarget(((iv*)(self))), null);
+            ThrowModuleLoadException(GCHandleGetTarget(((gcroot*)(self))), null);
         }
     }
 
@@ -2639,7 +2639,7 @@ internal partial class Module1
     /// </summary>
     [System.Diagnostics.DebuggerStepThrough()]
     [System.Security.SecuritySafeCritical()]
-    internal unsafe static iv* GCHandleConstruct(iv* self) {
+    internal unsafe static gcroot* GCHandleConstruct(gcroot* self) {
         System.IntPtr handle = ((System.IntPtr)(System.Runtime.InteropServices.GCHandle.Alloc((object)(null))));
         *((void**)(self)) = handle.ToPointer();
         return self;
@@ -2647,7 +2647,7 @@ internal partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough()]
     [System.Security.SecurityCritical()]
-    internal unsafe static void GCHandleDestruct(iv* self) {
+    internal unsafe static void GCHandleDestruct(gcroot* self) {
         // The handle is read back as a 32-bit int, so this layout assumes a 32-bit process.
         System.IntPtr handlePtr = new System.IntPtr(*((int*)(self)));
         System.Runtime.InteropServices.GCHandle handle = ((System.Runtime.InteropServices.GCHandle)(handlePtr));
@@ -2662,7 +2662,7 @@ internal partial class Module1
     /// </summary>
     [System.Diagnostics.DebuggerStepThrough()]
     [System.Security.SecurityCritical()]
-    internal unsafe static iv* GCHandleSetTarget(iv* self, string t) {
+    internal unsafe static gcroot* GCHandleSetTarget(gcroot* self, string t) {
         System.IntPtr handlePtr = new System.IntPtr(*((int*)(self)));
         System.Runtime.InteropServices.GCHandle handle = ((System.Runtime.InteropServices.GCHandle)(handlePtr));
         handle.Target = t;
@@ -2670,7 +2670,7 @@ internal partial class Module1
     }
 
     [System.Security.SecuritySafeCritical()]
-    internal unsafe static string GCHandleGetTarget(iv* self) {
+    internal unsafe static string GCHandleGetTarget(gcroot* self) {
         System.IntPtr handlePtr = new System.IntPtr(*((int*)(self)));
         System.Runtime.InteropServices.GCHandle handle = ((System.Runtime.InteropServices.GCHandle)(handlePtr));
         return ((string)(handle.Target));
