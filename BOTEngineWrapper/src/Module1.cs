@@ -898,7 +898,7 @@ internal partial class Module1
         remaining = 25;
         do 
         {
-            wf(part);
+            PartInfConstruct(part);
             part = ((tagPartInf*)(((nint)(part) + 1088)));
             remaining = (remaining - 1);
         }
@@ -928,8 +928,8 @@ internal partial class Module1
         *(((ulong*)(((nint)(self) + 736328)))) = 0;
         *(((ulong*)(((nint)(self) + 736336)))) = 0;
         *(((sbyte*)(((nint)(self) + 736344)))) = 0;
-        wd(((tagBackupInf*)(((nint)(self) + 736352))));
-        we(((tagRestoreInf*)(((nint)(self) + 738480))));
+        BackupInfConstruct(((tagBackupInf*)(((nint)(self) + 736352))));
+        RestoreInfConstruct(((tagRestoreInf*)(((nint)(self) + 738480))));
         *(((sbyte*)(((nint)(self) + 740096)))) = 0;
         return self;
     }
