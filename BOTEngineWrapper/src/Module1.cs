@@ -1275,8 +1275,8 @@ internal partial class Module1
     internal unsafe static std.cd* StringConstruct(std.cd* self, std.cd* _Right) {
         *((int*)(((nint)(self) + 16))) = 0;
         *((int*)(((nint)(self) + 20))) = 0;
-        yk(self, false, 0u);
-        yi(self, _Right, 0u, 4294967295u);
+        StringTidy(self, false, 0u);
+        StringAssign(self, _Right, 0u, 4294967295u);
         return self;
     }
 
@@ -1288,7 +1288,7 @@ internal partial class Module1
         uint length;
         *((int*)(((nint)(self) + 16))) = 0;
         *((int*)(((nint)(self) + 20))) = 0;
-        yk(self, false, 0u);
+        StringTidy(self, false, 0u);
         if ((*_Ptr == 0)) {
             length = 0;
         }
@@ -1300,18 +1300,18 @@ internal partial class Module1
             while ((*cursor != 0));
             length = ((uint)(((int)(((nint)(cursor)) - ((nint)(_Ptr))))));
         }
-        yi(self, _Ptr, length);
+        StringAssign(self, _Ptr, length);
         return self;
     }
     
     internal unsafe static void StringDestruct(std.cd* self) {
-        yk(self, true, 0u);
+        StringTidy(self, true, 0u);
     }
 
     internal unsafe static std.wstring* WStringConstruct(std.wstring* self) {
         *((int*)(((nint)(self) + 16))) = 0;
         *((int*)(((nint)(self) + 20))) = 0;
-        yv(self, false, 0u);
+        WStringTidy(self, false, 0u);
         return self;
     }
 
@@ -1323,7 +1323,7 @@ internal partial class Module1
         uint length;
         *((int*)(((nint)(self) + 16))) = 0;
         *((int*)(((nint)(self) + 20))) = 0;
-        yv(self, false, 0u);
+        WStringTidy(self, false, 0u);
         if ((*((ushort*)(_Ptr)) == 0)) {
             length = 0;
         }
@@ -1335,12 +1335,12 @@ internal partial class Module1
             while ((*((short*)(cursor)) != 0));
             length = ((uint)(((int)(((nint)(cursor)) - ((nint)(_Ptr))) >> 1)));
         }
-        yq(self, _Ptr, length);
+        WStringAssign(self, _Ptr, length);
         return self;
     }
 
     internal unsafe static void WStringDestruct(std.wstring* self) {
-        yv(self, true, 0u);
+        WStringTidy(self, true, 0u);
     }
     
     internal unsafe static std.wstring* WStringAppend(std.wstring* self, char* _Ptr) {
@@ -1356,7 +1356,7 @@ internal partial class Module1
             while ((*((short*)(cursor)) != 0));
             length = ((uint)(((int)(((nint)(cursor)) - ((nint)(_Ptr))) >> 1)));
         }
-        return xu(self, _Ptr, length);
+        return WStringAppend(self, _Ptr, length);
     }
     
     internal unsafe static std._Vb_iterator* VectorBoolBegin(std.dt* self, std._Vb_iterator* result) {
@@ -1411,7 +1411,7 @@ internal partial class Module1
             while ((*cursor != 0));
             length = ((uint)(((int)(((nint)(cursor)) - ((nint)(_Ptr))))));
         }
-        return yi(self, _Ptr, length);
+        return StringAssign(self, _Ptr, length);
     }
     
     /// <summary>
@@ -1452,7 +1452,7 @@ internal partial class Module1
             while ((*((short*)(cursor)) != 0));
             length = ((uint)(((int)(((nint)(cursor)) - ((nint)(_Ptr))) >> 1)));
         }
-        return yq(self, _Ptr, length);
+        return WStringAssign(self, _Ptr, length);
     }
 
     internal unsafe static uint WStringSize(std.wstring* self) {
