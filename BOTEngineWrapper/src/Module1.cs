@@ -1263,7 +1263,7 @@ internal partial class Module1
     }
 
     internal unsafe static boost.exception_detail.refcount_ptr* ErrorInfoPtrCopyConstruct(boost.exception_detail.refcount_ptr* self, boost.exception_detail.refcount_ptr* x) {
-        yg(self, *((int*)(x)));
+        ErrorInfoPtrAdopt(self, *((int*)(x)));
         return self;
     }
 
@@ -1724,7 +1724,7 @@ internal partial class Module1
         *((int*)(self)) = 0;
         *(((uint*)(((nint)(self) + 4)))) = 0;
         *(((uint*)(((nint)(self) + 8)))) = 0;
-        abd(self, _Count, _Val);
+        UIntVectorConstructN(self, _Count, _Val);
         return self;
     }
 
