@@ -2893,9 +2893,9 @@ internal partial class Module1
             // 128 bytes hold 32 four-byte entries, which matches the size of 32 set below. Begin
             // and end start out equal, which means the list is empty.
             System.IntPtr block = System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
-            st = ((delegate*<void>*)(EncodePointer(block.ToPointer())));
-            su = st;
-            ss = 32u;
+            __onexitbegin_m = ((delegate*<void>*)(EncodePointer(block.ToPointer())));
+            __onexitend_m = __onexitbegin_m;
+            __exit_list_size = 32u;
             result = 1;
         }
         return result;
