@@ -2533,7 +2533,7 @@ internal partial class Module1
         {
             // Same order as Cleanup: count down first, then run this domain's exit list, and call
             // agl() only for the last domain.
-            bool lastDomain = 0 == System.Threading.Interlocked.Decrement(ref sg);
+            bool lastDomain = 0 == System.Threading.Interlocked.Decrement(ref AllDomainCount);
             AppExitCallback();
             if (lastDomain)
             {
@@ -2555,7 +2555,7 @@ internal partial class Module1
         {
             // The count goes down before the exit callbacks run. agl() runs only when this was the
             // last domain holding a count.
-            bool lastDomain = 0 == System.Threading.Interlocked.Decrement(ref sg);
+            bool lastDomain = 0 == System.Threading.Interlocked.Decrement(ref AllDomainCount);
             AppExitCallback();
             if (lastDomain)
             {
@@ -2606,7 +2606,7 @@ internal partial class Module1
             }
             finally
             {
-                System.Threading.Interlocked.Increment(ref sg);
+                System.Threading.Interlocked.Increment(ref AllDomainCount);
                 countIncremented = true;
             }
             agi(self);
