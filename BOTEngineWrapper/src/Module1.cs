@@ -2696,7 +2696,7 @@ internal partial class Module1
     [System.Security.SecurityCritical()]
     internal unsafe static void SetLockObject(object value) {
         lockHandle = null;
-        agy(value);
+        StoreLockObject(value);
     }
 
     [System.Diagnostics.DebuggerStepThrough()]
@@ -2704,7 +2704,7 @@ internal partial class Module1
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static bool IsLockAvailable() {
         int available;
-        if ((agz() == null)) {
+        if ((GetLockObject() == null)) {
             available = 0;
         }
         else {
@@ -2728,28 +2728,28 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// When the count falls to zero, aha() is called. Calls must pair with AddLockReference, or the
-    /// count drops below zero.
+    /// When the count falls to zero, DestroyLockObject() is called. Calls must pair with
+    /// AddLockReference, or the count drops below zero.
     /// </summary>
     [System.Diagnostics.DebuggerStepThrough()]
     [System.Security.SecurityCritical()]
     internal static void RemoveLockReference() {
         lockRefCount = (lockRefCount - 1);
         if ((lockRefCount == 0)) {
-            aha();
+            DestroyLockObject();
         }
     }
 
     [System.Diagnostics.DebuggerStepThrough()]
     [System.Security.SecurityCritical()]
     internal static void EnterLock() {
-        System.Threading.Monitor.Enter(agz());
+        System.Threading.Monitor.Enter(GetLockObject());
     }
 
     [System.Diagnostics.DebuggerStepThrough()]
     [System.Security.SecurityCritical()]
     internal static void ExitLock() {
-        System.Threading.Monitor.Exit(agz());
+        System.Threading.Monitor.Exit(GetLockObject());
     }
 
     /// <summary>
