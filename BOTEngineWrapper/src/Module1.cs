@@ -605,9 +605,9 @@ internal partial class Module1
         return self;
     }
 
-    internal static double hypot(double __unnamed000, double __unnamed001)
+    internal static double hypot(double _X, double _Y)
     {
-        return _hypot(__unnamed000, __unnamed001);
+        return _hypot(_X, _Y);
     }
 
     /// <summary>
