@@ -1732,12 +1732,12 @@ internal partial class Module1
         UIntVectorTidy(self);
     }
 
-    internal unsafe static std.er* UIntVectorBegin(std.eq* self, std.er* result) {
+    internal unsafe static std._Vector_iterator* UIntVectorBegin(std.eq* self, std._Vector_iterator* result) {
         *((int*)(result)) = *((int*)(self));
         return result;
     }
 
-    internal unsafe static std.er* UIntVectorEnd(std.eq* self, std.er* result) {
+    internal unsafe static std._Vector_iterator* UIntVectorEnd(std.eq* self, std._Vector_iterator* result) {
         *((int*)(result)) = *((int*)(((nint)(self) + 4)));
         return result;
     }
@@ -1906,23 +1906,23 @@ internal partial class Module1
         }
     }
 
-    internal unsafe static std.er* UIntIteratorConstruct(std.er* self, uint* _Parg, std._Container_base0* _Pvector) {
+    internal unsafe static std._Vector_iterator* UIntIteratorConstruct(std._Vector_iterator* self, uint* _Parg, std._Container_base0* _Pvector) {
         *((uint**)(self)) = _Parg;
         return self;
     }
 
-    internal unsafe static std.er* UIntIteratorAddAssign(std.er* self, int _Off) {
+    internal unsafe static std._Vector_iterator* UIntIteratorAddAssign(std._Vector_iterator* self, int _Off) {
         *((int*)(self)) = (*((int*)(self)) + (_Off << 2));
         return self;
     }
     
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal unsafe static bool PtrIteratorEquals(std.bc* self, std.bc* _Right) {
+    internal unsafe static bool PtrIteratorEquals(std._Vector_const_iterator* self, std._Vector_const_iterator* _Right) {
         return (*((int*)(self)) == *((int*)(_Right)));
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal unsafe static bool PtrIteratorNotEquals(std.bc* self, std.bc* _Right) {
+    internal unsafe static bool PtrIteratorNotEquals(std._Vector_const_iterator* self, std._Vector_const_iterator* _Right) {
         return (*((int*)(self)) != *((int*)(_Right)));
     }
 
@@ -2000,7 +2000,7 @@ internal partial class Module1
         return self;
     }
 
-    internal unsafe static std.bc* PtrIteratorConstruct(std.bc* self, uint* _Parg, std._Container_base0* _Pvector) {
+    internal unsafe static std._Vector_const_iterator* PtrIteratorConstruct(std._Vector_const_iterator* self, uint* _Parg, std._Container_base0* _Pvector) {
         *((uint**)(self)) = _Parg;
         return self;
     }
@@ -2008,12 +2008,12 @@ internal partial class Module1
     /// <summary>
     /// _Off counts elements, so it is scaled by 4 bytes.
     /// </summary>
-    internal unsafe static std.bc* PtrIteratorAddAssign(std.bc* self, int _Off) {
+    internal unsafe static std._Vector_const_iterator* PtrIteratorAddAssign(std._Vector_const_iterator* self, int _Off) {
         *((int*)(self)) = (*((int*)(self)) + (_Off << 2));
         return self;
     }
     
-    internal unsafe static void PtrIteratorCompat(std.bc* self, std.bc* other) {
+    internal unsafe static void PtrIteratorCompat(std._Vector_const_iterator* self, std._Vector_const_iterator* other) {
     }
 
     internal unsafe static sbyte* CharAllocateDx(std.dx* self, uint _Count) {
