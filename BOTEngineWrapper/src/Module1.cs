@@ -1888,7 +1888,7 @@ internal partial class Module1
         }
     }
 
-    internal unsafe static std.es* UIntVectorValConstruct(std.es* self, std.em* allocator) {
+    internal unsafe static std._Vector_alloc* UIntVectorValConstruct(std._Vector_alloc* self, std.em* allocator) {
         *((int*)(self)) = 0;
         *(((uint*)(((nint)(self) + 4)))) = 0;
         *(((uint*)(((nint)(self) + 8)))) = 0;
@@ -1981,7 +1981,7 @@ internal partial class Module1
         return ((uint*)(((int)((_Count * 4))) + (nint)(_Ptr)));
     }
     
-    internal unsafe static std.ew* UIntVectorGetAllocator(std.es* self, std.ew* result) {
+    internal unsafe static std.ew* UIntVectorGetAllocator(std._Vector_alloc* self, std.ew* result) {
         return result;
     }
     
@@ -1993,7 +1993,7 @@ internal partial class Module1
         return 1073741823;
     }
 
-    internal unsafe static std.ey* UIntVectorStorageInit(std.ey* self) {
+    internal unsafe static std._Vector_val* UIntVectorStorageInit(std._Vector_val* self) {
         *((int*)(self)) = 0;
         *(((uint*)(((nint)(self) + 4)))) = 0;
         *(((uint*)(((nint)(self) + 8)))) = 0;
