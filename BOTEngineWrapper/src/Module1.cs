@@ -1526,7 +1526,7 @@ internal partial class Module1
         return result;
     }
     
-    internal unsafe static void VectorBoolDestruct(std.el* self) {
+    internal unsafe static void VectorBoolDestruct(std._Vb_val* self) {
         UIntVectorTidy(((std.eq*)(self)));
     }
 
@@ -1706,10 +1706,10 @@ internal partial class Module1
         return uint.MaxValue;
     }
     
-    internal unsafe static void BitVectorOrphan(std.el* self) {
+    internal unsafe static void BitVectorOrphan(std._Vb_val* self) {
     }
 
-    internal unsafe static void BitVectorTrim(std.el* self) {
+    internal unsafe static void BitVectorTrim(std._Vb_val* self) {
     }
 
     /// <summary>
