@@ -204,38 +204,38 @@ namespace BOT
             {
                 // These negative codes are engine end results; each one marks the dialog failed so
                 // OnClosing sets DialogResult to false.
-                case -1000512:
+                case (int)BOTError.BOTError_BootDiscCancel:
                     RefreshBootDiskInfoDispatcher((string)Application.Current.TryFindResource("strCanceled")); //已取消
-                    ErrorWindow.ErrorBox(errorContainner.Contains(BOTError.BOTError_BootDiscCancel), -1000512, false,
+                    ErrorWindow.ErrorBox(errorContainner.Contains(BOTError.BOTError_BootDiscCancel), (int)BOTError.BOTError_BootDiscCancel, false,
                         BootDisk.s_bootDisk); //用户取消了制作可启动介质。
                     BootDisk.s_bootDisk.bFailed = true;
                     break;
 
-                case -1000510:
+                case (int)BOTError.BOTError_BurnBootDiscFailed:
                     RefreshBootDiskInfoDispatcher((string)Application.Current.TryFindResource("strFailed")); //失败
 
-                    ErrorWindow.ErrorBoxWithErrorCode(errorContainner.Contains(BOTError.BOTError_BurnBootDiscFailed), -1000510, false,
+                    ErrorWindow.ErrorBoxWithErrorCode(errorContainner.Contains(BOTError.BOTError_BurnBootDiscFailed), (int)BOTError.BOTError_BurnBootDiscFailed, false,
                         BootDisk.s_bootDisk); //刻录可启动介质失败。
                     BootDisk.s_bootDisk.bFailed = true;
                     break;
 
-                case -1000511:
+                case (int)BOTError.BOTError_BootDiscOpenDeviceFailed:
                     RefreshBootDiskInfoDispatcher((string)Application.Current.TryFindResource("strFailed"));//失败
 
-                    ErrorWindow.ErrorBox(errorContainner.Contains(BOTError.BOTError_BootDiscOpenDeviceFailed), -1000511, false,
+                    ErrorWindow.ErrorBox(errorContainner.Contains(BOTError.BOTError_BootDiscOpenDeviceFailed), (int)BOTError.BOTError_BootDiscOpenDeviceFailed, false,
                         BootDisk.s_bootDisk); //打开设备失败，请确认设备操作是否正常。
                     BootDisk.s_bootDisk.bFailed = true;
                     break;
 
-                case -1000500:
+                case (int)BOTError.BOTError_BadInstallPackage:
                     RefreshBootDiskInfoDispatcher((string)Application.Current.TryFindResource("strFailed")); //失败
-                    ErrorWindow.ErrorBox(errorContainner.Contains(BOTError.BOTError_BadInstallPackage), -1000500, false,
+                    ErrorWindow.ErrorBox(errorContainner.Contains(BOTError.BOTError_BadInstallPackage), (int)BOTError.BOTError_BadInstallPackage, false,
                         BootDisk.s_bootDisk); //启动失败
                     BootDisk.s_bootDisk.bFailed = true;
                     break;
                 // The success dialog is modal, so the window closes only after the user dismisses
                 // it.
-                case 0:
+                case (int)BOTError.BOTError_Success:
                     RefreshBootDiskInfoDispatcher((string)Application.Current.TryFindResource("strBootDiscSuccess")); //成功
 
 
