@@ -36,12 +36,12 @@ namespace BOT
         private void NotifyFunctionTaskEnd(IntPtr callbackContext, ref BOTEngineWrapper.TaskEnd_Interop notifyData)
         {
             String str = Marshal.PtrToStringUni(callbackContext);
-            // Any nonzero code marks the scan as failed, except -1000030, which the code treats as
-            // a cancellation instead.
-            if (0 != notifyData.taskErr)
+            // Any code other than success marks the scan as failed, except a user cancel, which
+            // the code treats as a cancellation instead.
+            if ((int)BOTError.BOTErrors_SUCCEED != notifyData.taskErr)
             {
                 IsFailed = true;
-                if (-1000030 == notifyData.taskErr)
+                if ((int)BOTError.BOTERROR_USERCANCEL == notifyData.taskErr)
                 {
                     isCancel = true;
                     IsFailed = false;
@@ -70,7 +70,7 @@ namespace BOT
 
             IntPtr pNotifyDelegate = Marshal.GetFunctionPointerForDelegate(mNotifyDelegate);
             String context = "test";
-            Engine.callerWrapper.SetNotifyFunction(1, pNotifyDelegate, KeepCallbackContext(context));
+            Engine.callerWrapper.SetNotifyFunction((UInt32)BOTEngineWrapper.BOTCallbackFuncType.CBT_TASK_END, pNotifyDelegate, KeepCallbackContext(context));
 
         }
 
