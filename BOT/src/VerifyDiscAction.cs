@@ -33,10 +33,10 @@ namespace BOT
 
             result = Engine.callerWrapper.GetTaskProgInfo(this.nTaskID, ref this.progressInfo.info);
             // This code is returned without touching state or the caller's copy.
-            if (-1000204 == result)
+            if ((int)BOTError.BOTERROR_TASK_REMOVED == result)
                 return result;
 
-            if (0 == result) {
+            if ((int)BOTError.BOTErrors_SUCCEED == result) {
                 if (this.progressInfo.info.currentRate > 0) {
                     // Rates below 1000 are shown in KB; for example 2500 becomes 2.5 MB.
                     if (1000 > this.progressInfo.info.currentRate) {
@@ -51,7 +51,7 @@ namespace BOT
                 // The percent is clamped so the bar never exceeds 100.
                 if (this.progressInfo.info.progressPercent > 100)
                     this.progressInfo.info.progressPercent = 100;
-            } else if (-1000200 == result) {
+            } else if ((int)BOTError.BOTERROR_SERVERCLOSED == result) {
                 // The failure is final only when the server is not OK; otherwise polling
                 // continues.
                 if (!this.IsServerOK) {
