@@ -843,7 +843,7 @@ namespace BOT
             errorInfo.nErrNum = notifyData.exceptionErr;
             // A value is set first so that something has been placed in notifyCallbackResult
             // before the dialog runs. The user's answer from ShowErrorMessage then overwrites it.
-            notifyData.notifyCallbackResult = 2;
+            notifyData.notifyCallbackResult = (int)ReturnType.RT_Cancel;
             ReturnType result = ShowErrorMessage((BOTError)errorInfo.nErrNum);
             notifyData.notifyCallbackResult = (int)result;
         }
@@ -1104,7 +1104,7 @@ namespace BOT
         {
             Marshal.PtrToStringUni(callbackContext);
             errorInfo.nErrNum = notifyData.exceptionErr;
-            notifyData.notifyCallbackResult = 2;
+            notifyData.notifyCallbackResult = (int)ReturnType.RT_Cancel;
             ReturnType result = ShowErrorMessage((BOTError)errorInfo.nErrNum);
             notifyData.notifyCallbackResult = (int)result;
         }
