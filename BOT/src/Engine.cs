@@ -218,8 +218,7 @@ namespace BOT
 
         public bool IsInternalDisk(char driveLetter)
         {
-            bool isRemovable = callerWrapper.IsInternalDisk(driveLetter.ToString());
-            return isRemovable;
+            return callerWrapper.IsInternalDisk(driveLetter.ToString());
         }
 
         public void OpenTray(short driveLetter)
@@ -514,8 +513,7 @@ namespace BOT
 
         public TimeSpan GetTimeSpent()
         {
-            TimeSpan ts = DateTime.Now - this.tStart;
-            return ts;
+            return DateTime.Now - this.tStart;
         }
 
         private TimeSpan GetTimeSpentFromMillisecs(UInt64 millisecs)
@@ -694,10 +692,9 @@ namespace BOT
                 // are unsigned, so a byte count that exceeds the copied total never goes negative,
                 // and the product can wrap on very large values.
                 UInt64 secs = (progressInfo.info.bytesRemaining * progressInfo.info.timeSpent * 10) / progressInfo.info.bytesCopyed;
-                UInt64 millisecs = secs;
                 // Ceiling division by 10, so any fraction is rounded up. Example: bytesRemaining
                 // 300, timeSpent 20, bytesCopyed 600 gives 100, and (100 + 9) / 10 = 10.
-                UInt64 roundedMilliSeconds = (millisecs + 10 - 1) / 10;
+                UInt64 roundedMilliSeconds = (secs + 10 - 1) / 10;
                 // If under one second but there is data remaining (less than one second of data left) round it up to
                 // a second
                 if(roundedMilliSeconds < 1000)
@@ -775,8 +772,7 @@ namespace BOT
                         }
                         else
                         {
-                            double dTemp = progressInfo.info.currentRate / 1000;
-                            progressInfo.strCurRate = dTemp.ToString("F1") + " " + Application.Current.Resources["strMB"];
+                            progressInfo.strCurRate = (progressInfo.info.currentRate / 1000).ToString("F1") + " " + Application.Current.Resources["strMB"];
                         }
                     }
                     // The service can report more than 100, so the percentage is clamped before it
