@@ -691,10 +691,10 @@ namespace BOT
                 // bytesCopyed, scaled by 10 here and divided by 10 on the next lines. The operands
                 // are unsigned, so a byte count that exceeds the copied total never goes negative,
                 // and the product can wrap on very large values.
-                UInt64 secs = (progressInfo.info.bytesRemaining * progressInfo.info.timeSpent * 10) / progressInfo.info.bytesCopyed;
+                UInt64 tenthsOfMillisecs = (progressInfo.info.bytesRemaining * progressInfo.info.timeSpent * 10) / progressInfo.info.bytesCopyed;
                 // Ceiling division by 10, so any fraction is rounded up. Example: bytesRemaining
                 // 300, timeSpent 20, bytesCopyed 600 gives 100, and (100 + 9) / 10 = 10.
-                UInt64 roundedMilliSeconds = (secs + 10 - 1) / 10;
+                UInt64 roundedMilliSeconds = (tenthsOfMillisecs + 10 - 1) / 10;
                 // If under one second but there is data remaining (less than one second of data left) round it up to
                 // a second
                 if(roundedMilliSeconds < 1000)
@@ -1134,8 +1134,8 @@ namespace BOT
 
             CreatePointProgress irProgressWnd = new CreatePointProgress(descriptionofSnapshot);
             irProgressWnd.Owner = Application.Current.MainWindow as MainWindow;
-            bool? dwResult = irProgressWnd.ShowDialog();
-            if (dwResult == true)
+            bool? result = irProgressWnd.ShowDialog();
+            if (result == true)
             {
                 Utils.ShowOkMessage("strIRStateComplete", false);
             }
