@@ -43,8 +43,7 @@ namespace BOT
                         this.progressInfo.strCurRate = this.progressInfo.info.currentRate.ToString("F1")
                             + " " + Application.Current.Resources["strKB"];
                     } else {
-                        double kbVal = this.progressInfo.info.currentRate / 1000;
-                        this.progressInfo.strCurRate = kbVal.ToString("F1") + " " + Application.Current.Resources["strMB"];
+                        this.progressInfo.strCurRate = (this.progressInfo.info.currentRate / 1000).ToString("F1") + " " + Application.Current.Resources["strMB"];
                     }
                 }
 
