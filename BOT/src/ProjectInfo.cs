@@ -302,9 +302,9 @@ namespace BOT
             prjDesc.listIncludeFolders = new string[1];
             prjDesc.listExlcudeFolders = new string[1];
             prjDesc.categoryBits = 0;
-            prjDesc.compressionRate = 6;
-            prjDesc.incrementalType = 0;
-            prjDesc.scheduleType = 1;
+            prjDesc.compressionRate = (int)COMPRESSION_TYPE.BACKUP_TYPE_BALANCED;
+            prjDesc.incrementalType = (int)BOTEngineWrapper.ProjectIncrementalType_Interop.ProjectIncrementalType_Full;
+            prjDesc.scheduleType = (int)BOTEngineWrapper.ProjectScheduleType_Interop.PST_RunOnce;
             // The default schedule time is the moment the project object is created.
             prjDesc.schedule_hour = System.DateTime.Now.Hour;
             prjDesc.schedule_minute = System.DateTime.Now.Minute;
@@ -320,7 +320,7 @@ namespace BOT
             if (prjDesc.projType == (uint)BOTEngineWrapper.ProjectType_Interop.PROJECTTYPE_FFULLBACKUP ||
                 prjDesc.projType == (uint)BOTEngineWrapper.ProjectType_Interop.PROJECTTYPE_NORMALFILEBACKUP)
             {
-                prjDesc.categoryBits = 61;
+                prjDesc.categoryBits = (ulong)CategoryType.CATEGORY_ALL;
                 this.strSrcContent = FileCategoryBar.GetCategoryStringFromBits(prjDesc.categoryBits);
                 ArrayList listCategoryPath = new ArrayList();
                 listCategoryPath = Utils.GetCategoryPaths();
@@ -407,7 +407,7 @@ namespace BOT
         }
         public void FormatProjectstringInfo(bool isFromUI)
         {
-            if(this.prjDesc.scheduleType == 0)
+            if(this.prjDesc.scheduleType == (int)BOTEngineWrapper.ProjectScheduleType_Interop.ProjectScheduleType_NotYetSet_Interop)
             {
                 strScheduleType = System.Windows.Application.Current.Resources["strNotscheduled"] as string;
             }
@@ -462,9 +462,9 @@ namespace BOT
 
             if (isFromUI)
             {
-                // Type 5 is the one listed in GetIRRestorepointlist for instant-recover history;
-                // its description is never rebuilt here.
-                if (prjDesc.projType != 5)
+                // The image-recovery type is the one listed in GetIRRestorepointlist for
+                // instant-recover history; its description is never rebuilt here.
+                if (prjDesc.projType != (int)BOTEngineWrapper.ProjectType_Interop.ImageRecovery)
                 {
                     String strDest = strDestShowName;
                     if (strDest == null || strDest.Length < 1)
