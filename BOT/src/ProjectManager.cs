@@ -526,7 +526,7 @@ namespace BOT
 
             for (int count = 0; count < listProjectInfo.Count; count++)
             {
-                if (listProjectInfo[count].prjDesc.projType == 5)
+                if (listProjectInfo[count].prjDesc.projType == (int)BOTEngineWrapper.ProjectType_Interop.ImageRecovery)
                 {
                     QueryIrPointsType type = BOT.QueryIrPointsType.queryRestorable;
                     if (TheOnlyManager.QueryIRProjectHistory(listProjectInfo[count].projectID, (uint)type, ref historyArray) == BOTError.BOTError_Success)
