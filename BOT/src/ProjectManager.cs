@@ -534,13 +534,13 @@ namespace BOT
                         for (int i = 0; i < historyArray.historyArray.Length; i++)
                         {
                             BOTEngineWrapper.ProjectHistory_Interop oneHistoryInfo = new BOTEngineWrapper.ProjectHistory_Interop();
-                            oneHistoryInfo = (BOTEngineWrapper.ProjectHistory_Interop)(historyArray.historyArray[i]);
+                            oneHistoryInfo = historyArray.historyArray[i];
                             // Defaults to the "automatic" text; only manual points use their own
                             // description. Unknown types keep an empty type string.
                             string tStrDesc = System.Windows.Application.Current.TryFindResource("strAutomatic") as string;
                             string tStrType = "";
 
-                            switch ((IRSavePointType)(int)oneHistoryInfo.irPointInfo.irStateType)
+                            switch ((IRSavePointType)oneHistoryInfo.irPointInfo.irStateType)
                             {
                                 case IRSavePointType.manual:
                                     tStrDesc = oneHistoryInfo.irPointInfo.irStateDesc;
