@@ -30,17 +30,17 @@ namespace BOT
                 MyOneBackup myBackup = new MyOneBackup(taskInfo.projectId);
                 taskInfo.projectInfo = myBackup.QueryProjectFromEngine();
 
-                if (taskInfo.isDR || 1 == taskInfo.projectInfo.prjDesc.projType || 3 == taskInfo.projectInfo.prjDesc.projType)
+                if (taskInfo.isDR || (int)BOTEngineWrapper.ProjectType_Interop.PROJECTTYPE_ONECLICKCOMPUTERBACKUP == taskInfo.projectInfo.prjDesc.projType || (int)BOTEngineWrapper.ProjectType_Interop.PROJECTTYPE_NORMALCOMPUTERBACKUP == taskInfo.projectInfo.prjDesc.projType)
                 {
                     InitDREngine();
                 }
 
-                if (1 == taskInfo.projectInfo.prjDesc.projType)   //Express Recovery
+                if ((int)BOTEngineWrapper.ProjectType_Interop.PROJECTTYPE_ONECLICKCOMPUTERBACKUP == taskInfo.projectInfo.prjDesc.projType)   //Express Recovery
                 {
                     taskInfo.projectInfo.SetOneClickComputerSource();
                     ProjectManager.TheOnlyManager.SaveProject(taskInfo.projectInfo.projectID, ref taskInfo.projectInfo);
                 }
-                else if (2 == taskInfo.projectInfo.prjDesc.projType)   //lasthour Express Recovery
+                else if ((int)BOTEngineWrapper.ProjectType_Interop.PROJECTTYPE_FFULLBACKUP == taskInfo.projectInfo.prjDesc.projType)   //lasthour Express Recovery
                 {
                     ProjectManager.TheOnlyManager.SaveProject(taskInfo.projectInfo.projectID, ref taskInfo.projectInfo);
                 }
