@@ -110,7 +110,7 @@ namespace BOT
                     return false;
                 }
 
-                if (1 == projectInfo.prjDesc.projType || 3 == projectInfo.prjDesc.projType)   //Express Recovery or Image Recovery
+                if ((int)BOTEngineWrapper.ProjectType_Interop.PROJECTTYPE_ONECLICKCOMPUTERBACKUP == projectInfo.prjDesc.projType || (int)BOTEngineWrapper.ProjectType_Interop.PROJECTTYPE_NORMALCOMPUTERBACKUP == projectInfo.prjDesc.projType)   //Express Recovery or Image Recovery
                 {
                     return true;
                 }
