@@ -95,7 +95,7 @@ namespace BOT
             if (startTask)
             {
                 BOTEngineWrapper.TaskCtlCmdData_Interop ctlData = new BOTEngineWrapper.TaskCtlCmdData_Interop();
-                ctlData.taskCtl = 1u;
+                ctlData.taskCtl = (uint)BOTEngineWrapper.CTLACT.TASK_CTL_RUN;
 
                 Engine.callerWrapper.TaskControl(nTaskID, ref ctlData);
             }
@@ -115,7 +115,7 @@ namespace BOT
                     while (!FileOperate.IsPathExists(taskInfo.prjDR.prjDesc.destination))
                     {
                         discSpan.backupSetTime = taskInfo.prjDR.rstTimeStamp;
-                        discSpan.needDisc = -3;
+                        discSpan.needDisc = (int)BOTEngineWrapper.DS_SPAN_STAT_INFO.DS_VALID_SPAN_FOR_SET;
                         discSpan.drvLetter = ((taskInfo.prjDR.prjDesc.destination))[0];
                         discSpan.isCancel = false;
 
