@@ -60,7 +60,7 @@ namespace BOT
 				projectInfo.prjDesc.projType = (int)ProjectType_Interop.ImageRecovery;
 			}
 
-			projectInfo.prjDesc.incrementalType = 0;
+			projectInfo.prjDesc.incrementalType = (int)ProjectIncrementalType_Interop.ProjectIncrementalType_Full;
 		}
 
 		public MyOneBackup(uint prjID)
