@@ -105,8 +105,7 @@ namespace BOT
 
         public TimeSpan GetTimeSpent()
         {
-            TimeSpan ts = DateTime.Now - tStart;
-            return ts;
+            return DateTime.Now - tStart;
         }
 
         private void DT_CheckTask_Tick(object sender, EventArgs e)
