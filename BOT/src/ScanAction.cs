@@ -35,7 +35,7 @@ namespace BOT
         //当任务执行结束时，引擎会回调本接口来传回一些信息，BOT程序将会在此方法中根据传回的数据再进行相应的处理。
         private void NotifyFunctionTaskEnd(IntPtr callbackContext, ref BOTEngineWrapper.TaskEnd_Interop notifyData)
         {
-            String str = Marshal.PtrToStringUni(callbackContext);
+            Marshal.PtrToStringUni(callbackContext);
             // Any code other than success marks the scan as failed, except a user cancel, which
             // the code treats as a cancellation instead.
             if ((int)BOTError.BOTErrors_SUCCEED != notifyData.taskErr)
