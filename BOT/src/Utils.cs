@@ -63,8 +63,7 @@ namespace BOT
         /// <param name="e">Exception.</param>
         public static void Error(Exception e)
         {
-            string strErr = e.Message;            
-            System.Diagnostics.Trace.WriteLine(strErr);
+            System.Diagnostics.Trace.WriteLine(e.Message);
         }
         public static void Error(string strMessage)
         {
@@ -82,7 +81,7 @@ namespace BOT
         /// </summary>
         private App MainApp
         {
-            get { App appOb = Application.Current as App; return appOb; }
+            get { return Application.Current as App; }
         }
         //
         // Mutex manager
