@@ -537,13 +537,13 @@ namespace BOT
             
             if (bytes < (1024 * 1024 * 1024))// < 1024*1024*1024  M
             {
-                double dbMB = (double)bytes / (1024.0 * 1024.0);
+                double dbMB = bytes / (1024.0 * 1024.0);
                 strFormat = Application.Current.Resources["strMB"] as string;
                 strFormat = "{0} " + strFormat;
                 return (string.Format(strFormat, dbMB.ToString("N1")));
             }
 
-            double dbGB = (double)bytes / (1024.0 * 1024.0 * 1024.0);
+            double dbGB = bytes / (1024.0 * 1024.0 * 1024.0);
             strFormat = Application.Current.Resources["strGB"] as string;
             strFormat = "{0} " + strFormat;
             return string.Format(strFormat, dbGB.ToString(dbGB < 10 ? "N2" : "N1"));
@@ -1185,7 +1185,7 @@ namespace BOT
                 {
                     // The file size comes back as two 32-bit halves. The total is high * 2^32 +
                     // low. For example, high 1 and low 5 gives 4294967301 bytes.
-                    totalSize += (ulong)((ulong)cFindFileData.nFileSizeHigh * 4294967296L + (ulong)cFindFileData.nFileSizeLow);
+                    totalSize += (ulong)cFindFileData.nFileSizeHigh * 4294967296L + cFindFileData.nFileSizeLow;
                 }
             } while (Win32.FindNextFile(hSearch, cFindFileData));
 
