@@ -1170,7 +1170,7 @@ namespace BOT
                 }
                 // Entries with bit 0x10 set in their attributes are treated as folders and
                 // descended into; all others count as files.
-                if ((cFindFileData.fileAttributes & 0x10) != 0)
+                if ((cFindFileData.fileAttributes & (int)FileAttributeFlags.FILE_ATTRIBUTE_DIRECTORY) != 0)
                 {
                     // "." and ".." must be skipped, or the recursion would revisit the same folder
                     // or climb to its parent and never end.
