@@ -1074,18 +1074,18 @@ namespace BOT
             netResource.dwDisplayType = 0;
             netResource.dwUsage = 1;
             netResource.RemoteName = remoteNetworkPath;
-            uint retLen = 0;
+            uint retCode = 0;
             // At most two attempts. When the first attempt returns 1219, any existing connection
             // to the path is cancelled and the call is retried once. A second 1219 is accepted as
             // connected. Any other nonzero code ends the loop as a failure.
             for (int i = 0; i < 2; i++)
             {
-                retLen = Win32.WNetAddConnection2(netResource, password, userName, CONNECT_PROMPT);
-                if (retLen == 1219 && i == 0)
+                retCode = Win32.WNetAddConnection2(netResource, password, userName, CONNECT_PROMPT);
+                if (retCode == 1219 && i == 0)
                 {
                     Win32.WNetCancelConnection2(remoteNetworkPath, 1, true);
                 }
-                else if (retLen == 0 || retLen == 1219)
+                else if (retCode == 0 || retCode == 1219)
                 {
                     retVal = true;
                     break ;
@@ -1100,7 +1100,7 @@ namespace BOT
             {
                 // The Win32 error code is turned into its system message text through
                 // Win32Exception.
-                errorMessage = new Win32Exception((int)retLen).Message;
+                errorMessage = new Win32Exception((int)retCode).Message;
             }
             if (retVal)
             {
