@@ -453,17 +453,17 @@ namespace BOT
         {
             string strDefaultDestionation = "D:\\";
             RegistryKey topKey = Registry.CurrentUser;
-            RegistryKey bootThing = topKey.OpenSubKey(REG_URL);
+            RegistryKey regKey = topKey.OpenSubKey(REG_URL);
 
-            if (bootThing == null)
+            if (regKey == null)
             {
                 topKey.Close();
                 return strDefaultDestionation;
             }
 
-            object objValue = bootThing.GetValue("DefaultOneClickDestination",strDefaultDestionation);
+            object objValue = regKey.GetValue("DefaultOneClickDestination",strDefaultDestionation);
             strDefaultDestionation = objValue.ToString();
-            bootThing.Close();
+            regKey.Close();
             topKey.Close();
             return strDefaultDestionation;
         }
@@ -471,9 +471,9 @@ namespace BOT
         static public void SetDefaultDestination(string strDefaultDest)
         {
             RegistryKey topKey = Registry.CurrentUser;
-            RegistryKey bootThing = topKey.CreateSubKey(REG_URL);
-            bootThing.SetValue("DefaultOneClickDestination", strDefaultDest, RegistryValueKind.String);
-            bootThing.Close();
+            RegistryKey regKey = topKey.CreateSubKey(REG_URL);
+            regKey.SetValue("DefaultOneClickDestination", strDefaultDest, RegistryValueKind.String);
+            regKey.Close();
             topKey.Close();
         }
 
@@ -485,17 +485,17 @@ namespace BOT
         {
             long lReported = 0;
             RegistryKey topKey = Registry.CurrentUser;
-            RegistryKey bootThing = topKey.OpenSubKey(REG_URL);
+            RegistryKey regKey = topKey.OpenSubKey(REG_URL);
 
-            if (bootThing == null)
+            if (regKey == null)
             {
                 topKey.Close();
                 return false;
             }
 
-            object objValue = bootThing.GetValue("AlreadyCreateBootDisk", 0);
+            object objValue = regKey.GetValue("AlreadyCreateBootDisk", 0);
             lReported = Convert.ToInt32(objValue);
-            bootThing.Close();
+            regKey.Close();
             topKey.Close();
             if (lReported != 0)
             {
@@ -507,9 +507,9 @@ namespace BOT
         static public void SetAlreadyCreateBootDisk()
         {
             RegistryKey topKey = Registry.CurrentUser;
-            RegistryKey bootThing = topKey.CreateSubKey(REG_URL);
-            bootThing.SetValue("AlreadyCreateBootDisk", 1, RegistryValueKind.DWord);
-            bootThing.Close();
+            RegistryKey regKey = topKey.CreateSubKey(REG_URL);
+            regKey.SetValue("AlreadyCreateBootDisk", 1, RegistryValueKind.DWord);
+            regKey.Close();
             topKey.Close();
         }
 
@@ -634,19 +634,19 @@ namespace BOT
         public static void RemoveDefaultProjectIDFromRegistry()
         {
             RegistryKey topKey = Registry.CurrentUser;
-            RegistryKey bootThing = topKey.OpenSubKey(REG_URL, true);
-            bootThing.DeleteValue(REG_OneClickEntireComputerProjectID, false);
-            bootThing.DeleteValue(REG_OneClickFilesProjectID, false);
-            bootThing.Close();
+            RegistryKey regKey = topKey.OpenSubKey(REG_URL, true);
+            regKey.DeleteValue(REG_OneClickEntireComputerProjectID, false);
+            regKey.DeleteValue(REG_OneClickFilesProjectID, false);
+            regKey.Close();
             topKey.Close();
         }
 
         public static void SetOneClickEntireComputerProjectID(uint projectID)
         {
             RegistryKey topKey = Registry.CurrentUser;
-            RegistryKey bootThing = topKey.CreateSubKey(REG_URL);
-            bootThing.SetValue(REG_OneClickEntireComputerProjectID, projectID, RegistryValueKind.DWord);
-            bootThing.Close();
+            RegistryKey regKey = topKey.CreateSubKey(REG_URL);
+            regKey.SetValue(REG_OneClickEntireComputerProjectID, projectID, RegistryValueKind.DWord);
+            regKey.Close();
             topKey.Close();
         }
 
@@ -657,20 +657,20 @@ namespace BOT
         public static uint GetOneClickEntireComputerProjectID()
         {
             RegistryKey topKey = Registry.CurrentUser;
-            RegistryKey bootThing = topKey.OpenSubKey(REG_URL);
+            RegistryKey regKey = topKey.OpenSubKey(REG_URL);
 
             // default value for EntireComputerProjectID is '1'
             uint projectId = 1;
-            if (bootThing == null)
+            if (regKey == null)
             {
                 topKey.Close();
                 return projectId;
             }
 
 
-            object objValue = bootThing.GetValue(REG_OneClickEntireComputerProjectID, projectId);
+            object objValue = regKey.GetValue(REG_OneClickEntireComputerProjectID, projectId);
             projectId = UInt32.Parse(objValue.ToString());
-            bootThing.Close();
+            regKey.Close();
             topKey.Close();
             return projectId;
         }
@@ -678,9 +678,9 @@ namespace BOT
         public static void SetOneClickFilesProjectID(uint projectID)
         {
             RegistryKey topKey = Registry.CurrentUser;
-            RegistryKey bootThing = topKey.CreateSubKey(REG_URL);
-            bootThing.SetValue(REG_OneClickFilesProjectID, projectID, RegistryValueKind.DWord);
-            bootThing.Close();
+            RegistryKey regKey = topKey.CreateSubKey(REG_URL);
+            regKey.SetValue(REG_OneClickFilesProjectID, projectID, RegistryValueKind.DWord);
+            regKey.Close();
             topKey.Close();
         }
 
@@ -691,19 +691,19 @@ namespace BOT
         public static uint GetOneClickFilesProjectID()
         {
             RegistryKey topKey = Registry.CurrentUser;
-            RegistryKey bootThing = topKey.OpenSubKey(REG_URL);
+            RegistryKey regKey = topKey.OpenSubKey(REG_URL);
 
             // default value for FilesProjectID is '2'
             uint projectId = 2;
-            if (bootThing == null)
+            if (regKey == null)
             {
                 topKey.Close();
                 return projectId;
             }
 
-            object objValue = bootThing.GetValue(REG_OneClickFilesProjectID, projectId);
+            object objValue = regKey.GetValue(REG_OneClickFilesProjectID, projectId);
             projectId = UInt32.Parse(objValue.ToString());
-            bootThing.Close();
+            regKey.Close();
             topKey.Close();
             return projectId;
         }
@@ -715,17 +715,17 @@ namespace BOT
         {
             ulong alreadyRun = 0;
             RegistryKey topKey = Registry.CurrentUser;
-            RegistryKey bootThing = topKey.OpenSubKey(REG_URL);
+            RegistryKey regKey = topKey.OpenSubKey(REG_URL);
 
-            if (bootThing == null)
+            if (regKey == null)
             {
                 topKey.Close();
                 return true;
             }
 
-            object objValue = bootThing.GetValue("AlreadyRun", alreadyRun);
+            object objValue = regKey.GetValue("AlreadyRun", alreadyRun);
             alreadyRun = UInt64.Parse(objValue.ToString());
-            bootThing.Close();
+            regKey.Close();
             topKey.Close();
             if (alreadyRun != 0)
             {
@@ -742,9 +742,9 @@ namespace BOT
         public static void SetAlreadyRunFlag()
         {
             RegistryKey topKey = Registry.CurrentUser;
-            RegistryKey bootThing = topKey.CreateSubKey(REG_URL);
-            bootThing.SetValue("AlreadyRun", 1, RegistryValueKind.DWord);
-            bootThing.Close();
+            RegistryKey regKey = topKey.CreateSubKey(REG_URL);
+            regKey.SetValue("AlreadyRun", 1, RegistryValueKind.DWord);
+            regKey.Close();
             topKey.Close();
             RemoveDefaultProjectIDFromRegistry();
         }
@@ -765,17 +765,17 @@ namespace BOT
         {
             ulong showFlag = 1;
             RegistryKey topKey = Registry.CurrentUser;
-            RegistryKey bootThing = topKey.OpenSubKey(REG_URL);
+            RegistryKey regKey = topKey.OpenSubKey(REG_URL);
 
-            if (bootThing == null)
+            if (regKey == null)
             {
                 topKey.Close();
                 return true;
             }
 
-            object objValue = bootThing.GetValue("ShowNECIntroDialog", showFlag);
+            object objValue = regKey.GetValue("ShowNECIntroDialog", showFlag);
             showFlag = UInt64.Parse(objValue.ToString());
-            bootThing.Close();
+            regKey.Close();
             topKey.Close();
             if (showFlag != 0)
             {
@@ -787,9 +787,9 @@ namespace BOT
         public static void SetShowNECIntroDialogFlag(bool bShowNextTime)
         {
             RegistryKey topKey = Registry.CurrentUser;
-            RegistryKey bootThing = topKey.CreateSubKey(REG_URL);
-            bootThing.SetValue("ShowNECIntroDialog", (bShowNextTime)?1:0, RegistryValueKind.DWord);
-            bootThing.Close();
+            RegistryKey regKey = topKey.CreateSubKey(REG_URL);
+            regKey.SetValue("ShowNECIntroDialog", (bShowNextTime)?1:0, RegistryValueKind.DWord);
+            regKey.Close();
             topKey.Close();
         }
 
@@ -801,17 +801,17 @@ namespace BOT
         {
             ulong showFlag = 1;
             RegistryKey topKey = Registry.CurrentUser;
-            RegistryKey bootThing = topKey.OpenSubKey(REG_URL);
+            RegistryKey regKey = topKey.OpenSubKey(REG_URL);
 
-            if (bootThing == null)
+            if (regKey == null)
             {
                 topKey.Close();
                 return true;
             }
 
-            object objValue = bootThing.GetValue("ShowCALTETIXIntroDialog", showFlag);
+            object objValue = regKey.GetValue("ShowCALTETIXIntroDialog", showFlag);
             showFlag = UInt64.Parse(objValue.ToString());
-            bootThing.Close();
+            regKey.Close();
             topKey.Close();
             if (showFlag != 0)
             {
@@ -823,9 +823,9 @@ namespace BOT
         public static void SetShowCALTETIXIntroDialogFlag(bool bShowNextTime)
         {
             RegistryKey topKey = Registry.CurrentUser;
-            RegistryKey bootThing = topKey.CreateSubKey(REG_URL);
-            bootThing.SetValue("ShowCALTETIXIntroDialog", (bShowNextTime)?1:0, RegistryValueKind.DWord);
-            bootThing.Close();
+            RegistryKey regKey = topKey.CreateSubKey(REG_URL);
+            regKey.SetValue("ShowCALTETIXIntroDialog", (bShowNextTime)?1:0, RegistryValueKind.DWord);
+            regKey.Close();
             topKey.Close();
         }
 
