@@ -39,8 +39,7 @@ namespace BOT
         /// </summary>
         public static string GetSchedulingOrReminderstring(bool isOpticalDest)
         {
-            string strPreferNoMedium_1 = (string)Application.Current.TryFindResource("strSchedule_Occurrence");
-            return strPreferNoMedium_1;
+            return (string)Application.Current.TryFindResource("strSchedule_Occurrence");
         }
     }
 
