@@ -252,8 +252,7 @@ namespace DiskWrap
             szText.Append(" free of ");
             szText.Append(BOT.Utils.FormatByteCount(Size));
           
-            String strText = szText.ToString();
-            return strText;
+            return szText.ToString();
         }
     }
 }
