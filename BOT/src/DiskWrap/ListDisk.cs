@@ -65,18 +65,18 @@ namespace DiskWrap
 					disk.Partitions.Add(part);
 
 					// make Partition (Logical Disk) Model
-					char driveGetter = (char)partInf.chDriveLetter;
+					char driveLetter = (char)partInf.chDriveLetter;
 					Partition logicalPart = new Partition(partInf.szDriveLabel);
 
 					logicalPart.Index = partInf.nPartIndex;
-					logicalPart.DrivePath = driveGetter.ToString() + ":";
+					logicalPart.DrivePath = driveLetter.ToString() + ":";
 					// A letter outside A to Z means there is no drive letter: the partition index
 					// is stored as the character and DrivePath is cleared.
-					if (driveGetter < 'A' || driveGetter > 'Z') {
-						driveGetter = (char)partInf.nPartIndex;
+					if (driveLetter < 'A' || driveLetter > 'Z') {
+						driveLetter = (char)partInf.nPartIndex;
 						logicalPart.DrivePath = "";
 					}
-					logicalPart.DriveLetter = driveGetter;
+					logicalPart.DriveLetter = driveLetter;
 
 					logicalPart.Size = partInf.nPartTotalBytes;
 					logicalPart.FreeSpace = partInf.nPartTotalBytes - partInf.nPartUsedBytes;
