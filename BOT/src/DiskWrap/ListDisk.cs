@@ -102,7 +102,7 @@ namespace DiskWrap
             // Disks are numbered in WMI enumeration order, not by physical index.
             using (ManagementObjectSearcher searchDisk = new ManagementObjectSearcher("select DeviceID, Model, size from Win32_DiskDrive "))
             using (ManagementObjectCollection diskLists = searchDisk.Get())
-            foreach (ManagementObject disklist in diskLists)
+            foreach (ManagementObject diskDrive in diskLists)
             {
                 Partition diskInformation = new Partition(CountForDisk);
                 Disk newDisk = new Disk(CountForDisk);
@@ -113,7 +113,7 @@ namespace DiskWrap
                 {
                     // A disk whose Size is missing or unparsable is skipped, and it does not
                     // consume an index.
-                    diskSize = ulong.Parse((disklist["Size"].ToString()));
+                    diskSize = ulong.Parse((diskDrive["Size"].ToString()));
                 }
                 catch (Exception)
                 {
@@ -121,18 +121,18 @@ namespace DiskWrap
                 }
                 newDisk.Size = diskSize;
 
-                string query = string.Format("associators of {{Win32_DiskDrive.DeviceID='{0}'}} where AssocClass = Win32_DiskDriveToDiskPartition", disklist["DeviceID"]);
+                string query = string.Format("associators of {{Win32_DiskDrive.DeviceID='{0}'}} where AssocClass = Win32_DiskDriveToDiskPartition", diskDrive["DeviceID"]);
                 using (ManagementObjectSearcher searchPartition = new ManagementObjectSearcher(query))
                 using (ManagementObjectCollection partitionLists = searchPartition.Get())
-                foreach (ManagementObject partitionList in partitionLists)
+                foreach (ManagementObject diskPartition in partitionLists)
                 {
                     Partition newPartition = new Partition(CountForPartition);
                     newDisk.Partitions.Add(newPartition);
                     CountForPartition++;
-                    if (partitionList != null)
+                    if (diskPartition != null)
                     {
-                        string query2 = string.Format("associators of {{Win32_DiskPartition.DeviceID='{0}'}} where AssocClass = Win32_LogicalDiskToPartition", partitionList["DeviceID"]);
-                        using (ManagementObjectSearcher searchVolume = new ManagementObjectSearcher(query2))
+                        string volumeQuery = string.Format("associators of {{Win32_DiskPartition.DeviceID='{0}'}} where AssocClass = Win32_LogicalDiskToPartition", diskPartition["DeviceID"]);
+                        using (ManagementObjectSearcher searchVolume = new ManagementObjectSearcher(volumeQuery))
                         using (ManagementObjectCollection queryObjs = searchVolume.Get())
                         foreach (ManagementObject queryObj in queryObjs)
                         {
@@ -144,7 +144,7 @@ namespace DiskWrap
                                 {
                                     // Model is set only once a volume is found, so a disk with no
                                     // volumes has no model.
-                                    newDisk.Model = disklist["Model"].ToString();
+                                    newDisk.Model = diskDrive["Model"].ToString();
                                     // Volumes without a name are left out of the list.
                                     if (volumeInfo["VolumeName"] != null)
                                     {
