@@ -170,7 +170,7 @@ namespace DiskWrap
             // Volume Select
             if (this.Count > 0)
             {
-                Disk disk = (Disk)this[0];
+                Disk disk = this[0];
                 if (disk.LogicalDisks.Count > 0)
                     disk.LogicalDisks[0].IsSelected = true;
             }
