@@ -321,8 +321,7 @@ namespace BOT
                 ArrayList strList = parser["restore"];
                 if (strList.Count > 0)
                 {
-				    string[] args1 = {strList[0] as string};
-                    taskInfo.projectFile = args1[0];
+                    taskInfo.projectFile = strList[0] as string;
                 }
 			}            
 
@@ -335,10 +334,9 @@ namespace BOT
             ArrayList strList = parser["project"];
             if (strList.Count > 0)
             {
-              string strTmp = strList[0] as String;
               // Convert.ToUInt32 returns 0 for null and throws on text that isn't a number or lies
               // outside the uint range.
-              taskInfo.projectId = Convert.ToUInt32(strTmp);
+              taskInfo.projectId = Convert.ToUInt32(strList[0] as String);
             }
 			    }            
 
