@@ -119,11 +119,9 @@ namespace BOT
                         // If no optical volume is found, the default destination is E:\.
                         string drivePath = "E:\\";
                         ObservableCollection<DriveVoluemName> opticalVolumes = LogicalVolumeManager.TheOnly.LoadWOpticalVolumes();
-                        int iNumVolumes = opticalVolumes.Count;
-                        if (iNumVolumes > 0)
+                        if (opticalVolumes.Count > 0)
                         {
-                            DriveVoluemName vol = opticalVolumes[0];
-                            drivePath = vol.DrivePath;
+                            drivePath = opticalVolumes[0].DrivePath;
                         }
                         Utils.SetDefaultDestination(drivePath);
                         Utils.SetAlreadyRunFlag();
