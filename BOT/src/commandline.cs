@@ -98,8 +98,7 @@ namespace BOT
             if (Dispatcher.CurrentDispatcher.Thread != Application.Current.Dispatcher.Thread)
             {
                 //Call Back BOT on the main thread.
-                ProcessCommandLineArgsDelegate pcla = new ProcessCommandLineArgsDelegate(ProcessCommandLineArgs);
-                Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal, pcla, Args);
+                Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal, new ProcessCommandLineArgsDelegate(ProcessCommandLineArgs), Args);
                 return;
             }
 
