@@ -186,11 +186,11 @@ namespace BOT
         {
             try
             {
-                SelectQuery queryOs = new SelectQuery("select * from Win32_DiskDrive");
+                SelectQuery queryDisk = new SelectQuery("select * from Win32_DiskDrive");
 
-                ManagementObjectSearcher searcherOs = new ManagementObjectSearcher(queryOs);
+                ManagementObjectSearcher searcherDisk = new ManagementObjectSearcher(queryDisk);
                 int count = 0;
-                foreach (ManagementObject disk in searcherOs.Get())
+                foreach (ManagementObject disk in searcherDisk.Get())
                 {
                     arrayDisks.Add(count);
                     count++;
