@@ -483,7 +483,7 @@ namespace BOT
         /// </summary>
         static public bool GetAlreadyCreateBootDisk()
         {
-            long lReported = 0;
+            long lAlreadyCreated = 0;
             RegistryKey topKey = Registry.CurrentUser;
             RegistryKey regKey = topKey.OpenSubKey(REG_URL);
 
@@ -494,10 +494,10 @@ namespace BOT
             }
 
             object objValue = regKey.GetValue("AlreadyCreateBootDisk", 0);
-            lReported = Convert.ToInt32(objValue);
+            lAlreadyCreated = Convert.ToInt32(objValue);
             regKey.Close();
             topKey.Close();
-            if (lReported != 0)
+            if (lAlreadyCreated != 0)
             {
                 return true;
             }
