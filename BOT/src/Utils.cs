@@ -137,38 +137,38 @@ namespace BOT
         {
             Double sizeValue = Convert.ToDouble(size);
             string newValue = sizeValue.ToString("N");
-            string[] ss;            
+            string[] groups;            
             string retValue = "0";
 
-            ss = newValue.Split(new char[] { ',' });
+            groups = newValue.Split(new char[] { ',' });
             
-            switch (ss.GetUpperBound(0))
+            switch (groups.GetUpperBound(0))
             {
                 case 0://B
-                    retValue = ss[0] + " byte";
+                    retValue = groups[0] + " byte";
                     break;
                 case 1://KB
                     {
                         string strUnit = Application.Current.Resources["strKB"] as string;
-                        retValue = ss[0] + "." + ss[1].Substring(0, 2) + " " + strUnit;
+                        retValue = groups[0] + "." + groups[1].Substring(0, 2) + " " + strUnit;
                     }
                     break;
                 case 2://MB
                     {
                         string strUnit = Application.Current.Resources["strMB"] as string;
-                        retValue = ss[0] + "." + ss[1].Substring(0, 2) + " " + strUnit;
+                        retValue = groups[0] + "." + groups[1].Substring(0, 2) + " " + strUnit;
                     }
                     break;
                 case 3://GB
                     {
                         string strUnit = Application.Current.Resources["strGB"] as string;
-                        retValue = ss[0] + "." + ss[1].Substring(0, 2) + " " + strUnit;
+                        retValue = groups[0] + "." + groups[1].Substring(0, 2) + " " + strUnit;
                     }
                     break;
                 case 4://TB
                     {
                         string strUnit = Application.Current.Resources["strTB"] as string;
-                        retValue = ss[0] + "." + ss[1].Substring(0, 2) + " " + strUnit;
+                        retValue = groups[0] + "." + groups[1].Substring(0, 2) + " " + strUnit;
                     }
                     break;
                 default:
