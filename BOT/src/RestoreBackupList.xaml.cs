@@ -204,7 +204,7 @@ namespace BOT
                     for (int i = 0; i < dependentStates.historyArray.Length; i++)
                     {
                         ProjectHistory_Interop history = new ProjectHistory_Interop();
-                        history = (ProjectHistory_Interop)dependentStates.historyArray[i];
+                        history = dependentStates.historyArray[i];
                         if (sDependentStatesDateStr.Length > 0)
                             sDependentStatesDateStr += ",";
                         
@@ -552,7 +552,7 @@ namespace BOT
             int nIndexIsFull = nCurHistoryIndex + 1;
             for (; nIndexIsFull < listHistoryInfo[cmbAvailableBackups.SelectedIndex].historyArray.Length; nIndexIsFull++)
             {
-                ProjectHistory_Interop history_p = (ProjectHistory_Interop)listHistoryInfo[cmbAvailableBackups.SelectedIndex].historyArray[nIndexIsFull];
+                ProjectHistory_Interop history_p = listHistoryInfo[cmbAvailableBackups.SelectedIndex].historyArray[nIndexIsFull];
                 if (0 == history_p.nIncrenemtal)
                 {
                     break;
@@ -565,7 +565,7 @@ namespace BOT
             {
                 nLastBackupIndex = nCurHistoryIndex;
             }
-            return Utils.GetLocalTimeStamp((long)((ProjectHistory_Interop)listHistoryInfo[cmbAvailableBackups.SelectedIndex].historyArray[nLastBackupIndex]).runTimeStamp);
+            return Utils.GetLocalTimeStamp((long)listHistoryInfo[cmbAvailableBackups.SelectedIndex].historyArray[nLastBackupIndex].runTimeStamp);
         }
 
         /// <summary>
@@ -607,7 +607,7 @@ namespace BOT
                 for (int j = 0; j < history.historyArray.Length; j++)
                 {
                     ProjectHistory_Interop info = new ProjectHistory_Interop();
-                    info = (ProjectHistory_Interop)history.historyArray[j];
+                    info = history.historyArray[j];
                     // Strictly greater, so with equal time stamps the first one found wins.
                     if (info.runTimeStamp > lastestTime)
                     {
@@ -695,7 +695,7 @@ namespace BOT
             for (int j = listHistoryInfo[cmbAvailableBackups.SelectedIndex].historyArray.Length - 1; j >= 0; j--)
             {
                 ProjectHistory_Interop history = new ProjectHistory_Interop();
-                history = (ProjectHistory_Interop)listHistoryInfo[cmbAvailableBackups.SelectedIndex].historyArray[j];
+                history = listHistoryInfo[cmbAvailableBackups.SelectedIndex].historyArray[j];
                 
                 cmbDate.Items.Add(Utils.GetLocalTimeStamp((long)history.runTimeStamp));
             }
@@ -806,7 +806,7 @@ namespace BOT
                 int selectedHistoryIndex = CurCmbDateIndexToHistoryIndex();
                 if (selectedHistoryIndex >= 0)
                 {
-                    curHistory = (ProjectHistory_Interop) listHistoryInfo[cmbAvailableBackups.SelectedIndex]
+                    curHistory = listHistoryInfo[cmbAvailableBackups.SelectedIndex]
                         .historyArray[selectedHistoryIndex];
                 }
 
@@ -821,24 +821,24 @@ namespace BOT
                 {
                     if (!bHasFound)
                     {
-                        if (((ProjectHistory_Interop)listHistoryInfo[cmbAvailableBackups.SelectedIndex].historyArray[i])
+                        if (listHistoryInfo[cmbAvailableBackups.SelectedIndex].historyArray[i]
                             .runTimeStamp != curHistory.runTimeStamp)
                             continue;
                         bHasFound = true;
                         arraySelectedTimepoints.Add(
-                            ((ProjectHistory_Interop) listHistoryInfo[cmbAvailableBackups.SelectedIndex].historyArray[i])
+                            listHistoryInfo[cmbAvailableBackups.SelectedIndex].historyArray[i]
                                 .runTimeStamp);
                         // A non-zero nIncrenemtal means this point builds on the previous one, so
                         // the walk goes on to collect its base.
-                        if (((ProjectHistory_Interop) listHistoryInfo[cmbAvailableBackups.SelectedIndex]
-                            .historyArray[i]).nIncrenemtal != 0)
+                        if (listHistoryInfo[cmbAvailableBackups.SelectedIndex]
+                            .historyArray[i].nIncrenemtal != 0)
                             continue; // if history is based on previous history then show it in list
                         break;
                     }
                     else // Next line 
                     {
-                        arraySelectedTimepoints.Add(((ProjectHistory_Interop)listHistoryInfo[cmbAvailableBackups.SelectedIndex].historyArray[i]).runTimeStamp);
-                        if (((ProjectHistory_Interop) listHistoryInfo[cmbAvailableBackups.SelectedIndex].historyArray[i]).nIncrenemtal == 0)
+                        arraySelectedTimepoints.Add(listHistoryInfo[cmbAvailableBackups.SelectedIndex].historyArray[i].runTimeStamp);
+                        if (listHistoryInfo[cmbAvailableBackups.SelectedIndex].historyArray[i].nIncrenemtal == 0)
                             break; // This is new full-backup therfore no other to add to timemarks.
 
                     }
