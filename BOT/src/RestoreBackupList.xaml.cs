@@ -170,7 +170,7 @@ namespace BOT
         {
             bool bIsIRProject = false;
             // Project ID 3 or project type 5 marks a project as IR.
-            if (curProject.projectID == 3 || curProject.prjDesc.projType== 5)
+            if (curProject.projectID == 3 || curProject.prjDesc.projType== (int)PROJECT_TYPE.BOT_IRPROJECTTYPE)
             {
                 bIsIRProject = true;
             }
@@ -179,7 +179,7 @@ namespace BOT
         public bool IsIRPoject(ProjectInfo projectInfo)
         {
             bool bIsIRProject = false;
-            if (projectInfo.projectID == 3 || projectInfo.prjDesc.projType == 5)
+            if (projectInfo.projectID == 3 || projectInfo.prjDesc.projType == (int)PROJECT_TYPE.BOT_IRPROJECTTYPE)
             {
                 bIsIRProject = true;
             }
@@ -457,7 +457,7 @@ namespace BOT
                         allUnFoundprojectIndex.Add(listProjectInfo[i].projectID);
                         continue;
                     }
-                    uint stage = 2;
+                    uint stage = (uint)QueryIrPointsType.queryRestorable;
                     ProjectManager.TheOnlyManager.QueryIRProjectHistory(listProjectInfo[i].projectID, stage, ref history);
                 }
                 else if(ProjectManager.TheOnlyManager.QueryProjectHistory(
