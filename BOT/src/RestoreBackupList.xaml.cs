@@ -363,13 +363,13 @@ namespace BOT
         /// SelectedIndex lookup depends on that. Only the first project with a matching ID is
         /// removed for each entry.
         /// </summary>
-        private void DeleteUnknownProject(ArrayList lstUnknownPrjIndex)
+        private void DeleteUnknownProject(ArrayList lstUnknownPrjIDs)
         {
-            for (int k = 0; k < lstUnknownPrjIndex.Count; k++)
+            for (int k = 0; k < lstUnknownPrjIDs.Count; k++)
             {
                 for (int m = 0; m < listProjectInfo.Count; m++)
                 {
-                    if (listProjectInfo[m].projectID == (uint)lstUnknownPrjIndex[k])
+                    if (listProjectInfo[m].projectID == (uint)lstUnknownPrjIDs[k])
                     {
                         listProjectInfo.Remove(listProjectInfo[m]);
                         break;
@@ -406,7 +406,7 @@ namespace BOT
         /// </summary>
         public void RefreshAvailableBackups()
         {
-            ArrayList allUnFoundprojectIndex = new ArrayList();
+            ArrayList allUnFoundProjectIDs = new ArrayList();
             listProjectInfo.Clear();
             listHistoryInfo.Clear();
             short drvLetter = GetDriveLetter();
@@ -446,7 +446,7 @@ namespace BOT
                     ref history,
                     networkPath.RemotePath) != BOTError.BOTError_Success)
                     {
-                        allUnFoundprojectIndex.Add(listProjectInfo[i].projectID);
+                        allUnFoundProjectIDs.Add(listProjectInfo[i].projectID);
                         continue;
                     }
                 }
@@ -454,7 +454,7 @@ namespace BOT
                 {
                     if (actionType != ActionType.BOT_IR)
                     {
-                        allUnFoundprojectIndex.Add(listProjectInfo[i].projectID);
+                        allUnFoundProjectIDs.Add(listProjectInfo[i].projectID);
                         continue;
                     }
                     uint stage = (uint)QueryIrPointsType.queryRestorable;
@@ -465,7 +465,7 @@ namespace BOT
                     ref history,
                     drvLetter) != BOTError.BOTError_Success)
                 {
-                    allUnFoundprojectIndex.Add(listProjectInfo[i].projectID);
+                    allUnFoundProjectIDs.Add(listProjectInfo[i].projectID);
                     continue;
                 }
 
@@ -511,11 +511,11 @@ namespace BOT
                     // The project ID is recorded here, as for each project skipped above, and
                     // removed after the loop. Removing it inside the loop would shift the indices
                     // being iterated.
-                    allUnFoundprojectIndex.Add(listProjectInfo[i].projectID);
+                    allUnFoundProjectIDs.Add(listProjectInfo[i].projectID);
                 }
             }
 
-            DeleteUnknownProject(allUnFoundprojectIndex);
+            DeleteUnknownProject(allUnFoundProjectIDs);
             if (cmbAvailableBackups.Items.Count > 0)
             {
                 // Choosing the first set raises SelectionChanged, which fills cmbDate. curProject
