@@ -66,32 +66,32 @@ namespace BOT
         private void FillcmbRestoreType()
         {
             restoreDevTypes = new ObservableCollection<RestoreDevType>();
-            RestoreDevType per = new RestoreDevType();
-            per.ShowName = (string)this.TryFindResource("strTextHardDisk");
-            per.ResDevType = RestoreVolume.RESTORE_DEVICE_TYPE.DEVICE_HARD_DISK;
-            restoreDevTypes.Add(per);
+            RestoreDevType devType = new RestoreDevType();
+            devType.ShowName = (string)this.TryFindResource("strTextHardDisk");
+            devType.ResDevType = RestoreVolume.RESTORE_DEVICE_TYPE.DEVICE_HARD_DISK;
+            restoreDevTypes.Add(devType);
 
             if (actionType != ActionType.BOT_IR)
             {
-                per = new RestoreDevType();
-                per.ShowName = (string)this.TryFindResource("strTextCDDRvie");
-                per.ResDevType = RestoreVolume.RESTORE_DEVICE_TYPE.DEVICE_OPTICAL;
-                restoreDevTypes.Add(per);
+                devType = new RestoreDevType();
+                devType.ShowName = (string)this.TryFindResource("strTextCDDRvie");
+                devType.ResDevType = RestoreVolume.RESTORE_DEVICE_TYPE.DEVICE_OPTICAL;
+                restoreDevTypes.Add(devType);
             }
             if (RESTORE_TYPE.RESTORE_TYPE_HARDDRIVE != mRestoreType //除DR整机恢复
                 && RESTORE_TYPE.RESTORE_TYPE_PARTITION != mRestoreType //除DR卷恢复
                 )
             {
-                per = new RestoreDevType();
-                per.ShowName = (string)this.TryFindResource("strTexRemovable");
-                per.ResDevType = RestoreVolume.RESTORE_DEVICE_TYPE.DEVICE_REMOVABLE;
-                restoreDevTypes.Add(per);
+                devType = new RestoreDevType();
+                devType.ShowName = (string)this.TryFindResource("strTexRemovable");
+                devType.ResDevType = RestoreVolume.RESTORE_DEVICE_TYPE.DEVICE_REMOVABLE;
+                restoreDevTypes.Add(devType);
                 App.config.GetMemberProductTLA();
                 {
-                    per = new RestoreDevType();
-                    per.ShowName = (string)this.TryFindResource("strNetworkComputer");
-                    per.ResDevType = RestoreVolume.RESTORE_DEVICE_TYPE.DEVICE_NETWORK;
-                    restoreDevTypes.Add(per);
+                    devType = new RestoreDevType();
+                    devType.ShowName = (string)this.TryFindResource("strNetworkComputer");
+                    devType.ResDevType = RestoreVolume.RESTORE_DEVICE_TYPE.DEVICE_NETWORK;
+                    restoreDevTypes.Add(devType);
                 }
             }
             SetBinding();
