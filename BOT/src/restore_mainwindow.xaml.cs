@@ -261,8 +261,7 @@ namespace BOT
                     {
                         initialIndex = 1;
                     }
-                    int imageIndex = initialIndex;
-                    box = new StepBox(base.TryFindResource(stepKeys[i]) as string, "", imageIndex);
+                    box = new StepBox(base.TryFindResource(stepKeys[i]) as string, "", initialIndex);
                     this.gridLeftStep.Children.Add(box);
                     Grid.SetRow(box, i);
                 }
@@ -281,8 +280,7 @@ namespace BOT
                     {
                         initialIndex = 1;
                     }
-                    int index = initialIndex;
-                    box = new StepBox(base.TryFindResource(fileStepKeys[i]) as string, "", index);
+                    box = new StepBox(base.TryFindResource(fileStepKeys[i]) as string, "", initialIndex);
                     this.gridLeftStep.Children.Add(box);
                     Grid.SetRow(box, i);
                 }
@@ -640,9 +638,7 @@ namespace BOT
             string format = this.TryFindResource("strTextStepofTotal") as string;
             if (format != null)
             {
-                string text = null;
-                text = string.Format(format, nCurStep, nTotolPage);
-                this.tbStepNum.Text = text;
+                this.tbStepNum.Text = string.Format(format, nCurStep, nTotolPage);
             }
         }
 
