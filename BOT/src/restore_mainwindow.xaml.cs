@@ -74,7 +74,7 @@ namespace BOT
                 string format = Application.Current.TryFindResource("strInsertLastDiscOfSet") as string;
                 string message = null;
                 string drivePath = ((char) driveLetter) + @":\";
-                if (Win32.GetDriveType(drivePath) == 5)
+                if (Win32.GetDriveType(drivePath) == Win32.DRIVE_CDROM)
                 {
                     while (error == BOTError.BOTError_DestinationNotExist)
                     {
