@@ -78,10 +78,8 @@ namespace BOT
                     this.tbHlinkCategory.Visibility = Visibility.Hidden;
                     // The category bar's space is given back to the list: its top goes from 165 to
                     // 33, which raises it by 132.
-                    System.Windows.Thickness tk = new Thickness(30, 33, 26, 41);
-                    this.lstFilesAndFolders.Margin = tk;
-                    System.Windows.Thickness tktip =  new Thickness(38, 137.724, 27, 157);
-                    txtTip.Margin = tktip;
+                    this.lstFilesAndFolders.Margin = new Thickness(30, 33, 26, 41);
+                    txtTip.Margin = new Thickness(38, 137.724, 27, 157);
                 }
                 else
                 {
@@ -89,10 +87,8 @@ namespace BOT
                     this.tbHlinkCategory.Visibility = Visibility.Visible;
                     // These values match the Margin attributes in the XAML, so turning the mode
                     // off restores the designed layout.
-                    System.Windows.Thickness tk = new Thickness(30, 165, 26, 41);
-                    this.lstFilesAndFolders.Margin = tk;
-                    System.Windows.Thickness tktip = new Thickness(38, 207.362, 27, 87.362);
-                    txtTip.Margin = tktip;
+                    this.lstFilesAndFolders.Margin = new Thickness(30, 165, 26, 41);
+                    txtTip.Margin = new Thickness(38, 207.362, 27, 87.362);
                 }
             }
         }
@@ -180,8 +176,7 @@ namespace BOT
             ProjectManager.TheOnlyManager.QueryProjectFolderInfo(nProjectId, timeStamp, ref pfi);
             
             //compose project path
-            string path = ProjectPath + "RBackupSets" + "\\" + pfi.name + "\\" + "Backup Set " + Utils.GetTimeStampWithoutTimeSpace((Int64)timeStamp);
-            return path;
+            return ProjectPath + "RBackupSets" + "\\" + pfi.name + "\\" + "Backup Set " + Utils.GetTimeStampWithoutTimeSpace((Int64)timeStamp);
         }
 
         /// <summary>
