@@ -560,9 +560,9 @@ namespace BOT
                     sfr_index_cs.inc_count = arrayPath.sourceIndexPathArray.Length - 1;
                     for(int i = 1;i < arrayPath.sourceIndexPathArray.Length; i++)
                     {
-                        string[] tmp = arrayPath.sourceIndexPathArray[i].Split('\\');
+                        string[] pathParts = arrayPath.sourceIndexPathArray[i].Split('\\');
                         sfr_index_cs.indexPathInc[i-1] = arrayPath.sourceIndexPathArray[i];
-                        sfr_index_cs.newPathInc[i - 1] = path + "\\DR_INC_SFR\\" + tmp[tmp.Length - 1] ;
+                        sfr_index_cs.newPathInc[i - 1] = path + "\\DR_INC_SFR\\" + pathParts[pathParts.Length - 1] ;
                     }
                 }
                 // The index copy can be slow or wait on disc changes, so it runs off the UI
@@ -646,29 +646,29 @@ namespace BOT
         /// </summary>
         private void DeleteItemFromViewModel(string strPath)
         {
-            SFRViewModel tmp = null;
-            string[] strTmpPath = strPath.Split('\\');
-            for (int i = 1; i < strTmpPath.Length; i++)
+            SFRViewModel node = null;
+            string[] strPathParts = strPath.Split('\\');
+            for (int i = 1; i < strPathParts.Length; i++)
             {
-                if (tmp == null) //root
+                if (node == null) //root
                 {
-                    tmp = SFRViewModel.root;
+                    node = SFRViewModel.root;
                 }
                 else
                 {
-                    foreach (SFRViewModel each in tmp.Children)
+                    foreach (SFRViewModel each in node.Children)
                     {
-                        if (each.Name == strTmpPath[i]) //found
+                        if (each.Name == strPathParts[i]) //found
                         {
-                            tmp = each;
+                            node = each;
                             break;
                         }
                     }
                 }
             }
             // A failed reopen of the index drops the tree while the listed paths stay.
-            if (tmp != null)
-                tmp.IsChecked = false;
+            if (node != null)
+                node.IsChecked = false;
         }
 
         #endregion sfr operation
