@@ -150,9 +150,8 @@ namespace BOT
             ProjectFolderInfo_Interop info = new ProjectFolderInfo_Interop();
             ProjectManager.TheOnlyManager.QueryProjectFolderInfo(nProjectId, timeStamp, ref info);
             // projectPath is concatenated as is, so it must already end with a separator.
-            string path = projectPath + "RBackupSets\\" + info.name + "\\Backup Set " + Utils.GetTimeStampWithoutTimeSpace(
+            return projectPath + "RBackupSets\\" + info.name + "\\Backup Set " + Utils.GetTimeStampWithoutTimeSpace(
                 (Int64)timeStamp);
-            return path;
         }
         private bool Open()
         {
