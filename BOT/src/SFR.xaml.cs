@@ -155,18 +155,18 @@ namespace BOT
         }
         private bool Open()
         {
-            SourceIndexPathArray_Interop HArray = new SourceIndexPathArray_Interop();
-            HArray.sourceIndexPathArray = new string[SelectedTimepointsList.Count];
-            HArray.arraySize = (UInt32)SelectedTimepointsList.Count;
+            SourceIndexPathArray_Interop arrayPath = new SourceIndexPathArray_Interop();
+            arrayPath.sourceIndexPathArray = new string[SelectedTimepointsList.Count];
+            arrayPath.arraySize = (UInt32)SelectedTimepointsList.Count;
 
             for (int i = 0; i < SelectedTimepointsList.Count; i++)
             {
                 // Each timepoint must be a boxed UInt64, or the unboxing cast throws.
                 UInt64 timeStamp = (UInt64)SelectedTimepointsList[i];
-                HArray.sourceIndexPathArray[i] = MakeProjectPath(timeStamp);
+                arrayPath.sourceIndexPathArray[i] = MakeProjectPath(timeStamp);
             }
 
-            return Open(HArray);
+            return Open(arrayPath);
         }
 
         private bool Open(SourceIndexPathArray_Interop arrayPath)
