@@ -197,13 +197,13 @@ namespace BOT
             if (item == null)
                 return "\\*";
 
-            TreeViewItem tmp = item;
+            TreeViewItem node = item;
             do
             {
-                ret = "\\" + (tmp).Header + ret;
-                tmp = tmp.Parent as TreeViewItem;
+                ret = "\\" + (node).Header + ret;
+                node = node.Parent as TreeViewItem;
 
-            } while (tmp != null);
+            } while (node != null);
 
             ret += "\\*";
 
@@ -226,12 +226,12 @@ namespace BOT
             if (item == null)
                 return "\\*";
 
-            SFRViewModel tmp = item;
+            SFRViewModel node = item;
             do
             {
-                ret = "\\" + tmp.Name + ret;
-                tmp = tmp._parent;
-            } while (tmp != null);
+                ret = "\\" + node.Name + ret;
+                node = node._parent;
+            } while (node != null);
 
             ret += "\\*";
 
