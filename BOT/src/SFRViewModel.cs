@@ -65,17 +65,17 @@ namespace BOT
         {
             // Builds the path from the root down, root included. A node "Docs" under root "V1"
             // gives "\V1\Docs\*"; null gives "\*".
-            string temp = "";
+            string path = "";
             if (item == null)
                 return "\\*";
-            SFRViewModel p = item;
+            SFRViewModel node = item;
             do
             {
-                temp = "\\" + p.Name + temp;
-                p = p._parent;
-            } while (p != null);
-            temp += "\\*";
-            return temp;
+                path = "\\" + node.Name + path;
+                node = node._parent;
+            } while (node != null);
+            path += "\\*";
+            return path;
         }
         /// <summary>
         /// 展开树节点及相关操作
