@@ -219,21 +219,21 @@ namespace BOT
             // If all children are equal, the result is that value; any difference gives null. For
             // example, true,true gives true and true,false gives null. This is only reached from a
             // child, so there is at least one.
-            System.Nullable<bool> temp = null;
+            System.Nullable<bool> commonState = null;
             for (int i = 0; i < Children.Count; ++i)
             {
 
                 System.Nullable<bool> state = Children[i].IsChecked;
                 if (i == 0)
-                    temp = state;
-                else if (temp != state)
+                    commonState = state;
+                else if (commonState != state)
                 {
-                    temp = null;
+                    commonState = null;
                     break;
                 }
             }
             // Passes updateParent so the change keeps climbing until a level is unchanged.
-            this.SetIsChecked(temp, false, true);
+            this.SetIsChecked(commonState, false, true);
         }
         /// <summary>
         /// 更新要显示在界面的数据
