@@ -24,9 +24,7 @@ namespace BOT
         {
             InitializeComponent();
             DRRestoreType = restoreType;
-            string text = "strTextDR_Partition_Dest_Comment";
-            string strComments = (string)TryFindResource(text);
-            this.TextDRPartitionDestComment.Text = strComments;
+            this.TextDRPartitionDestComment.Text = (string)TryFindResource("strTextDR_Partition_Dest_Comment");
             InsertFromAndToPartitions();
         }
 
