@@ -305,9 +305,9 @@ namespace BOT
                     return;
                 }
 
-                HardDiskIDStruct idxFr = new HardDiskIDStruct();
-                idxFr.nDiskArrayIndex = -1;
-                idxFr.nCmbIndex = -1;
+                HardDiskIDStruct idxBestFit = new HardDiskIDStruct();
+                idxBestFit.nDiskArrayIndex = -1;
+                idxBestFit.nCmbIndex = -1;
                 UInt64 ulSize = 0;
 
                 foreach (Pg_3SelBackup.HardDiskIDStruct idxIt in aryDestHardDiskID)
@@ -320,18 +320,18 @@ namespace BOT
                             // The first fitting target is always taken, then a later one only if
                             // it is strictly smaller, so on equal sizes the earlier combo entry
                             // wins.
-                            if (idxFr.nDiskArrayIndex < 0 || ulSize > destVols.arrDiskInf[idxIt.nDiskArrayIndex].nDiskTotalBytes)
+                            if (idxBestFit.nDiskArrayIndex < 0 || ulSize > destVols.arrDiskInf[idxIt.nDiskArrayIndex].nDiskTotalBytes)
                             {
-                                idxFr = idxIt;
+                                idxBestFit = idxIt;
                                 ulSize = destVols.arrDiskInf[idxIt.nDiskArrayIndex].nDiskTotalBytes;
                             }
                         }
                     }
                 }
 
-                if (idxFr.nDiskArrayIndex >= 0 && idxFr.nCmbIndex >= 0)
+                if (idxBestFit.nDiskArrayIndex >= 0 && idxBestFit.nCmbIndex >= 0)
                 {
-                    cmbDest.SelectedIndex = idxFr.nCmbIndex;
+                    cmbDest.SelectedIndex = idxBestFit.nCmbIndex;
                     return;
                 }
             }
@@ -345,10 +345,10 @@ namespace BOT
                     return;
                 }
 
-                PartitionIDStruct idxFr = new PartitionIDStruct();
-                idxFr.nDiskArrayIndex = -1;
-                idxFr.nCmbIndex = -1;
-                idxFr.nPartitionArrayIndex = -1;
+                PartitionIDStruct idxBestFit = new PartitionIDStruct();
+                idxBestFit.nDiskArrayIndex = -1;
+                idxBestFit.nCmbIndex = -1;
+                idxBestFit.nPartitionArrayIndex = -1;
                 UInt64 ulSize = 0;
                 foreach (PartitionIDStruct idxIt in aryDestPartitionID)
                 {
@@ -371,18 +371,18 @@ namespace BOT
 
                         if (ulMdSize >= srcVols.arrDiskInf[nSrcDiskIndex].arrPartInf[nSrcPartIndex].nPartTotalBytes)
                         {
-                            if (idxFr.nDiskArrayIndex < 0 || ulSize > ulMdSize)
+                            if (idxBestFit.nDiskArrayIndex < 0 || ulSize > ulMdSize)
                             {
-                                idxFr = idxIt;
+                                idxBestFit = idxIt;
                                 ulSize = ulMdSize;
                             }
                         }
                     }
                 }
 
-                if (idxFr.nDiskArrayIndex >= 0 && idxFr.nCmbIndex >= 0)
+                if (idxBestFit.nDiskArrayIndex >= 0 && idxBestFit.nCmbIndex >= 0)
                 {
-                    cmbDest.SelectedIndex = idxFr.nCmbIndex;
+                    cmbDest.SelectedIndex = idxBestFit.nCmbIndex;
                 }
             }
         }
