@@ -394,8 +394,7 @@ namespace BOT
 
 		public ArrayList GetDRSelectedVolume()
 		{
-			ArrayList ary = step1_dr.m_aryDRSelectedVolume;
-			return ary;
+			return step1_dr.m_aryDRSelectedVolume;
 		}
 
         /// <summary>
@@ -509,10 +508,8 @@ namespace BOT
             if (strResource == null)
                 return;
             
-            string strDisplay = null;
             // Shown 1-based: step index 3 reads as step 4 of 6.
-            strDisplay = string.Format(strResource, nCurStep+1, nTotolPage);
-            this.tbCurrentStep.Text = strDisplay;
+            this.tbCurrentStep.Text = string.Format(strResource, nCurStep+1, nTotolPage);
 
             // Entering the encryption page reloads its password.
             if (nCurStep == 4)
