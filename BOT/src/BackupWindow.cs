@@ -591,7 +591,7 @@ namespace BOT
         private void RefreshStepsDetailInfo(int PageNum)
         {
             // 6 is the summary, which has no step box, so it is ignored.
-            if (PageNum < 6 && PageNum >= 0)
+            if (PageNum < nTotolPage && PageNum >= 0)
             {
                 StepPage pageTemp = arrayStepPage[PageNum] as StepPage;
                 string newString = pageTemp.GetStepDetail();
