@@ -111,20 +111,20 @@ namespace BOT
                 string strLastRunState = null;
                 // These three codes are all shown as canceled rather than failed, and only the
                 // generic "failed" text is used for every other nonzero code.
-                if (projectInfo.prjDesc.lastRunErrorCode == -1000306 ||
-                    projectInfo.prjDesc.lastRunErrorCode == -1000030 ||
-                    projectInfo.prjDesc.lastRunErrorCode == -1000113)
+                if (projectInfo.prjDesc.lastRunErrorCode == (int)BOTError.BOTError_SIBUserCancel ||
+                    projectInfo.prjDesc.lastRunErrorCode == (int)BOTError.BOTError_Cancelled ||
+                    projectInfo.prjDesc.lastRunErrorCode == (int)BOTError.BOTError_NoChangeFileFound)
                 {
                     strLastRunState = Application.Current.TryFindResource("strCanceled") as string;
                     // Only two of the three canceled codes are rewritten. The third keeps its own
                     // code, so the detail dialog reports it unchanged.
-                    if ((projectInfo.prjDesc.lastRunErrorCode == -1000306 ||
-                        projectInfo.prjDesc.lastRunErrorCode == -1000030))
+                    if ((projectInfo.prjDesc.lastRunErrorCode == (int)BOTError.BOTError_SIBUserCancel ||
+                        projectInfo.prjDesc.lastRunErrorCode == (int)BOTError.BOTError_Cancelled))
                     {
                         // This changes the stored project info that GetLastRunStateDetail reads
                         // later, so the detail dialog shows this code instead of the one the
                         // engine reported.
-                        curProjectInfo.prjDesc.lastRunErrorCode = -1100003;
+                        curProjectInfo.prjDesc.lastRunErrorCode = (int)BOTError.BOTError_LastRunCanceled;
                     }
                     tbLastRunState.Visibility = Visibility.Visible;
                 }
