@@ -546,8 +546,7 @@ namespace BOT
         {
             // An index outside 0 to 3 throws. A missing image resource yields null, which leaves
             // the image empty.
-            ImageSource imageSource = (ImageSource)TryFindResource(vecRestoreType[nImageIndex]);
-            ImageRestoreType.Source = imageSource;
+            ImageRestoreType.Source = (ImageSource)TryFindResource(vecRestoreType[nImageIndex]);
         }
     }
 
@@ -596,8 +595,7 @@ namespace BOT
         {
             get
             {
-                App myApp = Application.Current as App;
-                return myApp;
+                return Application.Current as App;
             }
         }
 
