@@ -805,15 +805,15 @@ namespace BOT
             {
             }
             this.ShowInTaskbar = false;
-            string text = null;
+            string title = null;
             if (titleKey != null)
-                text = MainApp.Resources[titleKey] as string;
+                title = MainApp.Resources[titleKey] as string;
             // A missing title key, or an empty or missing title resource, falls back to the
             // default info title.
-            if (text == null || text.Length == 0)
-                text = MainApp.Resources["strTextInfoTitle"] as string;
+            if (title == null || title.Length == 0)
+                title = MainApp.Resources["strTextInfoTitle"] as string;
 
-            this.Title = text;
+            this.Title = title;
             this.tbAskText.Text = askText.Replace("\\r\\n", Environment.NewLine);
         }
         private CommonDialog(string titleKey, string askText, Window wndParent, bool bIcon)
