@@ -315,10 +315,10 @@ namespace BOT
             BackupWindow parentWnd = ParentWindow as BackupWindow;
             if (parentWnd == null)
             {
-                FirstLaunch parefrstLaunchWnd = ParentWindow as FirstLaunch;
-                if (parefrstLaunchWnd != null)
+                FirstLaunch firstLaunchWnd = ParentWindow as FirstLaunch;
+                if (firstLaunchWnd != null)
                 {
-                    parefrstLaunchWnd.btnOK.IsEnabled = isEnabledNext;
+                    firstLaunchWnd.btnOK.IsEnabled = isEnabledNext;
                 }
             }
             else
