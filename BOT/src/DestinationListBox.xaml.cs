@@ -31,11 +31,11 @@ namespace BOT
         /// </summary>
         ICollectionView GetDRDiskView(ref ComboBox cmbDestination)
         {
-            ICollectionView categoryView = CollectionViewSource.GetDefaultView(cmbDestination.DataContext);
-            categoryView.Filter = null;
+            ICollectionView driveView = CollectionViewSource.GetDefaultView(cmbDestination.DataContext);
+            driveView.Filter = null;
             BackupWindow parentWnd = ParentWindow as BackupWindow;
             ArrayList listSource = parentWnd.GetDRSelectedVolume();
-            categoryView.Filter = delegate(object item)        //Filter conditions
+            driveView.Filter = delegate(object item)        //Filter conditions
             {
                 DriveVoluemName drive_name = item as DriveVoluemName;
                 bool isFixedVolumeInSource = false;
@@ -50,20 +50,20 @@ namespace BOT
                 return drive_name.IsDRDisk == true && isFixedVolumeInSource == false;
 
             };
-            return categoryView;
+            return driveView;
         }
 
         ICollectionView GetDiskView(ref ComboBox cmbDestination)
         {
-            ICollectionView categoryView = CollectionViewSource.GetDefaultView(cmbDestination.DataContext);
-            categoryView.Filter = null;
-            categoryView.Filter = delegate(object item)        //Filter conditions
+            ICollectionView driveView = CollectionViewSource.GetDefaultView(cmbDestination.DataContext);
+            driveView.Filter = null;
+            driveView.Filter = delegate(object item)        //Filter conditions
             {
                 DriveVoluemName drive_name = item as DriveVoluemName;
                 return drive_name.IsFixedDisk == true;
 
             };
-            return categoryView;
+            return driveView;
         }
         /// <summary>
         /// Rebinds only the first item, the local disk, and returns at once. The other destination
