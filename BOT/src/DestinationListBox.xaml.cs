@@ -303,8 +303,7 @@ namespace BOT
                 return "";
             string freeSpace = Utils.FormatByteCount((UInt64)freeSpaceDest);
             string strValue = Application.Current.TryFindResource("strDiskspaceAvailable") as string;
-            string strMsg = string.Format(strValue, freeSpace, "");
-            return strMsg;
+            return string.Format(strValue, freeSpace, "");
         }
 
         public void SetRemotepathIsValid(bool isValid)
