@@ -95,9 +95,9 @@ namespace BOT
             {
                 tbSpaceRequired.Visibility = Visibility.Visible;
                 string sizeStr = Utils.FormatByteCount(BackupSize);
-                string stringToCheck = Application.Current.TryFindResource("strDiskspaceRequired") as string;
+                string strFormat = Application.Current.TryFindResource("strDiskspaceRequired") as string;
                 // The resource format takes two slots; the second is filled with an empty string.
-                string dynamicString = string.Format(stringToCheck, sizeStr, "");
+                string dynamicString = string.Format(strFormat, sizeStr, "");
 
                 tbSpaceRequired.Text = dynamicString;
                 SetDiscCount(BackupSize, DiscCountProy);
@@ -119,8 +119,8 @@ namespace BOT
             // visible.
             if (DestIsOptical && nEstimateSize > 0)
             {
-                string stringToCheck  = Application.Current.TryFindResource("strEstimateDiscCountsWithoutDL") as string;
-                string dynamicString  = string.Format(stringToCheck, discCount.lDVDCnt, discCount.lBDCnt);
+                string strFormat  = Application.Current.TryFindResource("strEstimateDiscCountsWithoutDL") as string;
+                string dynamicString  = string.Format(strFormat, discCount.lDVDCnt, discCount.lBDCnt);
                 tbDiscCount.Text       = dynamicString;
                 tbDiscCount.Visibility = Visibility.Visible;
                 tbDiscCountHelp.Visibility = Visibility.Visible;
