@@ -97,9 +97,7 @@ namespace BOT
                 string sizeStr = Utils.FormatByteCount(BackupSize);
                 string strFormat = Application.Current.TryFindResource("strDiskspaceRequired") as string;
                 // The resource format takes two slots; the second is filled with an empty string.
-                string dynamicString = string.Format(strFormat, sizeStr, "");
-
-                tbSpaceRequired.Text = dynamicString;
+                tbSpaceRequired.Text = string.Format(strFormat, sizeStr, "");
                 SetDiscCount(BackupSize, DiscCountProy);
             }
             if (spaceAvailable.Length > 0)
@@ -120,8 +118,7 @@ namespace BOT
             if (DestIsOptical && nEstimateSize > 0)
             {
                 string strFormat  = Application.Current.TryFindResource("strEstimateDiscCountsWithoutDL") as string;
-                string dynamicString  = string.Format(strFormat, discCount.lDVDCnt, discCount.lBDCnt);
-                tbDiscCount.Text       = dynamicString;
+                tbDiscCount.Text       = string.Format(strFormat, discCount.lDVDCnt, discCount.lBDCnt);
                 tbDiscCount.Visibility = Visibility.Visible;
                 tbDiscCountHelp.Visibility = Visibility.Visible;
             }
