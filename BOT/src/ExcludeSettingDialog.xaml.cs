@@ -38,9 +38,7 @@ namespace BOT
 
         private void Hyperlink_Click(object sender, RoutedEventArgs e)
         {
-            string szParam = App.config.kHelp_Policy;
-
-            App.config.OpenHelp(szParam);
+            App.config.OpenHelp(App.config.kHelp_Policy);
         }
         private void SetNECFeature()
         { 
