@@ -147,8 +147,7 @@ namespace BOT
         //
         void RefreshMinute()
         {
-            string strText = string.Format("{0}", m_iMinute);
-            txtMinutes.Text = strText;
+            txtMinutes.Text = string.Format("{0}", m_iMinute);
         }
 
         /// <summary>
@@ -268,12 +267,10 @@ namespace BOT
 
                     // Minutes are checked only after the hour check has enabled Next. An empty
                     // hour box leaves Next disabled whatever the minutes hold.
-                    string hourString1 = txtHours.Text;
-                    bool hasSetHourNextButton = SetNextButtonState(hourString1);
+                    bool hasSetHourNextButton = SetNextButtonState(txtHours.Text);
                     if (hasSetHourNextButton)
                     {
-                        string hourString2 = txtMinutes.Text;
-                        SetNextButtonState(hourString2);
+                        SetNextButtonState(txtMinutes.Text);
                     }
                 }
 
@@ -444,9 +441,7 @@ namespace BOT
 
                 if (!String.IsNullOrEmpty(hour) && !String.IsNullOrEmpty(mini) && !String.IsNullOrEmpty(amPm))
                 {
-                    DateTime result = DateTime.Today.AddHours(this.Hour).AddMinutes(this.Minute);
-
-                    return result;
+                    return DateTime.Today.AddHours(this.Hour).AddMinutes(this.Minute);
                 }
                 else
                 {
@@ -521,8 +516,7 @@ namespace BOT
         private void txt_MouseWheel(object sender, System.Windows.Input.MouseWheelEventArgs e)
         {
             // Any non-positive delta steps down, and each event steps once whatever its size.
-            int num = e.Delta;
-            if (num > 0)
+            if (e.Delta > 0)
             {
                 this.rbtnUp_Click(this, null);
             }
