@@ -252,16 +252,16 @@ namespace BOT
                 {
                     if (!this.m_bIstt)
                     {
-                        int num = 0;
+                        int nTyped = 0;
                         if (sender == this.txtHours)
                         {
-                            System.Int32.TryParse(this.txtHours.Text, out num);
-                            this.Hour = isHastt ? num % 12 + (IsSelectPM ? 12 : 0) : num;
+                            System.Int32.TryParse(this.txtHours.Text, out nTyped);
+                            this.Hour = isHastt ? nTyped % 12 + (IsSelectPM ? 12 : 0) : nTyped;
                         }
                         else if (this.txtMinutes != null)
                         {
-                            System.Int32.TryParse(this.txtMinutes.Text, out num);
-                            this.Minute = num;
+                            System.Int32.TryParse(this.txtMinutes.Text, out nTyped);
+                            this.Minute = nTyped;
                         }
                     }
 
