@@ -286,7 +286,7 @@ namespace BOT
         /// </summary>
         private bool SetNextButtonState(string hourOrMin)
         {
-            bool btn = false;
+            bool bNextEnabled = false;
             try
             {
                 BackupWindow bw = this.parentWindow as BackupWindow;
@@ -304,14 +304,14 @@ namespace BOT
                 {
                     if (bw != null)
                     {
-                        bw.EnableNextButton(btn = false);
+                        bw.EnableNextButton(bNextEnabled = false);
                     }
                 }
                 else
                 {
                     if (bw != null)
                     {
-                        bw.EnableNextButton(btn = true);
+                        bw.EnableNextButton(bNextEnabled = true);
                     }
                 }
             }
@@ -319,7 +319,7 @@ namespace BOT
             
             }
 
-            return btn;
+            return bNextEnabled;
         }
 
         private void rbtnUp_Click(object sender, System.Windows.RoutedEventArgs e)
