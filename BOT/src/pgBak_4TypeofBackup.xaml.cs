@@ -119,11 +119,11 @@ namespace BOT
                 return;
             }
 
-            bool btn = false;
+            bool bNextEnabled = false;
 
             if (rdoFull.IsChecked.Value)
             {
-                bw.EnableNextButton(btn = true);
+                bw.EnableNextButton(bNextEnabled = true);
             }
             else
             {
@@ -137,14 +137,14 @@ namespace BOT
                 {
                     if (bw != null)
                     {
-                        bw.EnableNextButton(btn = false);
+                        bw.EnableNextButton(bNextEnabled = false);
                     }
                 }
                 else
                 {
                     if (bw != null)
                     {
-                        bw.EnableNextButton(btn = true);
+                        bw.EnableNextButton(bNextEnabled = true);
                     }
                 }
             }
