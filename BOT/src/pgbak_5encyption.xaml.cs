@@ -100,19 +100,19 @@ namespace BOT
         #region GetStepDetail
         public override string GetStepDetail()
         {
-            string str;
+            string strResult;
             if (rdoNotEncrypt.IsChecked.Value == true)
             {
                 m_bEncryption        = false;
                 m_strPassword = "";
-                str = (string)this.TryFindResource("strNotUseEnrypt");
+                strResult = (string)this.TryFindResource("strNotUseEnrypt");
             }
             else
             {
                 m_bEncryption = true;
-                str = (string)this.TryFindResource("strUseEnrypt");
+                strResult = (string)this.TryFindResource("strUseEnrypt");
             }
-            return str;
+            return strResult;
         }
         #endregion
 
