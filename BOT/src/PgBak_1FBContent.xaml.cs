@@ -20,10 +20,10 @@ namespace BOT
         {
             InitializeComponent();
             this.projectInfo = projectInfo;
-            String strPicturesLib = Application.Current.TryFindResource("strFFStep1Content_FileLibraries") as string;
-            cmbSearchFolder.Items.Add(strPicturesLib);
-            strPicturesLib = Application.Current.TryFindResource("strFFStep1Content_SearchFiles") as string;
-            cmbSearchFolder.Items.Add(strPicturesLib);
+            String strSearchOption = Application.Current.TryFindResource("strFFStep1Content_FileLibraries") as string;
+            cmbSearchFolder.Items.Add(strSearchOption);
+            strSearchOption = Application.Current.TryFindResource("strFFStep1Content_SearchFiles") as string;
+            cmbSearchFolder.Items.Add(strSearchOption);
 
             // The first entry is the file-libraries option added just above.
             cmbSearchFolder.SelectedIndex = 0;
