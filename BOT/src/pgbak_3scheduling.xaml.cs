@@ -39,11 +39,11 @@ namespace BOT
                 switch (m_enuScheduleType)
                 {
                     default: return;
-                    case ProjectScheduleType_Interop.PST_RunOnce: cmbScheduling.SelectedIndex = 0; return;
-                    case ProjectScheduleType_Interop.PST_Daily: cmbScheduling.SelectedIndex = 1; return;
-                    case ProjectScheduleType_Interop.PST_Weekly: cmbScheduling.SelectedIndex = 2; return;
-                    case ProjectScheduleType_Interop.PST_Monthly: cmbScheduling.SelectedIndex = 3; return;
-                    case ProjectScheduleType_Interop.PST_Detailed: cmbScheduling.SelectedIndex = 4; return;
+                    case ProjectScheduleType_Interop.PST_RunOnce: cmbScheduling.SelectedIndex = (int)COMBO_SCHEDULE.SCH_RUNONCE; return;
+                    case ProjectScheduleType_Interop.PST_Daily: cmbScheduling.SelectedIndex = (int)COMBO_SCHEDULE.SCH_DAILY; return;
+                    case ProjectScheduleType_Interop.PST_Weekly: cmbScheduling.SelectedIndex = (int)COMBO_SCHEDULE.SCH_WEEKLY; return;
+                    case ProjectScheduleType_Interop.PST_Monthly: cmbScheduling.SelectedIndex = (int)COMBO_SCHEDULE.SCH_MONTHLY; return;
+                    case ProjectScheduleType_Interop.PST_Detailed: cmbScheduling.SelectedIndex = (int)COMBO_SCHEDULE.SCH_ADVANCED; return;
                 }
             }
         }
@@ -70,10 +70,10 @@ namespace BOT
                 switch (value)
                 {
                     default: return;
-                    case ProjectScheduleType_Interop.PST_RunOnce: cmbDetailScheduling.SelectedIndex = 0; return;
-                    case ProjectScheduleType_Interop.PST_Daily: cmbDetailScheduling.SelectedIndex = 1; return;
-                    case ProjectScheduleType_Interop.PST_Weekly: cmbDetailScheduling.SelectedIndex = 2; return;
-                    case ProjectScheduleType_Interop.PST_Monthly: cmbDetailScheduling.SelectedIndex = 3; return;
+                    case ProjectScheduleType_Interop.PST_RunOnce: cmbDetailScheduling.SelectedIndex = (int)COMBO_SCHEDULE.SCH_RUNONCE; return;
+                    case ProjectScheduleType_Interop.PST_Daily: cmbDetailScheduling.SelectedIndex = (int)COMBO_SCHEDULE.SCH_DAILY; return;
+                    case ProjectScheduleType_Interop.PST_Weekly: cmbDetailScheduling.SelectedIndex = (int)COMBO_SCHEDULE.SCH_WEEKLY; return;
+                    case ProjectScheduleType_Interop.PST_Monthly: cmbDetailScheduling.SelectedIndex = (int)COMBO_SCHEDULE.SCH_MONTHLY; return;
                 }
             }
         }
@@ -85,14 +85,14 @@ namespace BOT
         {
             get
             {
-                return cmbScheduling.SelectedIndex == 4;
+                return cmbScheduling.SelectedIndex == (int)COMBO_SCHEDULE.SCH_ADVANCED;
             }
             set
             {
                 // Clearing only resets when detailed was selected, so an existing Daily or Weekly
                 // choice survives IsDetailedSchedule = false.
-                if (value) cmbScheduling.SelectedIndex = 4;
-                else if (cmbScheduling.SelectedIndex == 4) cmbScheduling.SelectedIndex = 0;
+                if (value) cmbScheduling.SelectedIndex = (int)COMBO_SCHEDULE.SCH_ADVANCED;
+                else if (cmbScheduling.SelectedIndex == (int)COMBO_SCHEDULE.SCH_ADVANCED) cmbScheduling.SelectedIndex = (int)COMBO_SCHEDULE.SCH_RUNONCE;
             }
         }
 
@@ -170,10 +170,10 @@ namespace BOT
                 spAdminTips.Visibility = Visibility.Collapsed;
 
                 cmbDayOfWeek.SelectedIndex = 0;
-                cmbDetailScheduling.SelectedIndex = 0;
+                cmbDetailScheduling.SelectedIndex = (int)COMBO_SCHEDULE.SCH_RUNONCE;
                 // Selecting index 4 here fires cmbScheduling_SelectionChanged, which makes the
                 // detail panel visible from the start.
-                cmbScheduling.SelectedIndex = 4;
+                cmbScheduling.SelectedIndex = (int)COMBO_SCHEDULE.SCH_ADVANCED;
 
                 cmbScheduling.IsEnabled = true;
                 cmbDayOfWeek.IsEnabled = true;
@@ -186,7 +186,7 @@ namespace BOT
             else
             {
                 spAdminTips.Visibility = Visibility.Visible;
-                cmbScheduling.SelectedIndex = 0;
+                cmbScheduling.SelectedIndex = (int)COMBO_SCHEDULE.SCH_RUNONCE;
                 cmbScheduling.IsEnabled = false;
 
                 cmbDayOfWeek.IsEnabled = false;
@@ -216,13 +216,13 @@ namespace BOT
             string stepDetail = "";
 
             if (IsDetailedSchedule)
-            switch (cmbDetailScheduling.SelectedIndex)
+            switch ((COMBO_SCHEDULE)cmbDetailScheduling.SelectedIndex)
             {
-                case 0: m_enuScheduleType = ProjectScheduleType_Interop.PST_RunOnce; break;
-                case 1: m_enuScheduleType = ProjectScheduleType_Interop.PST_Daily; break;
-                case 2: m_enuScheduleType = ProjectScheduleType_Interop.PST_Weekly; break;
-                case 3: m_enuScheduleType = ProjectScheduleType_Interop.PST_Monthly; break;
-                case 4: m_enuScheduleType = ProjectScheduleType_Interop.PST_Detailed; break;
+                case COMBO_SCHEDULE.SCH_RUNONCE: m_enuScheduleType = ProjectScheduleType_Interop.PST_RunOnce; break;
+                case COMBO_SCHEDULE.SCH_DAILY: m_enuScheduleType = ProjectScheduleType_Interop.PST_Daily; break;
+                case COMBO_SCHEDULE.SCH_WEEKLY: m_enuScheduleType = ProjectScheduleType_Interop.PST_Weekly; break;
+                case COMBO_SCHEDULE.SCH_MONTHLY: m_enuScheduleType = ProjectScheduleType_Interop.PST_Monthly; break;
+                case COMBO_SCHEDULE.SCH_ADVANCED: m_enuScheduleType = ProjectScheduleType_Interop.PST_Detailed; break;
             }
 
             stepDetail = Utils.GetScheduleTypeStringFromId(m_enuScheduleType);
@@ -239,7 +239,7 @@ namespace BOT
             // the null check.
             if (cmbScheduling != null)
             {
-                if (cmbScheduling.SelectedIndex != 4) 
+                if (cmbScheduling.SelectedIndex != (int)COMBO_SCHEDULE.SCH_ADVANCED) 
                 {
                     // Items 0-3 are Run once, Daily, Weekly and Monthly: scheduleType - 1.
                     m_enuScheduleType = (ProjectScheduleType_Interop)(cmbScheduling.SelectedIndex + 1);
@@ -260,25 +260,25 @@ namespace BOT
         {
             // Index 0 (run once) needs no time; 1 needs time only; 2 adds the weekday; 3 adds the
             // day of month.
-            switch (cmbDetailScheduling.SelectedIndex)
+            switch ((COMBO_SCHEDULE)cmbDetailScheduling.SelectedIndex)
             {
                 default: return;
-                case 0: txtTime.Visibility = Visibility.Collapsed;
+                case COMBO_SCHEDULE.SCH_RUNONCE: txtTime.Visibility = Visibility.Collapsed;
                     tmTime.Visibility = Visibility.Collapsed;
                     cvsWeek.Visibility = Visibility.Collapsed;
                     cvsMonth.Visibility = Visibility.Collapsed;
                     return;
-                case 1: txtTime.Visibility = Visibility.Visible;
+                case COMBO_SCHEDULE.SCH_DAILY: txtTime.Visibility = Visibility.Visible;
                     tmTime.Visibility = Visibility.Visible;
                     cvsWeek.Visibility = Visibility.Collapsed;
                     cvsMonth.Visibility = Visibility.Collapsed;
                     return;
-                case 2: txtTime.Visibility = Visibility.Visible;
+                case COMBO_SCHEDULE.SCH_WEEKLY: txtTime.Visibility = Visibility.Visible;
                     tmTime.Visibility = Visibility.Visible;
                     cvsWeek.Visibility = Visibility.Visible;
                     cvsMonth.Visibility = Visibility.Collapsed;
                     return;
-                case 3: txtTime.Visibility = Visibility.Visible;
+                case COMBO_SCHEDULE.SCH_MONTHLY: txtTime.Visibility = Visibility.Visible;
                     tmTime.Visibility = Visibility.Visible;
                     cvsWeek.Visibility = Visibility.Collapsed;
                     cvsMonth.Visibility = Visibility.Visible;
