@@ -108,8 +108,7 @@ namespace BOT
             if (Utils.IsRemotePath(lstDest.Destination))
             {
                 projectInfo.prjDesc.netWorkUserName = lstDest.networkCredentials.UserName;
-                string password = Engine.TheOnly.EncryptStringByKey(lstDest.networkCredentials.Password);
-                projectInfo.prjDesc.netWorkPassword = password;
+                projectInfo.prjDesc.netWorkPassword = Engine.TheOnly.EncryptStringByKey(lstDest.networkCredentials.Password);
             }
         }
     }
