@@ -404,8 +404,7 @@ namespace BOT
                 {
                     // The stored password is encrypted and is decrypted only when a user name is
                     // present.
-                    string strpwd = Engine.TheOnly.DecryptStringByKey(projectInfo.prjDesc.netWorkPassword);
-                    networkCredentials.Password = strpwd;
+                    networkCredentials.Password = Engine.TheOnly.DecryptStringByKey(projectInfo.prjDesc.netWorkPassword);
                 }
             }
             // Existing projects cannot change destination type; only new ones can.
