@@ -198,7 +198,7 @@ namespace BOT
         private void InitPages()
         {
             Page page1 = null;
-            bool isShowDesStatus = false;
+            bool enableNetworkDestType = false;
             // For the file backup branch the page binds to oneBackup.projectInfo, not to the
             // uiBackup clone used by the DR page.
             if (mProjectType == ProjectType_Interop.NDP_DR)
@@ -206,7 +206,7 @@ namespace BOT
                 isDR = true;
                 page1 = new PgBak_1DRSource (this ,  uiBackup);
                 this.stcTitle.Text = this.TryFindResource ("strDRBakTitle") as string;
-                isShowDesStatus = false;
+                enableNetworkDestType = false;
             }
             else
             {
@@ -214,13 +214,13 @@ namespace BOT
                 page1 = new PgBak_1FBContent(this, oneBackup.projectInfo);
                 this.stcTitle.Text = this.TryFindResource("strFFBakTitle") as string;
                 App.config.GetMemberProductTLA();
-                isShowDesStatus = true;
+                enableNetworkDestType = true;
             }
             // 1:Source
             this.arrayStepPage.Add(page1);
 
              // 2:destination
-            step2_dest = new PgBak_2Destination(this , isShowDesStatus, isDR );
+            step2_dest = new PgBak_2Destination(this , enableNetworkDestType, isDR );
 
             this.arrayStepPage.Add(step2_dest);
 
