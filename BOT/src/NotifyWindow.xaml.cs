@@ -126,15 +126,15 @@ namespace BOT
         {
             // Post action codes: 1 shutdown, 2 sleep, 3 hibernate; any other value above zero
             // keeps the previous label text but still checks and shows the box.
-            if (1 == inPostAction)
+            if (ShutdownPCType.ShutdownComputer == (ShutdownPCType)inPostAction)
             {
                 tbDoPostAction.Text = TryFindResource("strShutDownComputer") as string;
             }
-            else if (2 == inPostAction)
+            else if (ShutdownPCType.SleepComputer == (ShutdownPCType)inPostAction)
             {
                 tbDoPostAction.Text = TryFindResource("strSleepMode") as string;
             }
-            else if (3 == inPostAction)
+            else if (ShutdownPCType.HibernateComputer == (ShutdownPCType)inPostAction)
             {
                 tbDoPostAction.Text = TryFindResource("strHibernateMode") as string;
             }
@@ -427,9 +427,9 @@ namespace BOT
                 return;
             }
 
-            // Only project types 1 and 3 get the recovery-disc notice.
-            if (taskInfo.projectInfo.prjDesc.projType == 1
-                || taskInfo.projectInfo.prjDesc.projType == 3)
+            // Only entire-computer and disaster-recovery projects get the recovery-disc notice.
+            if (taskInfo.projectInfo.prjDesc.projType == (int)BOTEngineWrapper.ProjectType_Interop.EntireComputer
+                || taskInfo.projectInfo.prjDesc.projType == (int)BOTEngineWrapper.ProjectType_Interop.DisasterRecovery)
             {
                 tb_timeReming.Text = MainApp.Resources["strNeedRecoveryDiscForCALTETIX"] as string;
                 tb_timeReming.Visibility = System.Windows.Visibility.Visible;
