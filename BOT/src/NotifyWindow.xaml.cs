@@ -68,10 +68,10 @@ namespace BOT
                 ActionText = MainApp.Resources["strTextRestor"] as string;
             }
 
-            Loaded += MainWindow_Loaded;
+            Loaded += NotifyWindow_Loaded;
         }
 
-        void MainWindow_Loaded(object sender, RoutedEventArgs e)
+        void NotifyWindow_Loaded(object sender, RoutedEventArgs e)
         {
             InitUI();
             LessInfo();
@@ -546,7 +546,7 @@ namespace BOT
             /// <summary>
             /// Active another thread to countdown
             /// </summary>
-        private void EndThread()
+        private void StartCountdownThread()
         {
             bwWorker = new System.ComponentModel.BackgroundWorker();
             bwWorker.WorkerSupportsCancellation = true;
@@ -677,7 +677,7 @@ namespace BOT
             {
                 tbLeftSeconds.Visibility = System.Windows.Visibility.Visible;
                 SetAfterSeconds();
-                this.EndThread();
+                this.StartCountdownThread();
             }
             else
             {
