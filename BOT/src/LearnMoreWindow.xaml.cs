@@ -15,7 +15,7 @@ namespace BOT
         /// Auto-close wait in seconds: the worker sleeps one second per step, so 15 steps close the
         /// window after about 15 seconds unless OK cancels it first.
         /// </summary>
-        private const int maxWaitBeforePostAction = 15;
+        private const int maxWaitBeforeAutoClose = 15;
         private BackgroundWorker bwWorker = null;
         
         private bool IsAutoClose
@@ -28,7 +28,7 @@ namespace BOT
         /// Started only from Loaded and only when auto-close was requested; the worker object is
         /// created fresh each time, so IsBusy is always false here.
         /// </summary>
-        private void EndThread()
+        private void StartAutoCloseThread()
         {
             bwWorker = new BackgroundWorker();
             bwWorker.WorkerSupportsCancellation = true;
@@ -49,7 +49,7 @@ namespace BOT
         void _DoWork(object sender, DoWorkEventArgs e)
         {
             BackgroundWorker worker = sender as BackgroundWorker;
-            for (int idx = 0; idx < maxWaitBeforePostAction; idx++)
+            for (int idx = 0; idx < maxWaitBeforeAutoClose; idx++)
             {
                 // Cancellation is checked once per second, so pressing OK ends the wait within
                 // about one second.
@@ -86,14 +86,14 @@ namespace BOT
             IsAutoClose = isAutoClose;
             InitializeComponent();
             SetTexts();
-            this.Loaded += MainWindow_Loaded;
+            this.Loaded += LearnMoreWindow_Loaded;
         }
 
-        void MainWindow_Loaded(object sender, RoutedEventArgs e)
+        void LearnMoreWindow_Loaded(object sender, RoutedEventArgs e)
         {
             if (IsAutoClose)
             {
-                EndThread();
+                StartAutoCloseThread();
             }
         }
 
