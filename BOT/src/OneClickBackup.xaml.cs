@@ -111,8 +111,8 @@ namespace BOT
             // dialog (null) returns without running.
             if (this.oneBackup.ProjectType == ProjectType_Interop.enumComputer && !App.config.IsShowDRecovery())
             {
-                bool? bDectech = CommonDialog.ShowOKCancelDlg("", (string)this.TryFindResource("strTipOnNoRecoveryDisc"), true, App.Current.MainWindow);
-                if (!bDectech.GetValueOrDefault() || !bDectech.HasValue)
+                bool? bConfirmed = CommonDialog.ShowOKCancelDlg("", (string)this.TryFindResource("strTipOnNoRecoveryDisc"), true, App.Current.MainWindow);
+                if (!bConfirmed.GetValueOrDefault() || !bConfirmed.HasValue)
                 {
                     return;
                 }
