@@ -104,9 +104,9 @@ namespace BOT.AdvanceBackup
 
             // A direct cast, so a parent that is not a ListBox throws here; the null check below
             // only covers a detached item.
-            ListBox listBox1 = (ListBox)this.Parent;
+            ListBox projectList = (ListBox)this.Parent;
 
-            if (listBox1 != null)
+            if (projectList != null)
             {
                 // Asks the page to collapse the previously expanded item, keeping at most one item
                 // open at a time.
