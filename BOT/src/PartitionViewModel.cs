@@ -120,14 +120,14 @@ namespace BOT
                             // pass events to parent
                             _parent.OnPropertyChanged("IsChecked");
                             // _parent must be a DiskViewModel here, or the as-cast gives null.
-                            DiskViewModel TmpDiskModel = _parent as DiskViewModel;
-                            TmpDiskModel.IsChecked = default(bool?);
-                            TmpDiskModel.OnPropertyChanged("IsChecked");
+                            DiskViewModel parentDisk = _parent as DiskViewModel;
+                            parentDisk.IsChecked = default(bool?);
+                            parentDisk.OnPropertyChanged("IsChecked");
 
-                            if (true == TmpDiskModel._parent.IsChecked)
+                            if (true == parentDisk._parent.IsChecked)
                             {
-                                TmpDiskModel._parent.IsChecked = default(bool?);
-                                TmpDiskModel._parent.OnPropertyChanged("IsChecked");
+                                parentDisk._parent.IsChecked = default(bool?);
+                                parentDisk._parent.OnPropertyChanged("IsChecked");
                             }
                         }
                     }
