@@ -25,13 +25,13 @@ namespace BOT
         /// Edits go to a clone in tmpBackup; oneBackup, passed by ref, is written only when OK
         /// succeeds, so cancelling leaves the caller's project untouched.
         /// </summary>
-        public OneClickComputerASetting(ProjectType_Interop projectType, ref MyOneBackup FilesBackup)
+        public OneClickComputerASetting(ProjectType_Interop projectType, ref MyOneBackup computerBackup)
         {
             HelpLink = HelpFileName.helpOne_ClickPCSettings;
             InitializeComponent();
 
             mProjectType = projectType;
-            oneBackup = FilesBackup;
+            oneBackup = computerBackup;
             tmpBackup = oneBackup.Clone() as MyOneBackup;
 
             // Item order is the index contract used by UpdateUIFromEngine and GetECSchedule: 0 run
