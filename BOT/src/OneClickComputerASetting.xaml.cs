@@ -171,7 +171,7 @@ namespace BOT
                 BOTError iRet = oneBackup.SaveProject();
                 // On a nonzero result the dialog stays open, the close prompt stays armed and the
                 // caller's project gets back its settings.
-                if (iRet == 0)
+                if (iRet == BOTError.BOT_EC_SUCCESS)
                 {
                     IsNeedAskBeforeClose = false;
                     this.DialogResult = true;
