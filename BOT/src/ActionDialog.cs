@@ -222,7 +222,7 @@ namespace BOT
 
         private AnimationClock aniClock;//animation clock
 
-        ThicknessAnimation myDoubleAnimation = new ThicknessAnimation();//define animation
+        ThicknessAnimation thicknessAnimation = new ThicknessAnimation();//define animation
 
         #endregion attribute
 
@@ -252,12 +252,12 @@ namespace BOT
         private void InitAnimation()//init animation
         {
             // Border thickness pulses from 1 to 3 over one second, back again, forever.
-            myDoubleAnimation.From = new Thickness(1);
-            myDoubleAnimation.To = new Thickness(3);
-            myDoubleAnimation.Duration = new Duration(TimeSpan.FromMilliseconds(1000)); 
-            myDoubleAnimation.AutoReverse = true; 
-            myDoubleAnimation.RepeatBehavior = RepeatBehavior.Forever; 
-            aniClock = myDoubleAnimation.CreateClock(); 
+            thicknessAnimation.From = new Thickness(1);
+            thicknessAnimation.To = new Thickness(3);
+            thicknessAnimation.Duration = new Duration(TimeSpan.FromMilliseconds(1000)); 
+            thicknessAnimation.AutoReverse = true; 
+            thicknessAnimation.RepeatBehavior = RepeatBehavior.Forever; 
+            aniClock = thicknessAnimation.CreateClock(); 
         }
         private void DoneAnimation() //Stop animation
         {
