@@ -267,29 +267,29 @@ namespace BOT
             // not ready, keeps null.
             if (VolumeLabel == "")
                 VolumeLabel = (System.Windows.Application.Current.TryFindResource("strTextRemovableDiskVolumeLabel")) as string;
-            string str = System.Windows.Application.Current.TryFindResource("strTextFormatDisk") as string;
-            ShowName = string.Format(str, VolumeLabel, DriveLetter);
+            string strFormat = System.Windows.Application.Current.TryFindResource("strTextFormatDisk") as string;
+            ShowName = string.Format(strFormat, VolumeLabel, DriveLetter);
         }
 
         /// <summary>
         /// A non-empty argument becomes the label; otherwise the generic optical-drive resource
         /// text is used.
         /// </summary>
-        public void FormatOpticalDrivestring(string foramt)
+        public void FormatOpticalDrivestring(string label)
         {
-            if (foramt.Length > 0)
-                VolumeLabel = foramt;
+            if (label.Length > 0)
+                VolumeLabel = label;
             else
                 VolumeLabel = (System.Windows.Application.Current.TryFindResource("strTextCDDRvie")) as string;
-            string str = System.Windows.Application.Current.TryFindResource("strTextFormatDisk") as string;
-            ShowName = String.Format(str, VolumeLabel, DriveLetter);
+            string strFormat = System.Windows.Application.Current.TryFindResource("strTextFormatDisk") as string;
+            ShowName = String.Format(strFormat, VolumeLabel, DriveLetter);
         }
 
         private void FormatNetWorkDrivestring()
         {
             VolumeLabel = (System.Windows.Application.Current.TryFindResource("strTexNetWork")) as string;
-            string str = System.Windows.Application.Current.TryFindResource("strTextFormatDisk") as string;
-            ShowName = String.Format(str, VolumeLabel, DriveLetter);
+            string strFormat = System.Windows.Application.Current.TryFindResource("strTextFormatDisk") as string;
+            ShowName = String.Format(strFormat, VolumeLabel, DriveLetter);
         }
     }
 
@@ -337,8 +337,8 @@ namespace BOT
         {
             // Offset 4 is the device-type field of the broadcast header. The lParam is cast to the
             // volume struct only when that type is a volume.
-            int mType = Marshal.ReadInt32(lParam, 4);
-            if (mType == (int)DiskWrap.DBT_DEVTYP.DbtDevtypVolume)
+            int deviceType = Marshal.ReadInt32(lParam, 4);
+            if (deviceType == (int)DiskWrap.DBT_DEVTYP.DbtDevtypVolume)
             {
                 DEV_BROADCAST_VOLUME vol = (DEV_BROADCAST_VOLUME)Marshal.PtrToStructure(lParam, typeof(DEV_BROADCAST_VOLUME));
                 TheOnly.LoadAllVolumes(true, false);
@@ -537,13 +537,13 @@ namespace BOT
             return false;
         }
 
-        private void AddtoALlVolumes(DriveVoluemName driveName)
+        private void AddtoALlVolumes(DriveVoluemName volume)
         {
-            if (Find(driveName.DriveInfos.Name, allVolumes) != null)
+            if (Find(volume.DriveInfos.Name, allVolumes) != null)
             {
-                RemoveDrive(driveName.DriveInfos, ref allVolumes);//防止一个盘符出现二次
+                RemoveDrive(volume.DriveInfos, ref allVolumes);//防止一个盘符出现二次
             }
-            allVolumes.Add(driveName);
+            allVolumes.Add(volume);
         }
 
 
