@@ -563,7 +563,7 @@ namespace BOT
                         DriveInfo[] drives = DriveInfo.GetDrives();
                         foreach (DriveInfo dr in drives)
                         {
-                            bool retsult = InserttoALlVolumes(dr);
+                            InserttoALlVolumes(dr);
                             if (onlyloadOne)
                                 return allVolumes;
                         }
