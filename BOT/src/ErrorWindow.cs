@@ -15,8 +15,7 @@ namespace BOT
         {
             get
             {
-                App app = Application.Current as App;
-                return app;
+                return Application.Current as App;
             }
         }
 
@@ -169,8 +168,7 @@ namespace BOT
 				if (m_bShowYESNO)
 				{
 					App app = Application.Current as App;
-					string szCustom = app.Resources ["strTextNO"] as string;
-					okNOButton.Content = szCustom;
+					okNOButton.Content = app.Resources ["strTextNO"] as string;
 
 					yesButton.Visibility = Visibility.Visible;
 				}
