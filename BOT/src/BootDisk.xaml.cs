@@ -28,10 +28,10 @@ namespace BOT
         {
             this.InitializeComponent();
 
-            string strpre = this.TryFindResource("strBootDisksTitle") as string;
-            if (!string.IsNullOrEmpty(strpre))
+            string strTitle = this.TryFindResource("strBootDisksTitle") as string;
+            if (!string.IsNullOrEmpty(strTitle))
             {
-                this.Title = strpre;
+                this.Title = strTitle;
                     
             };
 
