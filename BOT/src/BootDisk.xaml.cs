@@ -73,9 +73,8 @@ namespace BOT
                 }
                 else
                 {
-                    ErrorArray errorContainner = ErrorArray.TheOnly;
                     //启动失败
-                    ErrorWindow.ErrorBox(errorContainner.Contains(BOTError.BOTError_BadInstallPackage), -1000500, false, this);
+                    ErrorWindow.ErrorBox(ErrorArray.TheOnly.Contains(BOTError.BOTError_BadInstallPackage), -1000500, false, this);
                 }
                 RunTasksManager.isTaskRunning = false;
             }
