@@ -124,9 +124,9 @@ namespace BOT {
         private char GetOpticalDriveLetter() {
             // '\0' is returned when nothing is selected.
             char ch = '\0';
-            DriveVoluemName myDesPosition = (DriveVoluemName)this.cmbDriver.SelectedItem;
-            if (myDesPosition != null) {
-                ch = myDesPosition.DriveLetter;
+            DriveVoluemName drive = (DriveVoluemName)this.cmbDriver.SelectedItem;
+            if (drive != null) {
+                ch = drive.DriveLetter;
             }
             return ch;
         }
@@ -138,8 +138,8 @@ namespace BOT {
         public override void TimerClock_Tick() {
             // A total of zero means the action is not spanning discs, so the counter stays hidden.
             if (this.actionProgress.discSpan.totalDisc != 0) {
-                string strTemp = Application.Current.TryFindResource("strNumberofTotal") as string;
-                string strDisk = String.Format(strTemp, this.actionProgress.discSpan.needDisc, this.actionProgress.discSpan.totalDisc);
+                string strFormat = Application.Current.TryFindResource("strNumberofTotal") as string;
+                string strDisk = String.Format(strFormat, this.actionProgress.discSpan.needDisc, this.actionProgress.discSpan.totalDisc);
                 this.tbDiskNemuber.Text = strDisk;
                 this.tbDiskNemuber.Visibility = Visibility.Visible;
             } else {
