@@ -147,7 +147,7 @@ namespace BOT {
             }
 
             // Only a zero return carries usable progress; any other code leaves the bar unchanged.
-            if (0 == this.verifyDiscAction.GetProgressInfo(ref this.progressInfo)) {
+            if ((int)BOTError.BOT_SUCCESS == this.verifyDiscAction.GetProgressInfo(ref this.progressInfo)) {
                 double newProgressPercent = 0;
                 if (this.progressInfo.info.progressType == 8)
                     //Keep the last value while ProgressType_VerifyClone is reported
@@ -159,7 +159,7 @@ namespace BOT {
                         this.mCheckProgressFirstTime = true;
                         //First progress is ProgressType_Verify
                         //ProgressType_Verify 7, and ProgressType_VerifyClone 8
-                        if (this.progressInfo.info.progressType != 7)
+                        if (this.progressInfo.info.progressType != (UInt32)BOTEngineWrapper.STEP_TYPE.STEP_VERIFY)
                             mIsDRVerify = true;
                     }
                     // Restore maps 0..100 to 0..70 and verify maps 0..100 to 70..100; for example,
@@ -170,7 +170,7 @@ namespace BOT {
                         if (this.progressInfo.info.isFullRestore) {
                             //Restore + verify are one transaction: restore takes the first 70
                             newProgressPercent = (int)(this.progressInfo.info.progressPercent*70)/100;
-                        } else if (this.progressInfo.info.progressType == 7) {
+                        } else if (this.progressInfo.info.progressType == (UInt32)BOTEngineWrapper.STEP_TYPE.STEP_VERIFY) {
                             //Verification takes the remaining 30
                             newProgressPercent = (int)(this.progressInfo.info.progressPercent*30)/100+70;
                         }
