@@ -63,8 +63,8 @@ namespace BOT
             // The file is overwritten on every run.
             string path = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal) + "\\Restore.XML";
             System.IO.FileStream fs = new System.IO.FileStream(path, System.IO.FileMode.Create);
-            byte[] str = new System.Text.UTF8Encoding().GetBytes(p_strXML);
-            fs.Write(str, 0, str.Length);
+            byte[] bytes = new System.Text.UTF8Encoding().GetBytes(p_strXML);
+            fs.Write(bytes, 0, bytes.Length);
             fs.Flush();
             fs.Close();
             return path;
