@@ -45,21 +45,21 @@ namespace BOT
         private void tbTextChanged(object sender, TextChangedEventArgs e)
         {
 
-            bool m_flag = false;
+            bool bEnableOK = false;
 
             // Only the empty text and a single space keep OK disabled; two spaces or a tab still
             // enable it.
             if (tbDescriptionofSnapshot.Text == "" || tbDescriptionofSnapshot.Text == " ")
             {
 
-                m_flag = false;
+                bEnableOK = false;
             }
             else
             {
 
-                m_flag = true;
+                bEnableOK = true;
             }
-            btnOK.IsEnabled = m_flag;
+            btnOK.IsEnabled = bEnableOK;
 
         }
         #endregion
