@@ -127,10 +127,10 @@ namespace BOT
                             break;
                         }
                         DirectoryInfo dInfo = new DirectoryInfo(strExclude);
-                        ulong ullongtmp = 0;
-                        Utils.GetFolderSize(strExclude, ref ullongtmp, ref worker, ref e);
+                        ulong ulFolderSize = 0;
+                        Utils.GetFolderSize(strExclude, ref ulFolderSize, ref worker, ref e);
 
-                        drPartitionSize.excludefolderSize += ullongtmp;
+                        drPartitionSize.excludefolderSize += ulFolderSize;
                     }
                     //
 
