@@ -55,8 +55,7 @@ namespace BOT
 
             if (lstDest.CheckDestIsValid(this))
             {
-               string dest = lstDest.Destination;
-               Utils.SetDefaultDestination(dest);
+               Utils.SetDefaultDestination(lstDest.Destination);
                DialogResult = true;
                Close();
             }
