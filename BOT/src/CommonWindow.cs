@@ -137,8 +137,7 @@ namespace BOT
             BOTError ret = ProjectManager.TheOnlyManager.IrStateRestore(restorePoint.IRStateId);
             if (ret != BOTError.UTL_OK)
             {
-                string s = ErrorArray.TheOnly.Contains(ret);
-                CommonDialog.ShowErrorMessage(s, this);
+                CommonDialog.ShowErrorMessage(ErrorArray.TheOnly.Contains(ret), this);
             }
 
         }
