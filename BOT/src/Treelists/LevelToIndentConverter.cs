@@ -13,12 +13,12 @@ namespace Treelists
         public object Convert(object o, System.Type type, object parameter,
                               CultureInfo culture)
         {
-            double i = 0;
+            double indentPerLevel = 0;
             if (parameter != null)
             {
-                double.TryParse(parameter.ToString(), out i);
+                double.TryParse(parameter.ToString(), out indentPerLevel);
             }
-            return (int)o * i;
+            return (int)o * indentPerLevel;
         }
 
         public object ConvertBack(object o, Type type, object parameter,
