@@ -206,7 +206,7 @@ namespace BOT
                 // OnClosing sets DialogResult to false.
                 case (int)BOTError.BOTError_BootDiscCancel:
                     RefreshBootDiskInfoDispatcher((string)Application.Current.TryFindResource("strCanceled")); //已取消
-                    ErrorWindow.ErrorBox(errorContainner.Contains(BOTError.BOTError_BootDiscCancel), (int)BOTError.BOTError_BootDiscCancel, false,
+                    ErrorWindow.ErrorBox(errorContainner.GetResourceKey(BOTError.BOTError_BootDiscCancel), (int)BOTError.BOTError_BootDiscCancel, false,
                         BootDisk.s_bootDisk); //用户取消了制作可启动介质。
                     BootDisk.s_bootDisk.bFailed = true;
                     break;
@@ -214,7 +214,7 @@ namespace BOT
                 case (int)BOTError.BOTError_BurnBootDiscFailed:
                     RefreshBootDiskInfoDispatcher((string)Application.Current.TryFindResource("strFailed")); //失败
 
-                    ErrorWindow.ErrorBoxWithErrorCode(errorContainner.Contains(BOTError.BOTError_BurnBootDiscFailed), (int)BOTError.BOTError_BurnBootDiscFailed, false,
+                    ErrorWindow.ErrorBoxWithErrorCode(errorContainner.GetResourceKey(BOTError.BOTError_BurnBootDiscFailed), (int)BOTError.BOTError_BurnBootDiscFailed, false,
                         BootDisk.s_bootDisk); //刻录可启动介质失败。
                     BootDisk.s_bootDisk.bFailed = true;
                     break;
@@ -222,14 +222,14 @@ namespace BOT
                 case (int)BOTError.BOTError_BootDiscOpenDeviceFailed:
                     RefreshBootDiskInfoDispatcher((string)Application.Current.TryFindResource("strFailed"));//失败
 
-                    ErrorWindow.ErrorBox(errorContainner.Contains(BOTError.BOTError_BootDiscOpenDeviceFailed), (int)BOTError.BOTError_BootDiscOpenDeviceFailed, false,
+                    ErrorWindow.ErrorBox(errorContainner.GetResourceKey(BOTError.BOTError_BootDiscOpenDeviceFailed), (int)BOTError.BOTError_BootDiscOpenDeviceFailed, false,
                         BootDisk.s_bootDisk); //打开设备失败，请确认设备操作是否正常。
                     BootDisk.s_bootDisk.bFailed = true;
                     break;
 
                 case (int)BOTError.BOTError_BadInstallPackage:
                     RefreshBootDiskInfoDispatcher((string)Application.Current.TryFindResource("strFailed")); //失败
-                    ErrorWindow.ErrorBox(errorContainner.Contains(BOTError.BOTError_BadInstallPackage), (int)BOTError.BOTError_BadInstallPackage, false,
+                    ErrorWindow.ErrorBox(errorContainner.GetResourceKey(BOTError.BOTError_BadInstallPackage), (int)BOTError.BOTError_BadInstallPackage, false,
                         BootDisk.s_bootDisk); //启动失败
                     BootDisk.s_bootDisk.bFailed = true;
                     break;
@@ -250,7 +250,7 @@ namespace BOT
                 // generic one with the code.
                 default:
                     RefreshBootDiskInfoDispatcher((string)Application.Current.TryFindResource("strFailed")); //失败
-                    ErrorWindow.ErrorBox(errorContainner.Contains((BOTError)err), err, false,
+                    ErrorWindow.ErrorBox(errorContainner.GetResourceKey((BOTError)err), err, false,
                         BootDisk.s_bootDisk);
                     BootDisk.s_bootDisk.bFailed = true;
                     break;

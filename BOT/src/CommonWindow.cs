@@ -137,7 +137,7 @@ namespace BOT
             BOTError ret = ProjectManager.TheOnlyManager.IrStateRestore(restorePoint.IRStateId);
             if (ret != BOTError.UTL_OK)
             {
-                CommonDialog.ShowErrorMessage(ErrorArray.TheOnly.Contains(ret), this);
+                CommonDialog.ShowErrorMessage(ErrorArray.TheOnly.GetResourceKey(ret), this);
             }
 
         }

@@ -557,7 +557,7 @@ namespace BOT
             }
             SetUpEngineCallBack();
             errorInfo.nErrNum = RunProject(taskInfo);//run project
-            errorInfo.strkey = errorArray.Contains((BOTError)errorInfo.nErrNum);
+            errorInfo.strkey = errorArray.GetResourceKey((BOTError)errorInfo.nErrNum);
             // A failed run is recorded as finished only while the service is still running. If the
             // service is down, the IsServerOK check has already shut the application down.
             if (IsServerOK && !(errorInfo.nErrNum == (int)BOTError.BOTErrors_SUCCEED))
@@ -793,7 +793,7 @@ namespace BOT
                         IsFinish = true;
                     }
                     errorInfo.nErrNum = nErrCode;
-                    errorInfo.strkey = errorArray.Contains((BOTError)errorInfo.nErrNum);
+                    errorInfo.strkey = errorArray.GetResourceKey((BOTError)errorInfo.nErrNum);
                     return nErrCode;
                 }
             }
@@ -827,7 +827,7 @@ namespace BOT
                     isCancel = true;
                 }
                 errorInfo.nErrNum = notifyData.taskErr;
-                errorInfo.strkey = errorArray.Contains((BOTError)errorInfo.nErrNum);
+                errorInfo.strkey = errorArray.GetResourceKey((BOTError)errorInfo.nErrNum);
             }
 
             FreeCallbackContext();
@@ -989,7 +989,7 @@ namespace BOT
             SetErrorWindowYesNo(error);
             ReturnType result = ReturnType.RT_Cancel;
 
-            this.errorInfo.strkey = errorArray.Contains(error);
+            this.errorInfo.strkey = errorArray.GetResourceKey(error);
 
             // Error dialogs must run on the UI thread. Invoke blocks this worker thread until the
             // window has closed.

@@ -119,7 +119,7 @@ namespace BOT
 
 			// The error code is mapped to a resource key whose text is either formatted into the
 			// message or appended on a new line.
-			string strResourceKey = ErrorArray.TheOnly.Contains( (BOTError)errorCode ) ;
+			string strResourceKey = ErrorArray.TheOnly.GetResourceKey( (BOTError)errorCode ) ;
 			string strResource = Application.Current.TryFindResource ( strResourceKey ) as string;
 			if( isFormat)
 			{

@@ -29,7 +29,7 @@ namespace BOT
             errorInfo.nErrNum = Engine.callerWrapper.DeleteBackupSet(ref backupSet);
             if (errorInfo.nErrNum != (int)BOTError.BOTError_Success)
             {
-                errorInfo.strkey = errorArray.Contains((BOTError)errorInfo.nErrNum);
+                errorInfo.strkey = errorArray.GetResourceKey((BOTError)errorInfo.nErrNum);
                 IsFailed = true;
                 IsFinish = true;
             }

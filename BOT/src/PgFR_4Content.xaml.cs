@@ -449,7 +449,7 @@ namespace BOT
             if (err != BOTError.BOTError_Success)
             {
                     actionProg.errorInfo.nErrNum =(int)err;
-                    actionProg.errorInfo.strkey = ErrorArray.TheOnly.Contains(( BOTError)actionProg.errorInfo.nErrNum);
+                    actionProg.errorInfo.strkey = ErrorArray.TheOnly.GetResourceKey(( BOTError)actionProg.errorInfo.nErrNum);
                     actionProg.ShowErrorMessage((BOTError)actionProg.errorInfo.nErrNum); 
                     Application.Current.Dispatcher.Invoke(new System.Threading.ThreadStart(() => { this.EnablelstFilesAndFolders(); })); //Restore the interface
                     return;
@@ -475,7 +475,7 @@ namespace BOT
                 if (!actionProg.discSpan.isCancel && !actionProg.isCancel )
                 {
                     actionProg.errorInfo.nErrNum = (int)BOTError.BOTError_RestoreCanceled;
-                    actionProg.errorInfo.strkey = ErrorArray.TheOnly.Contains((BOTError)actionProg.errorInfo.nErrNum);
+                    actionProg.errorInfo.strkey = ErrorArray.TheOnly.GetResourceKey((BOTError)actionProg.errorInfo.nErrNum);
                     actionProg.ShowErrorMessage((BOTError)actionProg.errorInfo.nErrNum);
                 }
                 if (System.Windows.Threading.Dispatcher.CurrentDispatcher.Thread != Application.Current.Dispatcher.Thread)

@@ -482,7 +482,7 @@ namespace BOT
         /// This returns a resource key, not display text. Callers must still look the key up, and
         /// the lookup may return null if the resource is absent.
         /// </summary>
-        public string Contains(BOTError errorNum)
+        public string GetResourceKey(BOTError errorNum)
         {
             if (ht.ContainsKey(errorNum))
             {
@@ -733,7 +733,7 @@ namespace BOT
         {
             // An unmapped code gives the generic error key. If a resource is missing, the lookup
             // returns null.
-            string errorString = ErrorArray.TheOnly.Contains(errorCode);
+            string errorString = ErrorArray.TheOnly.GetResourceKey(errorCode);
             string strErrorInfo = Application.Current.TryFindResource(errorString) as string;
             return ShowErrorMessage(strErrorInfo, wndParent);
         }
@@ -767,7 +767,7 @@ namespace BOT
 
             // The code is cast to the engine enum. A value with no entry in the table still maps
             // to the generic key.
-            string errorString = ErrorArray.TheOnly.Contains((BOTError)errorCode);
+            string errorString = ErrorArray.TheOnly.GetResourceKey((BOTError)errorCode);
 
             string strErrorInfo = Application.Current.TryFindResource(errorString) as string;
             // In format mode the message must hold a {0} placeholder for the error text. Otherwise

@@ -79,7 +79,7 @@ namespace BOT
                 if (!CreateTask(projectFile, ref nTaskID))
                 {
                     errorInfo.nErrNum = (int)BOTError.BOTError_InvalidParameters;
-                    errorInfo.strkey = errorArray.Contains((BOTError)errorInfo.nErrNum);
+                    errorInfo.strkey = errorArray.GetResourceKey((BOTError)errorInfo.nErrNum);
                     IsFailed = true;
                     IsFinish = true;
                     return;

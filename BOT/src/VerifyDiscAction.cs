@@ -58,7 +58,7 @@ namespace BOT
                     this.IsFinish = true;
                 }
                 this.errorInfo.nErrNum = result;
-                this.errorInfo.strkey = this.errorArray.Contains((BOTError)this.errorInfo.nErrNum);
+                this.errorInfo.strkey = this.errorArray.GetResourceKey((BOTError)this.errorInfo.nErrNum);
                 return result;
             }
 

@@ -9,9 +9,9 @@ namespace BackOnTrack.Tests
         [Fact]
         public void EachCodeFindsItsMessageAndAnUnknownOneTheGenericMessage()
         {
-            Assert.Equal("strBOTError_OptCanceled", ErrorArray.TheOnly.Contains(BOTError.BOTError_Cancelled));
-            Assert.Equal("strBOTError_OptCanceled", ErrorArray.TheOnly.Contains(BOTError.BOTERROR_USERCANCEL));
-            Assert.Equal("strGenericError", ErrorArray.TheOnly.Contains((BOTError)(-1)));
+            Assert.Equal("strBOTError_OptCanceled", ErrorArray.TheOnly.GetResourceKey(BOTError.BOTError_Cancelled));
+            Assert.Equal("strBOTError_OptCanceled", ErrorArray.TheOnly.GetResourceKey(BOTError.BOTERROR_USERCANCEL));
+            Assert.Equal("strGenericError", ErrorArray.TheOnly.GetResourceKey((BOTError)(-1)));
         }
     }
 }
