@@ -74,7 +74,7 @@ namespace BOT
                 else
                 {
                     //启动失败
-                    ErrorWindow.ErrorBox(ErrorArray.TheOnly.GetResourceKey(BOTError.BOTError_BadInstallPackage), -1000500, false, this);
+                    ErrorWindow.ErrorBox(ErrorArray.TheOnly.GetResourceKey(BOTError.BOTError_BadInstallPackage), (int)BOTError.BOTError_BadInstallPackage, false, this);
                 }
                 RunTasksManager.isTaskRunning = false;
             }
